@@ -240,14 +240,14 @@ namespace Canal
         /*
          * 選択したテーブルを明暗表示
          */
-        private void SelectTextBox(int index, bool select)
+        private void SelectTextBox(int index, bool selected)
         {
             // A negative index means there is no current cell; nothing is highlighted or focused.
             if (index < 0)
             {
                 return;
             }
-            if (select)
+            if (selected)
             {
                 // Highlighting is applied only in mode 1.
                 if (placeMode == 1)
@@ -340,9 +340,9 @@ namespace Canal
             EnableButtons();
         }
 
-        private void EnableTimer1(bool enable)
+        private void EnableTimer1(bool action)
         {
-            if (enable)
+            if (action)
             {
                 // Both counters are zeroed on every enable, even if the timer is already running.
                 timeCount2 = (timeCount1 = 0);

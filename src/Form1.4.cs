@@ -129,7 +129,7 @@ using Microsoft.Win32;
 											{
 												routePath.Add(new Point(n, m));
 												turnOver = 0;
-												GetRoutePath(new Point(n, m), isFirstTime: true);
+												GetRoutePath(new Point(n, m), true);
 												mark = true;
 											}
 										}
@@ -512,7 +512,7 @@ using Microsoft.Win32;
 												routePath.Clear();
 												routePath.Add(new Point(targetX, targetY));
 												turnOver = 0;
-												GetRoutePath(new Point(targetX, targetY), isFirstTime: false);
+												GetRoutePath(new Point(targetX, targetY), false);
 												cell = SetNumericCell();
 												currentData[cell.X, cell.Y] = routePath.Count.ToString();
 												for (int v = 0; v < routePath.Count; v++)
@@ -550,7 +550,7 @@ using Microsoft.Win32;
 									routePath.Clear();
 									routePath.Add(new Point(col, row));
 									turnOver = 0;
-									GetRoutePath(new Point(col, row), isFirstTime: false);
+									GetRoutePath(new Point(col, row), false);
 									for (int p = 0; p < routePath.Count; p++)
 									{
 										if (visited.IndexOf(routePath[p]) == -1)
@@ -618,7 +618,7 @@ using Microsoft.Win32;
 												routePath.Clear();
 												routePath.Add(new Point(targetX, targetY));
 												turnOver = 0;
-												GetRoutePath(new Point(targetX, targetY), isFirstTime: false);
+												GetRoutePath(new Point(targetX, targetY), false);
 												for (int t = 0; t < routePath.Count; t++)
 												{
 													// A clue already in the neighbour island, away from
@@ -697,7 +697,7 @@ using Microsoft.Win32;
 							routePath.Clear();
 							routePath.Add(cells[i]);
 							turnOver = 0;
-							GetRoutePath(routePath[0], isFirstTime: false);
+							GetRoutePath(routePath[0], false);
 							cell = SetNumericCell();
 							if (!cell.Equals(cells[i]))
 							{

@@ -282,7 +282,7 @@ namespace Canal
 
 		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			if (!QuitProcess(closeMode: true))
+			if (!QuitProcess(exit: true))
 			{
 				e.Cancel = true;
 			}
@@ -313,7 +313,7 @@ namespace Canal
 
 		public void ResizeGridDimension(int x, int y)
 		{
-			EnableTimer1(enabled: false);
+			EnableTimer1(action: false);
 			SetStatusLabel(1, "");
 			gridDimensionX = (gridDimensionX0 = x);
 			gridDimensionY = (gridDimensionY0 = y);
@@ -512,7 +512,7 @@ namespace Canal
 
 		private void toolStripButton6_Click(object sender, EventArgs e)
 		{
-			QuitProcess(closeMode: false);
+			QuitProcess(exit: false);
 		}
 
 		private void toolStripButton7_Click(object sender, EventArgs e)
@@ -920,7 +920,7 @@ namespace Canal
 			{
 				return;
 			}
-			EnableTimer1(enabled: false);
+			EnableTimer1(action: false);
 			SetStatusLabel(1, "");
 			// The prompt is skipped when saveData is true. The generated puzzle then starts with
 			// saveData false.
@@ -944,7 +944,7 @@ namespace Canal
 			}
 			autoMake = true;
 			SetStatusLabel(2, "");
-			EnableTimer1(enabled: true);
+			EnableTimer1(action: true);
 			Cursor = Cursors.WaitCursor;
 			quitProcess = false;
 			// The generator runs on its own thread. Handlers that test currentThread.IsAlive

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Canal
+{
+	public class HelpDlg : Form
+	{
+	}
+}
