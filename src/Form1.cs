@@ -621,12 +621,12 @@ namespace Canal
 					EnableButton(8, enable: false);
 				}
 			}
-			// Writing prevData back raises TextChanged again at once. The flag is still set, so
-			// that nested call comes straight here and the restored value is not verified a second
-			// time. The flag is cleared on the way out.
+			// Writing the stored value back raises TextChanged again at once. The flag is still
+			// set, so that nested call comes straight here and the restored value is not verified
+			// a second time. The flag is cleared on the way out.
 			if (textChanged)
 			{
-				textBox[currentIndex].Text = prevData;
+				textBox[currentIndex].Text = currentData[currentIndex % gridDimensionX, currentIndex / gridDimensionX];
 				textChanged = false;
 				return;
 			}

@@ -21,6 +21,8 @@ namespace Canal.Tests
 		public readonly Form1 Form;
 		public readonly List<string> Dialogs = new List<string>();
 		public DialogResult Answer = DialogResult.OK;
+		/// <summary>The file a file dialog is answered with; null cancels it.</summary>
+		public string FileName;
 		readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
 
 		public Driver()
@@ -68,6 +70,13 @@ namespace Canal.Tests
 				{
 					continue;
 				}
+				if (f.GetType().GetField("owner", All)?.GetValue(f) is FileDialog fd && FileName != null)
+				{
+					((Control)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(fd)).Text = FileName;
+					((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(fd)).PerformClick();
+					Dialogs.Add(f.Text);
+					continue;
+				}
 				FieldInfo text = f.GetType().GetField("msgbox_text", All);
 				Dialogs.Add(text != null ? (string)text.GetValue(f) : f.Text);
 				f.DialogResult = Answer;
@@ -90,6 +99,26 @@ namespace Canal.Tests
 		public ToolStripButton ToolButton(int i) => Get<ToolStripButton[]>("toolStripButton")[i];
 
 		public Label[] Cells => Form1.textBox;
+
+		/// <summary>A mouse click on grid cell i, with Ctrl held down when ctrl is set.</summary>
+		public void Press(int i, bool ctrl = false)
+		{
+			var key = new KeyEventArgs(Keys.ControlKey | Keys.Control);
+			if (ctrl)
+			{
+				Raise(Form, "OnKeyDown", key);
+			}
+			var mouse = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+			Raise(Cells[i], "OnMouseDown", mouse);
+			Raise(Cells[i], "OnMouseUp", mouse);
+			if (ctrl)
+			{
+				Raise(Form, "OnKeyUp", key);
+			}
+			Pump(20);
+		}
+
+		static void Raise(Control c, string name, EventArgs e) => typeof(Control).GetMethod(name, All).Invoke(c, new object[] { e });
 
 		/// <summary>Clicks button i and waits until any worker thread it started has ended.</summary>
 		public void Click(int i, int seconds = 120)

@@ -1,0 +1,100 @@
+using System.Drawing;
+using System.Linq;
+using Xunit;
+
+namespace Canal.Tests
+{
+	/// <summary>Input (job 4), play (job 3), clear/undo/redo (job 8) and save/load (job 11).</summary>
+	public class PlayTests
+	{
+		// A 5x5 puzzle and its answer: digits are clues, W canal, L land.
+		internal static readonly string[] Answer = { "2LWWW", "WWWL2", "WLWWW", "W3W1W", "WLWWW" };
+
+		/// <summary>Enters the clues of Answer through input mode and finishes it.</summary>
+		internal static void EnterPuzzle(Driver d)
+		{
+			d.Form.ResizeGridDimension(5, 5);
+			d.Click(1);
+			for (int i = 0; i < 25; i++)
+			{
+				char c = Answer[i / 5][i % 5];
+				if (char.IsDigit(c))
+				{
+					d.Press(i);
+					d.Click(12 + (c - '0'));
+				}
+			}
+			d.Click(1);
+		}
+
+		[Fact]
+		public void EnteredPuzzleIsSolvedByShadingItsCanal()
+		{
+			Driver.Run(d =>
+			{
+				EnterPuzzle(d);
+				Assert.Equal(3, Form1.placeMode);
+				Assert.Equal("3", d.Cells[16].Text);
+				Assert.True(d.Button(4).Enabled);
+				d.Press(1, ctrl: true);
+				Assert.Equal(Form1.lineColor, d.Cells[1].BackColor);
+				d.Press(1);
+				Assert.Equal(Color.Transparent, d.Cells[1].BackColor);
+				for (int i = 0; i < 25; i++)
+				{
+					if (Answer[i / 5][i % 5] == 'W')
+					{
+						d.Press(i);
+					}
+				}
+				Assert.Equal(Form1.backColor, d.Cells[2].BackColor);
+				Assert.Contains("正解", d.Dialogs);
+			});
+		}
+
+		[Fact]
+		public void InputRefusesBadValuesUndoesEntriesAndChecksTheClues()
+		{
+			Driver.Run(d =>
+			{
+				d.Form.ResizeGridDimension(5, 5);
+				d.Click(1);
+				d.Press(0);
+				d.Click(14);
+				d.Click(7);
+				Assert.Equal("", d.Cells[0].Text);
+				d.Click(8);
+				Assert.Equal("2", d.Cells[0].Text);
+				d.Click(18);
+				Assert.Contains(d.Dialogs, t => t.StartsWith("入力数値(26)は不適切です"));
+				Assert.Equal("2", d.Cells[0].Text);
+				d.Click(1);
+				Assert.Contains(d.Dialogs, t => t.StartsWith("数値マスの値は"));
+				Assert.Equal("出題完了(&M)", d.Button(1).Text);
+				d.Press(1);
+				d.Click(15);
+				d.Click(1);
+				Assert.Contains(d.Dialogs, t => t.StartsWith("数値マスの配置が不適切です"));
+				Assert.Equal(1, Form1.placeMode);
+			});
+		}
+
+		[Fact]
+		public void ShadingIsClearedUndoneAndRedone()
+		{
+			Driver.Run(d =>
+			{
+				EnterPuzzle(d);
+				d.Press(2);
+				d.Press(3);
+				d.Click(7);
+				Assert.Equal(Color.Transparent, d.Cells[3].BackColor);
+				Assert.Equal(Form1.backColor, d.Cells[2].BackColor);
+				d.Click(8);
+				Assert.Equal(Form1.backColor, d.Cells[3].BackColor);
+				d.Click(6);
+				Assert.All(d.Cells, c => Assert.Equal(Color.Transparent, c.BackColor));
+			});
+		}
+	}
+}
