@@ -119,7 +119,7 @@ namespace Canal
 				this.button[i] = new System.Windows.Forms.Button();
 				this.button[i].Name = "button" + i;
 				this.button[i].Text = (i < 12) ? buttonText[i] : (i - 12).ToString();
-				this.button[i].Size = new System.Drawing.Size((i < 12) ? buttonWidth[i] : 28, 25);
+				this.button[i].Size = new System.Drawing.Size((i < 12) ? buttonWidth[i] : 28, 23);
 				this.button[i].UseVisualStyleBackColor = true;
 				this.button[i].Click += (i < 11) ? buttonClick[i] : this.button_Click;
 			}

@@ -23,6 +23,7 @@ namespace Canal.Tests
 		public DialogResult Answer = DialogResult.OK;
 		/// <summary>The file a file dialog is answered with; null cancels it.</summary>
 		public string FileName;
+		readonly HashSet<Form> answered = new HashSet<Form>();
 		readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
 
 		public Driver()
@@ -66,14 +67,16 @@ namespace Canal.Tests
 		{
 			foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
 			{
-				if (f == Form || !f.Modal)
+				if (f == Form || !f.Modal || answered.Contains(f))
 				{
 					continue;
 				}
 				if (f.GetType().GetField("owner", All)?.GetValue(f) is FileDialog fd && FileName != null)
 				{
 					((Control)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(fd)).Text = FileName;
-					((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(fd)).PerformClick();
+					var save = (Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(fd);
+					f.BeginInvoke((Action)save.PerformClick);
+					answered.Add(f);
 					Dialogs.Add(f.Text);
 					continue;
 				}

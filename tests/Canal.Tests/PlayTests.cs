@@ -80,6 +80,19 @@ namespace Canal.Tests
 		}
 
 		[Fact]
+		public void StopEndsTheGeneratorAndRollsBack()
+		{
+			Driver.Run(d =>
+			{
+				d.Button(0).PerformClick();
+				d.Click(9);
+				Assert.Equal("スレッドを中止しました", d.Get<System.Windows.Forms.ToolStripStatusLabel>("toolStripStatusLabel1").Text);
+				Assert.All(d.Cells, c => Assert.Equal("", c.Text));
+				Assert.True(d.Button(0).Enabled && !d.Button(9).Enabled);
+			});
+		}
+
+		[Fact]
 		public void ShadingIsClearedUndoneAndRedone()
 		{
 			Driver.Run(d =>
