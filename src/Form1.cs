@@ -360,6 +360,9 @@ namespace Canal
 			// by 506.
 			cellSize = ((num / (double)gridDimensionX < num2 / (double)gridDimensionY) ? (num / (double)gridDimensionX) : (num2 / (double)gridDimensionY));
 			formWidth = cellSize * (double)gridDimensionX + 3.0 + 100.0;
+			// Below 9 columns the window keeps the 9x9 width, so the toolbar and the pad row are
+			// not cut off.
+			formWidth = ((formWidth > 428.0) ? formWidth : 428.0);
 			formHeight = cellSize * (double)gridDimensionY + 3.0 + 178.0;
 			// The font is cellSize/2.2 above 36 or from 2.2 up to below 35, cellSize/2 from 35 to
 			// 36, and 1 below 2.2. A cellSize of 36.14 gives about 16.4.
