@@ -21,6 +21,8 @@ namespace Canal.Tests
 		public readonly Form1 Form;
 		public readonly List<string> Dialogs = new List<string>();
 		public DialogResult Answer = DialogResult.OK;
+		/// <summary>When set, called with each modal dialog before it is answered, so a test can fill it in.</summary>
+		public Action<Form> OnDialog;
 		readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
 
 		public Driver()
@@ -70,6 +72,7 @@ namespace Canal.Tests
 				}
 				FieldInfo text = f.GetType().GetField("msgbox_text", All);
 				Dialogs.Add(text != null ? (string)text.GetValue(f) : f.Text);
+				OnDialog?.Invoke(f);
 				f.DialogResult = Answer;
 				f.Close();
 			}
