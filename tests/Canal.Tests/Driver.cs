@@ -24,6 +24,8 @@ namespace Canal.Tests
 		/// <summary>The file a file dialog is answered with; null cancels it.</summary>
 		public string FileName;
 		readonly HashSet<Form> answered = new HashSet<Form>();
+		/// <summary>When set, called with each modal dialog before it is answered, so a test can fill it in.</summary>
+		public Action<Form> OnDialog;
 		readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
 
 		public Driver()
@@ -82,6 +84,7 @@ namespace Canal.Tests
 				}
 				FieldInfo text = f.GetType().GetField("msgbox_text", All);
 				Dialogs.Add(text != null ? (string)text.GetValue(f) : f.Text);
+				OnDialog?.Invoke(f);
 				f.DialogResult = Answer;
 				f.Close();
 			}
