@@ -1055,7 +1055,7 @@ namespace Canal
                 do
                 {
                     SolvePuzzle();
-                    SetStatusLabel(1, "考え中...");
+                    this.Invoke(setStatusLabelDelegate, new object[] { 1, "考え中..." });
                     if (quitProcess || IsAllSolved(0))
                         return;
                     count++;
