@@ -905,6 +905,18 @@ namespace Canal
 			}
 		}
 
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			// The grid cells are labels and take no focus, so the arrow keys would only move the
+			// focus between buttons. They go to textBox_KeyDown, which moves the input cell.
+			KeyEventArgs e = new KeyEventArgs(keyData);
+			if (e.KeyCode >= Keys.Left && e.KeyCode <= Keys.Down)
+			{
+				textBox_KeyDown(this, e);
+			}
+			return e.Handled || base.ProcessDialogKey(keyData);
+		}
+
 		private void textBox_KeyUp(object sender, KeyEventArgs e)
 		{
 			if (currentThread != null && currentThread.IsAlive)
