@@ -1004,7 +1004,11 @@ namespace Canal
                 }
             }
             catch (ArgumentException) { }
-            gr.Dispose();
+            // A page's Graphics belongs to the print controller, which still ends the page with it.
+            if (po.Equals(PointF.Empty))
+            {
+                gr.Dispose();
+            }
         }
 
         /// <summary>
