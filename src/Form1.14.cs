@@ -860,6 +860,7 @@ namespace Canal
                 AllowMargins = true,
                 AllowOrientation = true,
                 AllowPaper = true,
+                EnableMetric = true,
                 ShowNetwork = false
             };
             pageSetupDialog.PageSettings = new PageSettings
@@ -867,12 +868,12 @@ namespace Canal
                 PaperSize = paperSize,
                 Landscape = landScape
             };
-            // Each stored margin is multiplied by 0.254, rounded, then multiplied by 10: 100
-            // becomes 25.4, rounds to 25, and is set as 250.
-            pageSetupDialog.PageSettings.Margins.Left = (int)(Math.Round((double)leftMargin * 0.254) * 10.0);
-            pageSetupDialog.PageSettings.Margins.Right = (int)(Math.Round((double)rightMargin * 0.254) * 10.0);
-            pageSetupDialog.PageSettings.Margins.Top = (int)(Math.Round((double)topMargin * 0.254) * 10.0);
-            pageSetupDialog.PageSettings.Margins.Bottom = (int)(Math.Round((double)bottomMargin * 0.254) * 10.0);
+            // The stored margins are in hundredths of an inch, as the dialog returns them;
+            // EnableMetric has the dialog itself convert them when it shows millimetres.
+            pageSetupDialog.PageSettings.Margins.Left = leftMargin;
+            pageSetupDialog.PageSettings.Margins.Right = rightMargin;
+            pageSetupDialog.PageSettings.Margins.Top = topMargin;
+            pageSetupDialog.PageSettings.Margins.Bottom = bottomMargin;
             if (pageSetupDialog.ShowDialog().Equals(DialogResult.OK))
             {
                 PageSetupDialog pageSetupDialog2 = pageSetupDialog;
