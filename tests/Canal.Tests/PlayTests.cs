@@ -71,8 +71,9 @@ namespace Canal.Tests
 				d.Click(1);
 				Assert.Contains(d.Dialogs, t => t.StartsWith("数値マスの値は"));
 				Assert.Equal("出題完了(&M)", d.Button(1).Text);
-				d.Press(1);
+				Assert.True((bool)d.Call("ProcessDialogKey", System.Windows.Forms.Keys.Right));
 				d.Click(15);
+				Assert.Equal("3", d.Cells[1].Text);
 				d.Click(1);
 				Assert.Contains(d.Dialogs, t => t.StartsWith("数値マスの配置が不適切です"));
 				Assert.Equal(1, Form1.placeMode);
