@@ -541,6 +541,11 @@ namespace Canal {
                 SelectTextBox( currentIndex, true );
             }
 
+            // A pattern is solved on the worker that places its numbers afterwards, so that
+            // worker is neither stopped nor is the board finished here.
+            if( placeMode == 2 ) {
+                return;
+            }
             // Returning here skips everything below, including clearing the rotation flags,
             // syncing the cvData states and the answer check.
             if( isNext && quitSolve ) {
