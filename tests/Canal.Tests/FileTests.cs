@@ -36,6 +36,20 @@ namespace Canal.Tests
 		}
 
 		[Fact]
+		public void ClosingAnUnsavedPuzzleOffersASave()
+		{
+			Driver.Run(d =>
+			{
+				PlayTests.EnterPuzzle(d);
+				d.Answer = System.Windows.Forms.DialogResult.Cancel;
+				d.ToolButton(8).PerformClick();
+				Driver.Pump(200);
+				Assert.Contains("現在のパズルは破棄されます\nデータを保存しますか？", d.Dialogs);
+				Assert.True(d.Form.Visible);
+			});
+		}
+
+		[Fact]
 		public void FileWithAnotherHeaderIsRefused()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "canal-bad.dat");
