@@ -10,14 +10,14 @@ namespace Canal.Tests
 		// A 5x5 puzzle and its answer: digits are clues, W canal, L land.
 		internal static readonly string[] Answer = { "2LWWW", "WWWL2", "WLWWW", "W3W1W", "WLWWW" };
 
-		/// <summary>Enters the clues of Answer through input mode and finishes it.</summary>
-		internal static void EnterPuzzle(Driver d)
+		/// <summary>Enters the clues of a 5x5 answer (Answer by default) through input mode and finishes it.</summary>
+		internal static void EnterPuzzle(Driver d, string[] answer = null)
 		{
 			d.Form.ResizeGridDimension(5, 5);
 			d.Click(1);
 			for (int i = 0; i < 25; i++)
 			{
-				char c = Answer[i / 5][i % 5];
+				char c = (answer ?? Answer)[i / 5][i % 5];
 				if (char.IsDigit(c))
 				{
 					d.Press(i);

@@ -11,31 +11,6 @@ namespace Canal.Tests
 		// A 5x5 puzzle with one answer: digits are clues, W canal, L land.
 		static readonly string[] Answer = { "L2WWW", "WWW1W", "1WLWW", "WW5W2", "LLLWL" };
 
-		/// <summary>Clicks grid cell i as the mouse does.</summary>
-		static void Press(Driver d, int i)
-		{
-			var e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
-			d.Call("textBox_MouseDown", d.Cells[i], e);
-			d.Call("textBox_MouseUp", d.Cells[i], e);
-		}
-
-		/// <summary>Enters the clues with button 1 and the pad, and finishes the input.</summary>
-		static void Enter(Driver d)
-		{
-			d.Form.ResizeGridDimension(5, 5);
-			d.Click(1);
-			for (int i = 0; i < 25; i++)
-			{
-				char c = Answer[i / 5][i % 5];
-				if (char.IsDigit(c))
-				{
-					Press(d, i);
-					d.Click(12 + (c - '0'));
-				}
-			}
-			d.Click(1);
-		}
-
 		/// <summary>Every coloured cell shows its colour in the answer; with all set, no cell is blank.</summary>
 		static void AssertAnswer(Driver d, bool all)
 		{
@@ -54,7 +29,7 @@ namespace Canal.Tests
 		{
 			Driver.Run(d =>
 			{
-				Enter(d);
+				PlayTests.EnterPuzzle(d, Answer);
 				d.Click(5);
 				Assert.True((bool)d.Call("IsAllSolved", 0));
 				AssertAnswer(d, true);
@@ -66,7 +41,7 @@ namespace Canal.Tests
 		{
 			Driver.Run(d =>
 			{
-				Enter(d);
+				PlayTests.EnterPuzzle(d, Answer);
 				int steps = 0;
 				for (; d.Button(4).Enabled && steps < 25; steps++)
 				{
@@ -84,7 +59,7 @@ namespace Canal.Tests
 		{
 			Driver.Run(d =>
 			{
-				Enter(d);
+				PlayTests.EnterPuzzle(d, Answer);
 				d.Click(4);
 				// Nothing simple is left, so each open cell is tried both ways on the board.
 				var hide = (int[,])d.Get<int[,]>("isHide").Clone();
@@ -105,9 +80,9 @@ namespace Canal.Tests
 					}
 				}
 				// Shading the last open side of the 2 shuts its island in.
-				Press(d, 0);
-				Press(d, 2);
-				Press(d, 6);
+				d.Press(0);
+				d.Press(2);
+				d.Press(6);
 				land.Clear();
 				d.Set("addSolve", true);
 				Assert.Empty((List<int[]>)d.Call("NextSolution"));
