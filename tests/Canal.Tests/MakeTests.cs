@@ -11,11 +11,12 @@ namespace Canal.Tests
 		{
 			Driver.Run(d =>
 			{
-				d.Click(0);
+				// A random puzzle can take minutes to make or to solve.
+				d.Click(0, 600);
 				Assert.Equal(3, Form1.placeMode);
 				Assert.Contains(d.Cells, c => c.Text != "");
 				Assert.True(d.Button(4).Enabled && d.Button(5).Enabled);
-				d.Click(5);
+				d.Click(5, 600);
 				Assert.True((bool)d.Call("IsAllSolved", 0));
 			});
 		}
