@@ -541,6 +541,13 @@ namespace Canal {
                 SelectTextBox( currentIndex, true );
             }
 
+            // A pattern puzzle (placeMode 2) is solved on StartSolvePuzzle's thread, which shows
+            // the clues once the solve ends; the answer check below would stop that thread and
+            // read the still empty boxes into currentData.
+            if( placeMode == 2 ) {
+                return;
+            }
+
             // Returning here skips everything below, including clearing the rotation flags,
             // syncing the cvData states and the answer check.
             if( isNext && quitSolve ) {
