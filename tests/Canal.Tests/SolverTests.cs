@@ -80,6 +80,35 @@ namespace Canal.Tests
 		}
 
 		[Fact]
+		public void PatternPuzzleGetsItsCluesAndIsSolved()
+		{
+			Driver.Run(d =>
+			{
+				d.Form.ResizeGridDimension(5, 5);
+				d.Click(2);
+				for (int i = 0; i < 25; i++)
+				{
+					if (Answer[i / 5][i % 5] == 'W')
+					{
+						Press(d, i);
+					}
+				}
+				d.Click(2);
+				Assert.Equal(20, Form1.placeMode);
+				// Each island gets one clue, so the clues add up to the land cells.
+				int sum = 0;
+				foreach (Label cell in d.Cells)
+				{
+					sum += cell.Text == "" ? 0 : int.Parse(cell.Text);
+				}
+				Assert.Equal(11, sum);
+				d.Click(6);
+				d.Click(5);
+				Assert.True((bool)d.Call("IsAllSolved", 0));
+			});
+		}
+
+		[Fact]
 		public void NextSolutionKeepsTheBoardReportsOpenCellsAndFlagsAContradiction()
 		{
 			Driver.Run(d =>
