@@ -112,7 +112,8 @@ namespace Canal
         /// the last cell of a 2x2 water block (land). broken is set when the board contradicts its
         /// clues: an island too large, holding two clues or unable to grow; a clue's area too
         /// small; land no clue can reach; a 2x2 water block; a water region shut in at other than
-        /// hideSize cells; more than hideSize water cells; a cell found both ways.
+        /// hideSize cells; more than hideSize water cells; water that can no longer join up; a
+        /// cell found both ways.
         /// </summary>
         private List<int[]> NextSolution0(List<int[]> unhideList, ref bool broken)
         {
@@ -222,6 +223,43 @@ namespace Canal
             }
             if (waterCount > hideSize)
                 broken = true;
+            // All the water must still join up through undecided cells, in an area of at least
+            // hideSize cells.
+            if (waterCount > 0)
+            {
+                bool[,] joined = new bool[gridDimensionX, gridDimensionY];
+                cells = new List<Point>();
+                for (int y = 0; y < gridDimensionY && cells.Count == 0; y++)
+                {
+                    for (int x = 0; x < gridDimensionX && cells.Count == 0; x++)
+                    {
+                        if (isHide[x, y] == 1)
+                        {
+                            cells.Add(new Point(x, y));
+                            joined[x, y] = true;
+                        }
+                    }
+                }
+                int count = 0;
+                for (int i = 0; i < cells.Count; i++)
+                {
+                    Point pt = cells[i];
+                    if (isHide[pt.X, pt.Y] == 1)
+                        count++;
+                    Point[] side = { new Point(pt.X - 1, pt.Y), new Point(pt.X + 1, pt.Y), new Point(pt.X, pt.Y - 1), new Point(pt.X, pt.Y + 1) };
+                    foreach (Point next in side)
+                    {
+                        if (next.X >= 0 && next.Y >= 0 && next.X < gridDimensionX && next.Y < gridDimensionY && !joined[next.X, next.Y] &&
+                            (isHide[next.X, next.Y] == 1 || isHide[next.X, next.Y] == -1 && currentData[next.X, next.Y].Equals(string.Empty)))
+                        {
+                            joined[next.X, next.Y] = true;
+                            cells.Add(next);
+                        }
+                    }
+                }
+                if (count < waterCount || cells.Count < hideSize)
+                    broken = true;
+            }
 
             // Each clue: the area it can still fill, and the cells it can reach within its
             // number. A path may not enter another island or a cell beside one. path holds 1 + the

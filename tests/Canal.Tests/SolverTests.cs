@@ -115,7 +115,7 @@ namespace Canal.Tests
 			{
 				Enter(d);
 				d.Click(4);
-				// Nothing simple is left, so each open cell is tried both ways on the board.
+				// The simple rules are done here, so the open cells are tried both ways on the board.
 				var hide = (int[,])d.Get<int[,]>("isHide").Clone();
 				var org = (int[,])d.Get<int[,]>("orgHide").Clone();
 				var land = d.Get<List<int[]>>("routeData");
@@ -133,7 +133,7 @@ namespace Canal.Tests
 						Assert.Equal(cells == water ? 'W' : 'L', Answer[c[1]][c[0]]);
 					}
 				}
-				// Shading the last open side of the 2 shuts its island in.
+				// Shading the three sides of the 2 shuts its island in.
 				Press(d, 0);
 				Press(d, 2);
 				Press(d, 6);
