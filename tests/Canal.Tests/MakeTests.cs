@@ -22,7 +22,7 @@ namespace Canal.Tests
 		}
 
 		[Fact]
-		public void PaintedPatternGetsItsNumbers()
+		public void PaintedPatternGetsItsNumbersAndIsSolved()
 		{
 			Driver.Run(d =>
 			{
@@ -30,15 +30,19 @@ namespace Canal.Tests
 				d.Click(2);
 				for (int i = 0; i < 25; i++)
 				{
-					if (PlayTests.Answer[i / 5][i % 5] == 'W')
+					if (SolverTests.Answer[i / 5][i % 5] == 'W')
 					{
 						d.Press(i);
 					}
 				}
 				d.Click(2);
 				Assert.Equal(20, Form1.placeMode);
-				Assert.Equal(8, d.Cells.Where(c => c.Text != "").Sum(c => int.Parse(c.Text)));
+				// Each island gets one clue, so the clues add up to the land cells.
+				Assert.Equal(11, d.Cells.Where(c => c.Text != "").Sum(c => int.Parse(c.Text)));
 				Assert.Equal("パターン出題(&P)", d.Button(2).Text);
+				d.Click(6);
+				d.Click(5);
+				Assert.True((bool)d.Call("IsAllSolved", 0));
 			});
 		}
 

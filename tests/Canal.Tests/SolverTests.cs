@@ -9,7 +9,7 @@ namespace Canal.Tests
 	public class SolverTests
 	{
 		// A 5x5 puzzle with one answer: digits are clues, W canal, L land.
-		static readonly string[] Answer = { "L2WWW", "WWW1W", "1WLWW", "WW5W2", "LLLWL" };
+		internal static readonly string[] Answer = { "L2WWW", "WWW1W", "1WLWW", "WW5W2", "LLLWL" };
 
 		/// <summary>Every coloured cell shows its colour in the answer; with all set, no cell is blank.</summary>
 		static void AssertAnswer(Driver d, bool all)
@@ -61,7 +61,7 @@ namespace Canal.Tests
 			{
 				PlayTests.EnterPuzzle(d, Answer);
 				d.Click(4);
-				// Nothing simple is left, so each open cell is tried both ways on the board.
+				// The simple rules are done here, so the open cells are tried both ways on the board.
 				var hide = (int[,])d.Get<int[,]>("isHide").Clone();
 				var org = (int[,])d.Get<int[,]>("orgHide").Clone();
 				var land = d.Get<List<int[]>>("routeData");
@@ -79,7 +79,7 @@ namespace Canal.Tests
 						Assert.Equal(cells == water ? 'W' : 'L', Answer[c[1]][c[0]]);
 					}
 				}
-				// Shading the last open side of the 2 shuts its island in.
+				// Shading the three sides of the 2 shuts its island in.
 				d.Press(0);
 				d.Press(2);
 				d.Press(6);
