@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Canal
@@ -227,36 +228,12 @@ namespace Canal
             // hideSize cells.
             if (waterCount > 0)
             {
-                bool[,] joined = new bool[gridDimensionX, gridDimensionY];
-                cells = new List<Point>();
-                for (int y = 0; y < gridDimensionY && cells.Count == 0; y++)
-                {
-                    for (int x = 0; x < gridDimensionX && cells.Count == 0; x++)
-                    {
-                        if (isHide[x, y] == 1)
-                        {
-                            cells.Add(new Point(x, y));
-                            joined[x, y] = true;
-                        }
-                    }
-                }
-                int count = 0;
-                for (int i = 0; i < cells.Count; i++)
-                {
-                    Point pt = cells[i];
-                    if (isHide[pt.X, pt.Y] == 1)
-                        count++;
-                    Point[] side = { new Point(pt.X - 1, pt.Y), new Point(pt.X + 1, pt.Y), new Point(pt.X, pt.Y - 1), new Point(pt.X, pt.Y + 1) };
-                    foreach (Point next in side)
-                    {
-                        if (next.X >= 0 && next.Y >= 0 && next.X < gridDimensionX && next.Y < gridDimensionY && !joined[next.X, next.Y] &&
-                            (isHide[next.X, next.Y] == 1 || isHide[next.X, next.Y] == -1 && currentData[next.X, next.Y].Equals(string.Empty)))
-                        {
-                            joined[next.X, next.Y] = true;
-                            cells.Add(next);
-                        }
-                    }
-                }
+                int first = 0;
+                while (isHide[first % gridDimensionX, first / gridDimensionX] != 1)
+                    first++;
+                cells = FloodCells(new Point(first % gridDimensionX, first / gridDimensionX), new bool[gridDimensionX, gridDimensionY],
+                    (j, k) => isHide[j, k] == 1 || isHide[j, k] == -1 && currentData[j, k].Equals(string.Empty));
+                int count = cells.Count(pt => isHide[pt.X, pt.Y] == 1);
                 if (count < waterCount || cells.Count < hideSize)
                     broken = true;
             }
@@ -276,24 +253,8 @@ namespace Canal
                 {
                     // The area is the region of cells that are not water, as GetRoutePath(num,
                     // false) finds it, flooded here over inArea for speed.
-                    cells = new List<Point> { num };
-                    inArea[num.X, num.Y] = true;
-                    int count = 0;
-                    for (int i = 0; i < cells.Count; i++)
-                    {
-                        Point pt = cells[i];
-                        if (!currentData[pt.X, pt.Y].Equals(string.Empty))
-                            count++;
-                        Point[] side = { new Point(pt.X - 1, pt.Y), new Point(pt.X + 1, pt.Y), new Point(pt.X, pt.Y - 1), new Point(pt.X, pt.Y + 1) };
-                        foreach (Point next in side)
-                        {
-                            if (next.X >= 0 && next.Y >= 0 && next.X < gridDimensionX && next.Y < gridDimensionY && !inArea[next.X, next.Y] && isHide[next.X, next.Y] != 1)
-                            {
-                                inArea[next.X, next.Y] = true;
-                                cells.Add(next);
-                            }
-                        }
-                    }
+                    cells = FloodCells(num, inArea, (j, k) => isHide[j, k] != 1);
+                    int count = cells.Count(pt => !currentData[pt.X, pt.Y].Equals(string.Empty));
                     if (count == 1 && cells.Count < value)
                     {
                         broken = true;
@@ -391,6 +352,30 @@ namespace Canal
                     broken = true;
             }
             return hideList;
+        }
+
+        /// <summary>
+        /// The in-grid cells joined to start through cells that enter accepts, start first; each
+        /// is marked in marked, and a cell already marked is not entered.
+        /// </summary>
+        private List<Point> FloodCells(Point start, bool[,] marked, Func<int, int, bool> enter)
+        {
+            List<Point> cells = new List<Point> { start };
+            marked[start.X, start.Y] = true;
+            for (int i = 0; i < cells.Count; i++)
+            {
+                Point pt = cells[i];
+                Point[] side = { new Point(pt.X - 1, pt.Y), new Point(pt.X + 1, pt.Y), new Point(pt.X, pt.Y - 1), new Point(pt.X, pt.Y + 1) };
+                foreach (Point next in side)
+                {
+                    if (next.X >= 0 && next.Y >= 0 && next.X < gridDimensionX && next.Y < gridDimensionY && !marked[next.X, next.Y] && enter(next.X, next.Y))
+                    {
+                        marked[next.X, next.Y] = true;
+                        cells.Add(next);
+                    }
+                }
+            }
+            return cells;
         }
     }
 }
