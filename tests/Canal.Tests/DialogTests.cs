@@ -31,10 +31,8 @@ namespace Canal.Tests
 			{
 				// A canal cell and a land mark painted in pattern mode take the new colours.
 				d.Click(2);
-				d.Call("textBox_MouseDown", d.Cells[0], null);
-				d.Set("ctrlDown", true);
-				d.Call("textBox_MouseDown", d.Cells[1], null);
-				d.Set("ctrlDown", false);
+				d.Press(0);
+				d.Press(1, ctrl: true);
 				Options(d, o =>
 				{
 					F<Label[]>(o, "colorLabel")[0].BackColor = Color.Red;
@@ -64,7 +62,7 @@ namespace Canal.Tests
 				d.ToolButton(7).PerformClick();
 				d.ToolButton(7).PerformClick();
 				Driver.Pump(100);
-				help = Assert.Single(Application.OpenForms.Cast().OfType<HelpDlg>());
+				help = Assert.Single(Application.OpenForms.OfType<HelpDlg>());
 				Assert.Equal("ヘルプ", help.Text);
 			});
 			Assert.True(help.IsDisposed);

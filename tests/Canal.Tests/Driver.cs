@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -67,7 +68,7 @@ namespace Canal.Tests
 
 		void CloseDialogs()
 		{
-			foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
 			{
 				if (f == Form || !f.Modal || answered.Contains(f))
 				{
@@ -164,17 +165,6 @@ namespace Canal.Tests
 			Pump(100);
 			closer.Dispose();
 			Form.Dispose();
-		}
-	}
-
-	static class FormCollectionExtensions
-	{
-		public static IEnumerable<Form> Cast(this FormCollection forms)
-		{
-			foreach (Form f in forms)
-			{
-				yield return f;
-			}
 		}
 	}
 }

@@ -19,11 +19,11 @@ namespace Canal.Tests
 			d.Click(1);
 			foreach (var (cell, digit) in new[] { (0, 2), (40, 3) })
 			{
-				d.Call("textBox_MouseDown", d.Cells[cell], new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+				d.Press(cell);
 				d.Click(12 + digit);
 			}
 			d.Click(1);
-			d.Call("textBox_MouseDown", d.Cells[80], new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+			d.Press(80);
 		}
 
 		[Fact]
