@@ -156,7 +156,7 @@ namespace Canal
                 if (x > gridDimensionX - 1) break;
 
                 // 函調査---------------------
-                if (isHide[x, y1] != -1 ||
+                if (isHide[x, y1] != -1 || !currentData[x, y1].Equals(string.Empty) ||
                     (x < gridDimensionX - 1 && (isHide[x + 1, y1] == 0 || !currentData[x + 1, y1].Equals(string.Empty))) ||
                     ((y1 == 0 || y1 == gridDimensionY - 2) && (isHide[x, y1 + 1] != -1 || !currentData[x, y1 + 1].Equals(string.Empty))) ||
                     ((y1 == 0 || y1 == gridDimensionY - 2) && (x < gridDimensionX - 1 && (isHide[x + 1, y1 + 1] == 0 || !currentData[x + 1, y1 + 1].Equals(string.Empty)))) ||
@@ -265,7 +265,7 @@ namespace Canal
                         if (!currentData[x1 + 1, y].Equals(string.Empty) ||
                             isHide[x1 + 1, y] == 0 || (isHide[x1 + 2, y] == 1 && y < gridDimensionY - 1 && isHide[x1 + 2, y + 1] == 1 && isHide[x1 + 1, y + 1] != 0) ||
                             (y < gridDimensionY - 1 && (!currentData[x1, y + 1].Equals(string.Empty) ||
-                            (isHide[x1, y + 1] == 1 && IsIsolated(0, x1, y + 1) && isHide[x1 + 1, y + 1] == 0 && y < gridDimensionY && isHide[x1, y + 2] == 0) ||
+                            (isHide[x1, y + 1] == 1 && IsIsolated(0, x1, y + 1) && isHide[x1 + 1, y + 1] == 0 && y < gridDimensionY - 2 && isHide[x1, y + 2] == 0) ||
                             (!currentData[x1 + 1, y + 1].Equals(string.Empty) && int.Parse(currentData[x1 + 1, y + 1]) > 2) ||
                             (y == gridDimensionY - 2 && ((!currentData[x1 + 1, y + 1].Equals(string.Empty) || isHide[x1 + 1, y + 1] == 0))))))
                         {

@@ -367,13 +367,12 @@ namespace Canal
                             isHide[pt_x, pt_y] = 1;
                             val1 = pt_x;
                             val2 = pt_y;
-                            // The x and y offsets are picked independently, and a later check
-                            // overrides an earlier one, so the last matching direction wins on
-                            // each axis.
+                            // A later check overrides an earlier one, so the last matching
+                            // direction gives the neighbour.
                             if (pt_x > 0 && isHide[pt_x - 1, pt_y] == -1) val1 = pt_x - 1;
                             if (pt_x < (gridDimensionX - 1) && isHide[pt_x + 1, pt_y] == -1) val1 = pt_x + 1;
-                            if (pt_y > 0 && isHide[pt_x, pt_y - 1] == -1) val2 = pt_y - 1;
-                            if (pt_y < (gridDimensionY - 1) && isHide[pt_x, pt_y + 1] == -1) val2 = pt_y + 1;
+                            if (pt_y > 0 && isHide[pt_x, pt_y - 1] == -1) { val1 = pt_x; val2 = pt_y - 1; }
+                            if (pt_y < (gridDimensionY - 1) && isHide[pt_x, pt_y + 1] == -1) { val1 = pt_x; val2 = pt_y + 1; }
 
                             if (!CanHide(val1, val2))
                             {
@@ -544,7 +543,7 @@ namespace Canal
                             if (CanHide(tempSolves[i].X, tempSolves[i].Y))
                             {
                                 // The cell stays marked during the two-step search and is reset
-                                // only if AdditionalSolution50 finds nothing.
+                                // unless AdditionalSolution50 finds something.
                                 isHide[tempSolves[i].X, tempSolves[i].Y] = 1;
                                 newPath10 = CanHidePath(tempSolves[i]);
                                 if (newPath10.Count != 0)
@@ -552,8 +551,8 @@ namespace Canal
                                     tempPath = AdditionalSolution50(newPath10, i);
                                     if (tempPath.Count > 0 || routeData.Count>0)
                                         break;
-                                    else isHide[tempSolves[i].X, tempSolves[i].Y] = -1;
-                                }                                
+                                }
+                                isHide[tempSolves[i].X, tempSolves[i].Y] = -1;
                             }
                         }
                     }
@@ -731,7 +730,7 @@ namespace Canal
                     // orgHide back into isHide, so progress builds up across rounds.
                     orgHide[pts[i].X, pts[i].Y] = 1;
                     orgHide[pts[j].X, pts[j].Y] = 1;
-                    int hideCnt = 0;
+                    int hideCnt = 0, cCount1 = cvData.Count, oCount1 = cvCount;
                     do
                     {
                         if (skipNext) break;
@@ -763,7 +762,7 @@ namespace Canal
                                     isHide[val1, val2] = 1;
                                     orgHide[val1, val2] = 1;
                                     // These cvData entries are added as the trial goes, before the
-                                    // pair is known to succeed.
+                                    // pair is known to succeed; a failed pair drops them again.
                                     if (placeMode == 3)
                                     {
                                         Point point = new Point(val1, val2);
@@ -826,6 +825,8 @@ namespace Canal
                     else
                     {
                         tempPath.Clear();
+                        cvData.RemoveRange(cCount1, cvData.Count - cCount1);
+                        cvCount = oCount1;
                         Array.Copy(orgSolves1, isHide, orgSolves1.Length);
                         Array.Copy(orgSolves2, orgHide, orgSolves2.Length);
                         isHide[pts[i].X, pts[i].Y] = -1;

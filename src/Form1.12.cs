@@ -360,25 +360,25 @@ namespace Canal
             for (int k = 0; k < hidePath.Count; k++) {
                 j = hidePath[k].X;
                 i1 = hidePath[k].Y;
-                if (j > 0 && isHide[j - 1, i1] == -1 && pt.IndexOf(new Point(j - 1, i1)) == -1 && currentData[j - 1, i1].Equals(string.Empty)) {
+                if (j > 0 && isHide[j - 1, i1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j - 1, i1)) == -1 && currentData[j - 1, i1].Equals(string.Empty)) {
                     if (k < hideRoute)
                         pt.Add(new Point(j - 1, i1));
                     else
                         pt1.Add(new Point(j - 1, i1));
                 }
-                if (j < gridDimensionX - 1 && isHide[j + 1, i1] == -1 && pt.IndexOf(new Point(j + 1, i1)) == -1 && currentData[j + 1, i1].Equals(string.Empty)) {
+                if (j < gridDimensionX - 1 && isHide[j + 1, i1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j + 1, i1)) == -1 && currentData[j + 1, i1].Equals(string.Empty)) {
                     if (k < hideRoute)
                         pt.Add(new Point(j + 1, i1));
                     else
                         pt1.Add(new Point(j + 1, i1));
                 }
-                if (i1 > 0 && isHide[j, i1 - 1] == -1 && pt.IndexOf(new Point(j, i1 - 1)) == -1 && currentData[j, i1 - 1].Equals(string.Empty)) {
+                if (i1 > 0 && isHide[j, i1 - 1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j, i1 - 1)) == -1 && currentData[j, i1 - 1].Equals(string.Empty)) {
                     if (k < hideRoute)
                         pt.Add(new Point(j, i1 - 1));
                     else
                         pt1.Add(new Point(j, i1 - 1));
                 }
-                if (i1 < gridDimensionY - 1 && isHide[j, i1 + 1] == -1 && pt.IndexOf(new Point(j, i1 + 1)) == -1 && currentData[j, i1 + 1].Equals(string.Empty)) {
+                if (i1 < gridDimensionY - 1 && isHide[j, i1 + 1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j, i1 + 1)) == -1 && currentData[j, i1 + 1].Equals(string.Empty)) {
                     if (k < hideRoute)
                         pt.Add(new Point(j, i1 + 1));
                     else

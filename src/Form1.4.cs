@@ -762,9 +762,9 @@ using Microsoft.Win32;
 					}
 
 					/// <summary>
-					/// Maps an original-grid cell using the flags set by CoordinateRotation. It
-					/// also sets gridDimensionX/Y to the rotated size. For a 180° turn on a 5 by 3
-					/// grid, (4,0) becomes (0,2).
+					/// Maps a cell of the turned board back to the displayed grid, using the flags set by
+					/// CoordinateRotation and the solver's turn. It also sets gridDimensionX/Y to the
+					/// rotated size. For a 180° turn on a 5 by 3 grid, (4,0) becomes (0,2).
 					/// </summary>
 					private Point Transformation(int col, int row)
 					{

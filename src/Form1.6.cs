@@ -274,6 +274,8 @@ namespace Canal {
                             if( doubleRotate ) {
                                 doubleRotate = false;
                             }
+                            gridDimensionX = gridDimensionX0;
+                            gridDimensionY = gridDimensionY0;
                         }
                         if( !IsAllSolved( 0 ) ) {
                             flags0 = false;

@@ -55,6 +55,35 @@ namespace Canal.Tests
 		}
 
 		[Fact]
+		public void RulesStayOnTheBoardAndJoinTwoWaterBlocks()
+		{
+			Driver.Run(d =>
+			{
+				// A 3 at the left edge, with water in the bottom corner and land beside it.
+				PlayTests.EnterPuzzle(d, new[] { "L1W1W", "3WWWW", "LWWWW", "WWWWW", "WWWWW" });
+				var hide = d.Get<int[,]>("isHide");
+				hide[0, 4] = 1;
+				hide[1, 4] = 0;
+				d.Call("IslandCloseToCanal", 0, 1, 3);
+			});
+			Driver.Run(d =>
+			{
+				// All the water but (4, 1), the one cell that joins its two blocks.
+				PlayTests.EnterPuzzle(d, Answer);
+				var hide = d.Get<int[,]>("isHide");
+				for (int i = 0; i < 25; i++)
+				{
+					if (Answer[i / 5][i % 5] == 'W' && i != 9)
+					{
+						hide[i % 5, i / 5] = 1;
+					}
+				}
+				d.Call("AdditionalSolution4");
+				Assert.True(d.Get<bool>("canSolve"));
+			});
+		}
+
+		[Fact]
 		public void NextSolutionKeepsTheBoardReportsOpenCellsAndFlagsAContradiction()
 		{
 			Driver.Run(d =>
