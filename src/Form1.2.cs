@@ -198,6 +198,7 @@ namespace Canal {
 									}
 									
 									if(routePath.Count == routeLength - 1) {
+										routePath.Clear();
 										routePath.Add(new Point(PointX, PointY));
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);
@@ -236,6 +237,7 @@ namespace Canal {
 									}
 									
 									if(routePath.Count == routeLength - 1) {
+										routePath.Clear();
 										routePath.Add(new Point(PointX, PointY));
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);
@@ -274,6 +276,7 @@ namespace Canal {
 									}
 									
 									if(routePath.Count == routeLength - 1) {
+										routePath.Clear();
 										routePath.Add(new Point(PointX, PointY));
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);

@@ -592,8 +592,11 @@ namespace Canal
                 {
                     for (int i = gridDimensionX - 2; i >= 0; i--)
                     {
-                        TODO.Add(new int[3] {i, gridDimensionY-1, 3400 + sizeCanal});
-                        sizeCanal++;
+                        if (isHide[i, gridDimensionY - 1] != 1)
+                        {
+                            TODO.Add(new int[3] {i, gridDimensionY-1, 3400 + sizeCanal});
+                            sizeCanal++;
+                        }
                         if (sizeCanal >= hideSize)
                         {
                             break;
