@@ -820,6 +820,7 @@ namespace Canal
             {
                 routeData.Clear();
                 int orgPlaceMode = placeMode;
+                bool orgAutoMake = autoMake;
                 placeMode = 1;
                 autoMake = false;
                 bool flags = false;
@@ -854,11 +855,12 @@ namespace Canal
                     {
                         if (!saveData)
                         {
-                            // A result of 1 aborts, and placeMode is put back because it was
-                            // forced to 1 above.
+                            // A result of 1 aborts, and placeMode and autoMake are put back
+                            // because they were changed above.
                             if (ConfirmSaveData(1) == 1)
                             {
                                 placeMode = orgPlaceMode;
+                                autoMake = orgAutoMake;
                                 return;
                             }
                         }
@@ -867,6 +869,9 @@ namespace Canal
                     }
                     else
                     {
+                        // Cancel enters no setting mode, so the mode is put back as well.
+                        placeMode = orgPlaceMode;
+                        autoMake = orgAutoMake;
                         SetStatusLabel(1, "");
                         if (button[6].Enabled)
                         {

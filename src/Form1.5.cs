@@ -592,9 +592,9 @@ namespace Canal
                     else if (!tryUndo && tryRedo)
                     {
                         if (i <= redoCount)
-                            cvData.Insert(i, new int[] { x, y, cvData[i][2], cvData[i][3], cvData[i][4] });
+                            cvData.Insert(i, new int[] { x, y, -1, cvData[i][2], cvData[i][4] });
                         else
-                            cvData.Insert(i, new int[] { x, y, cvData[i][3], cvData[i][2], cvData[i][4] });
+                            cvData.Insert(i, new int[] { x, y, -1, cvData[i][3], cvData[i][4] });
                         cvData.RemoveAt(i + 1);
                     }
                 }

@@ -33,6 +33,11 @@ namespace Canal.Tests
 			Driver.Run(d =>
 			{
 				EnterPuzzle(d);
+				// Cancel on the offer to reuse the puzzle leaves it in solving mode.
+				d.Answer = System.Windows.Forms.DialogResult.Cancel;
+				d.Click(1);
+				d.Answer = System.Windows.Forms.DialogResult.OK;
+				Assert.Contains("現在のパズルを利用しますか？", d.Dialogs);
 				Assert.Equal(3, Form1.placeMode);
 				Assert.Equal("3", d.Cells[16].Text);
 				Assert.True(d.Button(4).Enabled);
@@ -108,6 +113,9 @@ namespace Canal.Tests
 				Assert.Equal(Form1.backColor, d.Cells[3].BackColor);
 				d.Click(6);
 				Assert.All(d.Cells, c => Assert.Equal(Color.Transparent, c.BackColor));
+				// Undo after a clear brings back the last step, also when redo came before it.
+				d.Click(7);
+				Assert.Equal(Form1.backColor, d.Cells[3].BackColor);
 			});
 		}
 	}
