@@ -513,7 +513,7 @@ namespace Canal
 
                     // Files are read and written as Shift_JIS, matching ExportData.
                     string text = encoding.GetString(array2);
-                    text.Trim();
+                    text = text.Trim();
 
                     string[] array3 = text.Split('\n');
                     string text2 = array3[0];
@@ -555,6 +555,7 @@ namespace Canal
                         gr = Graphics.FromImage(bitmap);
                         gr.Clear(Color.Transparent);
                         DrawCanvas1(gr, PointF.Empty);
+                        canvas.Image?.Dispose();
                         canvas.Image = bitmap;
                         lastFile = str;
                         List<string[]> list3 = new List<string[]>();
@@ -704,6 +705,7 @@ namespace Canal
                 gr = Graphics.FromImage(bitmap);
                 gr.Clear(Color.Transparent);
                 DrawCanvas1(gr, PointF.Empty);
+                canvas.Image?.Dispose();
                 canvas.Image = bitmap;
             }
             openFileDialog.Dispose();
@@ -780,7 +782,7 @@ namespace Canal
             {
                 fileName = string.Empty;
             }
-            // Returns false only when no file name was chosen.
+            // Returns false when no file name was chosen or the file could not be written.
             bool result;
             if (fileName.Equals(string.Empty))
             {
@@ -825,25 +827,28 @@ namespace Canal
                         catch (Exception)
                         {
                             MessageBox.Show("書き込みに失敗しました");
+                            return false;
                         }
                     }
                     finally
                     {
                         gZipStream.Close();
                         fileStream.Close();
-                        saveData = true;
-                        if (保存ToolStripMenuItem.Enabled)
-                        {
-                            保存ToolStripMenuItem.Enabled = false;
-                        }
-                        if (toolStripButton[1].Enabled)
-                        {
-                            toolStripButton[1].Enabled = false;
-                        }
                     }
                 }
                 catch (Exception)
                 {
+                    MessageBox.Show("書き込みに失敗しました");
+                    return false;
+                }
+                saveData = true;
+                if (保存ToolStripMenuItem.Enabled)
+                {
+                    保存ToolStripMenuItem.Enabled = false;
+                }
+                if (toolStripButton[1].Enabled)
+                {
+                    toolStripButton[1].Enabled = false;
                 }
                 result = true;
             }
@@ -917,6 +922,8 @@ namespace Canal
             {
                 previewDlg.Document = printDocument;
                 previewDlg.ShowDialog();
+                previewDlg.Dispose();
+                printDocument.Dispose();
                 return;
             }
             if (flags == 1)
@@ -936,6 +943,8 @@ namespace Canal
                 {
                     printDocument.Print();
                 }
+                printDlg.Dispose();
+                printDocument.Dispose();
             }
         }
 

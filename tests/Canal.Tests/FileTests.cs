@@ -46,6 +46,14 @@ namespace Canal.Tests
 				Driver.Pump(200);
 				Assert.Contains("現在のパズルは破棄されます\nデータを保存しますか？", d.Dialogs);
 				Assert.True(d.Form.Visible);
+				// A save that cannot be written says so and keeps the window and the puzzle.
+				d.Answer = System.Windows.Forms.DialogResult.Yes;
+				d.FileName = "/proc/canal.dat";
+				d.ToolButton(8).PerformClick();
+				Driver.Pump(500);
+				Assert.Contains("書き込みに失敗しました", d.Dialogs);
+				Assert.True(d.Form.Visible);
+				Assert.False(Form1.saveData);
 			});
 		}
 
