@@ -965,13 +965,13 @@ namespace Canal
                 {
                     for (int j = 1; j < gridDimensionY; j++)
                     {
-                        gr.DrawLine(new Pen(SystemColors.WindowFrame), po.X, po.Y + j * (int)cellSize + 1, po.X + (int)(gridDimensionX * cellSize) - 1, po.Y + j * (int)cellSize + 1);
+                        gr.DrawLine(SystemPens.WindowFrame, po.X, po.Y + j * (int)cellSize + 1, po.X + (int)(gridDimensionX * cellSize) - 1, po.Y + j * (int)cellSize + 1);
                     }
                     for (int i = 1; i < gridDimensionX; i++)
                     {
-                        gr.DrawLine(new Pen(SystemColors.WindowFrame), po.X + i * (int)cellSize + 1, po.Y + 1, po.X + i * (int)cellSize + 1, po.Y + (int)(gridDimensionY * cellSize));
+                        gr.DrawLine(SystemPens.WindowFrame, po.X + i * (int)cellSize + 1, po.Y + 1, po.X + i * (int)cellSize + 1, po.Y + (int)(gridDimensionY * cellSize));
                     }
-                    gr.DrawRectangle(new Pen(SystemColors.WindowText, 2), new Rectangle((int)po.X + 1, (int)po.Y + 1, (int)cellSize * gridDimensionX, (int)cellSize * gridDimensionY));
+                    using (Pen pen = new Pen(SystemColors.WindowText, 2)) gr.DrawRectangle(pen, new Rectangle((int)po.X + 1, (int)po.Y + 1, (int)cellSize * gridDimensionX, (int)cellSize * gridDimensionY));
                 }
                 else
                 {
@@ -987,20 +987,20 @@ namespace Canal
                             // Transparent cells are left unfilled.
                             if (!textBox[seq].BackColor.Equals(Color.Transparent))
                             {
-                                gr.FillRectangle(new SolidBrush(textBox[seq].BackColor), (int)po.X + i * (int)cellSize, (int)po.Y + j * (int)cellSize, (int)cellSize, (int)cellSize);
+                                using (SolidBrush brush = new SolidBrush(textBox[seq].BackColor)) gr.FillRectangle(brush, (int)po.X + i * (int)cellSize, (int)po.Y + j * (int)cellSize, (int)cellSize, (int)cellSize);
                             }
-                            gr.DrawString(textBox[seq].Text, textBox[0].Font, new SolidBrush(textBox[seq].ForeColor), new PointF(po.X + i * (int)cellSize + ((int)cellSize - boxSize.Width) / 2 + 1, po.Y + j * (int)cellSize + ((int)cellSize - boxSize.Height) / 2 + 3));
+                            using (SolidBrush brush = new SolidBrush(textBox[seq].ForeColor)) gr.DrawString(textBox[seq].Text, textBox[0].Font, brush, new PointF(po.X + i * (int)cellSize + ((int)cellSize - boxSize.Width) / 2 + 1, po.Y + j * (int)cellSize + ((int)cellSize - boxSize.Height) / 2 + 3));
                         }
                     }
                     for (int j = 1; j < gridDimensionY; j++)
                     {
-                        gr.DrawLine(new Pen(SystemColors.WindowFrame), po.X, po.Y + j * (int)cellSize, po.X + (int)(gridDimensionX * cellSize), po.Y + j * (int)cellSize);
+                        gr.DrawLine(SystemPens.WindowFrame, po.X, po.Y + j * (int)cellSize, po.X + (int)(gridDimensionX * cellSize), po.Y + j * (int)cellSize);
                     }
                     for (int i = 1; i < gridDimensionX; i++)
                     {
-                        gr.DrawLine(new Pen(SystemColors.WindowFrame), po.X + i * (int)cellSize, po.Y, po.X + i * (int)cellSize, po.Y + (int)(gridDimensionY * cellSize));
+                        gr.DrawLine(SystemPens.WindowFrame, po.X + i * (int)cellSize, po.Y, po.X + i * (int)cellSize, po.Y + (int)(gridDimensionY * cellSize));
                     }
-                    gr.DrawRectangle(new Pen(SystemColors.WindowText, 2), new Rectangle((int)po.X, (int)po.Y, (int)cellSize * gridDimensionX, (int)cellSize * gridDimensionY));
+                    using (Pen pen = new Pen(SystemColors.WindowText, 2)) gr.DrawRectangle(pen, new Rectangle((int)po.X, (int)po.Y, (int)cellSize * gridDimensionX, (int)cellSize * gridDimensionY));
                 }
             }
             catch (ArgumentException) { }

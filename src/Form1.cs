@@ -373,7 +373,7 @@ namespace Canal
 			// Gaps between buttons are 30% of button 11's width, and each row sits 1.3 button
 			// heights below the last.
 			double num7 = 0.3 * num6;
-			num6 = (double)button[7].Width + (double)button[8].Width + (double)button[9].Width + (double)button[10].Width + 2.0 * num7;
+			num6 = (double)button[7].Width + (double)button[8].Width + (double)button[9].Width + (double)button[10].Width + 3.0 * num7;
 			button[7].Location = new Point((int)((formWidth - num6) * 0.5), (int)num5);
 			for (int j = 8; j < 11; j++)
 			{
@@ -507,6 +507,7 @@ namespace Canal
 				{
 					return;
 				}
+				optionDlg.Dispose();
 				optionDlg = new OptionDlg(this);
 				AddOwnedForm(optionDlg);
 				optionDlg.ShowDialog();
