@@ -344,8 +344,10 @@ namespace Canal
         {
             if (action)
             {
-                // Both counters are zeroed on every enable, even if the timer is already running.
+                // Both counters are zeroed on every enable, even if the timer is already running,
+                // and skipNext, which timeCount2 sets while solving, goes with them.
                 timeCount2 = (timeCount1 = 0);
+                skipNext = false;
                 SetStatusLabel(2, "00:00:00");
                 if (!timer1.Enabled)
                 {

@@ -42,6 +42,8 @@ namespace Canal.Tests
 			Driver.Run(d =>
 			{
 				PlayTests.EnterPuzzle(d, Answer);
+				// The clock runs past the solver's time limit before the first step.
+				Driver.Pump(10500);
 				int steps = 0;
 				for (; d.Button(4).Enabled && steps < 25; steps++)
 				{
