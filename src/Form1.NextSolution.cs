@@ -150,14 +150,7 @@ namespace Canal
                             broken = true;
                         owner[cells[i].X, cells[i].Y] = numPoints.Count;
                         reach[cells[i].X, cells[i].Y] = true;
-                        foreach (Point pt in CanHidePath1(cells[i]))
-                        {
-                            if (exits.IndexOf(pt) == -1)
-                            {
-                                exits.Add(pt);
-                                exitDirs.Add(pt.X < cells[i].X ? 0 : pt.X > cells[i].X ? 1 : pt.Y < cells[i].Y ? 2 : 3);
-                            }
-                        }
+                        AddExits(cells[i], exits, exitDirs);
                     }
                     if (cells.Count > value || (cells.Count < value && exits.Count == 0))
                     {
@@ -203,14 +196,7 @@ namespace Canal
                         seen[j, k] = true;
                         if (j < gridDimensionX - 1 && k < gridDimensionY - 1 && isHide[j + 1, k] == 1 && isHide[j, k + 1] == 1 && isHide[j + 1, k + 1] == 1)
                             broken = true;
-                        foreach (Point pt in CanHidePath1(cells[i]))
-                        {
-                            if (exits.IndexOf(pt) == -1)
-                            {
-                                exits.Add(pt);
-                                exitDirs.Add(pt.X < j ? 0 : pt.X > j ? 1 : pt.Y < k ? 2 : 3);
-                            }
-                        }
+                        AddExits(cells[i], exits, exitDirs);
                     }
                     if (exits.Count == 0 && cells.Count != hideSize)
                     {
@@ -352,6 +338,22 @@ namespace Canal
                     broken = true;
             }
             return hideList;
+        }
+
+        /// <summary>
+        /// Adds each undecided neighbour of cell (CanHidePath1) that exits does not hold yet, and
+        /// to exitDirs the side it lies on: 0 left, 1 right, 2 up, 3 down.
+        /// </summary>
+        private void AddExits(Point cell, List<Point> exits, List<int> exitDirs)
+        {
+            foreach (Point pt in CanHidePath1(cell))
+            {
+                if (exits.IndexOf(pt) == -1)
+                {
+                    exits.Add(pt);
+                    exitDirs.Add(pt.X < cell.X ? 0 : pt.X > cell.X ? 1 : pt.Y < cell.Y ? 2 : 3);
+                }
+            }
         }
 
         /// <summary>
