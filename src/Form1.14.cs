@@ -48,15 +48,15 @@ namespace Canal
                 // not offered a save.
                 if (placeMode != 0 && placeMode != 2 && !saveData)
                 {
-                    int num = ConfirmSaveData(0);
-                    if (num == 0)
+                    int answer = ConfirmSaveData(0);
+                    if (answer == 0)
                     {
                         if (!ExportData())
                         {
                             exit = false;
                         }
                     }
-                    else if (num == 2)
+                    else if (answer == 2)
                     {
                         exit = false;
                     }
@@ -102,23 +102,23 @@ namespace Canal
                         isHide = new int[maxDim, maxDim];
                         orgHide = new int[maxDim, maxDim];
                         currentData = new string[maxDim, maxDim];
-                        for (int m = 0; m < gridDimensionY; m++)
+                        for (int j = 0; j < gridDimensionY; j++)
                         {
-                            for (int l = 0; l < gridDimensionX; l++)
+                            for (int i = 0; i < gridDimensionX; i++)
                             {
-                                if (textBox[l + m * gridDimensionX].BackColor.Equals(Color.Transparent))
+                                if (textBox[i + j * gridDimensionX].BackColor.Equals(Color.Transparent))
                                 {
-                                    isHide[l, m] = (orgHide[l, m] = -1);
+                                    isHide[i, j] = (orgHide[i, j] = -1);
                                 }
-                                else if (textBox[l + m * gridDimensionX].BackColor.Equals(lineColor))
+                                else if (textBox[i + j * gridDimensionX].BackColor.Equals(lineColor))
                                 {
-                                    isHide[l, m] = (orgHide[l, m] = 0);
+                                    isHide[i, j] = (orgHide[i, j] = 0);
                                 }
                                 else
                                 {
-                                    isHide[l, m] = (orgHide[l, m] = 1);
+                                    isHide[i, j] = (orgHide[i, j] = 1);
                                 }
-                                currentData[l, m] = textBox[l + m * gridDimensionX].Text;
+                                currentData[i, j] = textBox[i + j * gridDimensionX].Text;
                             }
                         }
                     }
@@ -131,39 +131,39 @@ namespace Canal
                 EnableTimer1(false);
                 SetStatusLabel(1, "");
                 buttonEnabled.Clear();
-                for (int n = 0; n < button.Length; n++)
+                for (int i = 0; i < button.Length; i++)
                 {
                     // && binds tighter than ||. Buttons 0–2 and 10 are always enabled, and 4 and 5
                     // only outside modes 0 and 2. Buttons 6–8 are enabled only in mode 3: 6 when
                     // some cell is coloured, 7 when undoCount is above zero, and 8 when undoCount
                     // differs from cvData.Count.
-                    if ((n == 4 || n == 5) && placeMode != 0 && placeMode != 2
-                        || n >= 6 && n <= 8 && placeMode == 3
-                        && (n == 6 && !textBox.All(c => c.BackColor.Equals(Color.Transparent))
-                        || n == 7 && undoCount > 0
-                        || n == 8 && !(undoCount >= 0 && undoCount == cvData.Count))
-                        || n < 3 || n == 10)
+                    if ((i == 4 || i == 5) && placeMode != 0 && placeMode != 2
+                        || i >= 6 && i <= 8 && placeMode == 3
+                        && (i == 6 && !textBox.All(c => c.BackColor.Equals(Color.Transparent))
+                        || i == 7 && undoCount > 0
+                        || i == 8 && !(undoCount >= 0 && undoCount == cvData.Count))
+                        || i < 3 || i == 10)
                     {
-                        buttonEnabled.Add(n);
+                        buttonEnabled.Add(i);
                     }
                 }
                 EnableButtons();
                 保存ToolStripMenuItem.Enabled = !saveData;
                 // Toolbar button 1 follows the save state, as the save menu item does; button 6 is
                 // always disabled here.
-                for (int num3 = 0; num3 < toolStripButton.Length; num3++)
+                for (int i = 0; i < toolStripButton.Length; i++)
                 {
-                    if (num3 == 1)
+                    if (i == 1)
                     {
-                        toolStripButton[num3].Enabled = !saveData;
+                        toolStripButton[i].Enabled = !saveData;
                     }
-                    else if (num3 == 6)
+                    else if (i == 6)
                     {
-                        toolStripButton[num3].Enabled = false;
+                        toolStripButton[i].Enabled = false;
                     }
                     else
                     {
-                        toolStripButton[num3].Enabled = true;
+                        toolStripButton[i].Enabled = true;
                     }
                 }
                 // Modes 1 and 4 fall back to mode 3 after stopping.
@@ -194,7 +194,7 @@ namespace Canal
             try
             {
                 currentIndex = -1;
-                bool flag = false;
+                bool found = false;
                 // Pick the first cell in row-major order that is unrevealed (isHide -1) in mode 3,
                 // or empty in other modes. Fall back to cell 0 when none is found.
                 for (int j = 0; j < gridDimensionY; j++)
@@ -206,20 +206,20 @@ namespace Canal
                             if (isHide[i, j] == -1)
                             {
                                 currentIndex = i + j * gridDimensionX;
-                                flag = true;
+                                found = true;
                             }
                         }
                         else if (currentData[i, j].Equals(string.Empty))
                         {
                             currentIndex = i + j * gridDimensionX;
-                            flag = true;
+                            found = true;
                         }
-                        if (flag)
+                        if (found)
                         {
                             break;
                         }
                     }
-                    if (flag)
+                    if (found)
                     {
                         break;
                     }
@@ -281,17 +281,17 @@ namespace Canal
             // as "01:01:01". Hours do not wrap, so they can exceed two digits.
             if (timeCount1 % 4 == 0)
             {
-                int[] array = new int[3];
-                array[0] = (timeCount1 / 4) % 60;
-                array[1] = (timeCount1 / 4 / 60) % 60;
-                array[2] = timeCount1 / 4 / 60 / 60;
-                string[] array2 = new string[4];
+                int[] time = new int[3];
+                time[0] = (timeCount1 / 4) % 60;
+                time[1] = (timeCount1 / 4 / 60) % 60;
+                time[2] = timeCount1 / 4 / 60 / 60;
+                string[] timeText = new string[4];
                 for (int i = 0; i < 3; i++)
                 {
-                    array2[i] = ((array[i] < 10) ? ("0" + array[i]) : array[i].ToString());
+                    timeText[i] = ((time[i] < 10) ? ("0" + time[i]) : time[i].ToString());
                 }
-                array2[3] = string.Format("{0}:{1}:{2}", array2[2], array2[1], array2[0]);
-                SetStatusLabel(2, array2[3]);
+                timeText[3] = string.Format("{0}:{1}:{2}", timeText[2], timeText[1], timeText[0]);
+                SetStatusLabel(2, timeText[3]);
             }
             if (placeMode == 0 || placeMode == 2)
             {
@@ -325,16 +325,16 @@ namespace Canal
         }
 
         /// <summary>
-        /// Enables the buttons with an index below b1, plus button 10; all others are disabled.
+        /// Enables the buttons with an index below limit, plus button 10; all others are disabled.
         /// </summary>
-        public void ButtonStatus(int b1)
+        public void ButtonStatus(int limit)
         {
             buttonEnabled.Clear();
-            for (int k = 0; k < button.Length; k++)
+            for (int i = 0; i < button.Length; i++)
             {
-                if (k < b1 || k == 10)
+                if (i < limit || i == 10)
                 {
-                    buttonEnabled.Add(k);
+                    buttonEnabled.Add(i);
                 }
             }
             EnableButtons();
@@ -432,12 +432,12 @@ namespace Canal
             // continues without saving.
             if (!saveData)
             {
-                int num = ConfirmSaveData(0);
-                if (num == 0 && !ExportData())
+                int answer = ConfirmSaveData(0);
+                if (answer == 0 && !ExportData())
                 {
                     return;
                 }
-                if (num == 2)
+                if (answer == 2)
                 {
                     return;
                 }
@@ -447,109 +447,103 @@ namespace Canal
                 Title = "データ読込",
                 FileName = "",
                 Filter = "dat ファイル (*.dat)|*.dat|すべてのファイル (*.*)|*.*",
-                InitialDirectory = currentDirectry
+                InitialDirectory = currentDirectory
             };
-            string str;
+            string fileName;
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                str = openFileDialog.FileName;
+                fileName = openFileDialog.FileName;
             }
             else
             {
-                str = string.Empty;
+                fileName = string.Empty;
             }
-            if (str.Equals(string.Empty))
+            if (fileName.Equals(string.Empty))
             {
                 return;
             }
-            currentDirectry = Path.GetDirectoryName(str);
+            currentDirectory = Path.GetDirectoryName(fileName);
             try
             {
-                bool flag = false;
-                List<string> list = new List<string>();
+                bool stop = false;
+                List<string> dataLines = new List<string>();
 
                 Encoding encoding = Encoding.GetEncoding("Shift_JIS");
 
                 FileStream fs = new FileStream(
-                    str,
+                    fileName,
                     FileMode.Open,
                     FileAccess.Read,    //　読み取りアクセス.
                     FileShare.Read);    //　読み取りアクセスを許可.
-                byte[] array = new byte[fs.Length];
-                int num2 = fs.Read(array, 0, array.Length);
+                byte[] fileBytes = new byte[fs.Length];
+                int readCount = fs.Read(fileBytes, 0, fileBytes.Length);
                 fs.Close();
                 // A short read leaves the table untouched and only reports the failure.
-                if (num2 != array.Length)
+                if (readCount != fileBytes.Length)
                 {
                     SetStatusLabel(1, "読み込みに失敗しました");
                 }
                 else
                 {
                     ClearTableModification();
-                    MemoryStream input = new MemoryStream(array);
+                    MemoryStream input = new MemoryStream(fileBytes);
                     GZipStream decomp = new GZipStream(input, CompressionMode.Decompress);
-                    int num;
-                    List<int> list2 = new List<int>();
+                    List<int> bytes = new List<int>();
                     // Decompress byte by byte until ReadByte returns -1 at the end of the stream.
-                    num = decomp.ReadByte();
-                    if (num >= 0)
+                    int b = decomp.ReadByte();
+                    if (b >= 0)
                     {
-                        list2.Add(num);
+                        bytes.Add(b);
                     }
                     while (true)
                     {
-                        num = decomp.ReadByte();
-                        if (num < 0)
+                        b = decomp.ReadByte();
+                        if (b < 0)
                         {
                             break;
                         }
-                        list2.Add(num);
+                        bytes.Add(b);
                     }
-                    byte[] array2 = new byte[list2.Count];
-                    for (int i = 0; i < list2.Count; i++)
+                    byte[] decompressed = new byte[bytes.Count];
+                    for (int i = 0; i < bytes.Count; i++)
                     {
-                        array2.SetValue((byte)list2[i], i);
+                        decompressed.SetValue((byte)bytes[i], i);
                     }
                     decomp.Close();
                     input.Close();
 
                     // Files are read and written as Shift_JIS, matching ExportData.
-                    string text = encoding.GetString(array2);
+                    string text = encoding.GetString(decompressed);
                     text = text.Trim();
 
-                    string[] array3 = text.Split('\n');
-                    string text2 = array3[0];
-                    if (text2.IndexOf("#MakeCanal Data") == 0)
+                    string[] lines = text.Split('\n');
+                    string line = lines[0];
+                    if (line.IndexOf("#MakeCanal Data") == 0)
                     {
                         // Reads the text between the first '(' and the first ')'. "#MakeCanal
                         // Data(7x5)#" gives 7 columns and 5 rows. A failed int.Parse goes to the
                         // catch below.
-                        string[] array4 = text2.Substring(text2.IndexOf('(') + 1,
-                                                text2.IndexOf(')') - text2.IndexOf('(') - 1).Split('x');
-                        int gridSizeX = int.Parse(array4[0]);
-                        int gridSizeY = int.Parse(array4[1]);
+                        string[] size = line.Substring(line.IndexOf('(') + 1,
+                                                line.IndexOf(')') - line.IndexOf('(') - 1).Split('x');
+                        int gridSizeX = int.Parse(size[0]);
+                        int gridSizeY = int.Parse(size[1]);
                         // Resize only when the stored size differs from the base grid size.
                         if (gridSizeX != gridDimensionX0 || gridSizeY != gridDimensionY0)
                         {
                             canvas.Visible = false;
                             ResizeGridDimension(gridSizeX, gridSizeY);
                         }
-                        for (int j = 1; j < array3.Length; j++)
+                        for (int j = 1; j < lines.Length; j++)
                         {
-                            list.Add(array3[j]);
+                            dataLines.Add(lines[j]);
                         }
                     }
                     else
                     {
-                        flag = true;
-                        text = string.Empty;
-                        if (text2.IndexOf("#MakeCanal Data") != 0)
-                        {
-                            text = "データを読み込めません";
-                        }
-                        MessageBox.Show(text);
+                        stop = true;
+                        MessageBox.Show("データを読み込めません");
                     }
-                    if (!flag)
+                    if (!stop)
                     {
                         ResetNumberTable();
                         ClearTableModification();
@@ -559,52 +553,42 @@ namespace Canal
                         DrawCanvas1(gr, PointF.Empty);
                         canvas.Image?.Dispose();
                         canvas.Image = bitmap;
-                        lastFile = str;
-                        List<string[]> list3 = new List<string[]>();
+                        lastFile = fileName;
+                        List<string[]> data = new List<string[]>();
                         // Only the first five data lines are read. Substring(5) drops the
                         // five-character "Dat1:" or "Dat2:" prefix that ExportData writes; a line
                         // shorter than five characters throws and lands in the catch below.
-                        for (int j = 0; j < list.Count; j++)
+                        for (int j = 0; j < dataLines.Count; j++)
                         {
                             if (j > 4)
                             {
                                 break;
                             }
-                            text2 = list[j].Substring(5);
-                            string[] array4 = new string[gridDimensionX * gridDimensionY];
-                            array4 = text2.Split(',');
-                            list3.Add(array4);
+                            data.Add(dataLines[j].Substring(5).Split(','));
                         }
                         placeMode = 4;
                         cvMode = 1;
-                        for (int j = 0; j < list3[0].Length; j++)
+                        for (int j = 0; j < data[0].Length; j++)
                         {
                             currentIndex = j;
-                            Label label = textBox[j];
-                            string text3;
                             // Values are laid out row-major: with gridDimensionX 7, index 10 goes
                             // to column 3, row 1.
-                            currentData[j % gridDimensionX, j / gridDimensionX] = (text3 = list3[0][j]);
-                            label.Text = text3;
+                            currentData[j % gridDimensionX, j / gridDimensionX] = data[0][j];
+                            textBox[j].Text = data[0][j];
                         }
                         // Hidden flags are read only when there are exactly two data lines.
                         // ExportData writes Dat2 without a trailing newline, so its files split
                         // into exactly two.
-                        if (list3.Count == 2)
+                        if (data.Count == 2)
                         {
-                            for (int j = 0; j < list3[1].Length; j++)
+                            for (int j = 0; j < data[1].Length; j++)
                             {
-                                int num3 = j % gridDimensionX;
-                                int num4 = j / gridDimensionX;
-                                int[,] hide0 = orgHide0;
-                                int column = num3;
-                                int row = num4;
-                                int num5;
-                                orgHide00[num3, num4] = (num5 = int.Parse(list3[1][j]));
-                                hide0[column, row] = num5;
+                                int column = j % gridDimensionX;
+                                int row = j / gridDimensionX;
+                                orgHide0[column, row] = (orgHide00[column, row] = int.Parse(data[1][j]));
                             }
                         }
-                        list3.Clear();
+                        data.Clear();
                         hideSize = 0;
                         for (int j = 0; j < gridDimensionY; j++)
                         {
@@ -612,38 +596,37 @@ namespace Canal
                             {
                                 if (!currentData[i, j].Equals(string.Empty))
                                 {
-                                    int num6;
-                                    num6 = int.Parse(currentData[i, j]);
-                                    hideSize += num6;
+                                    int value = int.Parse(currentData[i, j]);
+                                    hideSize += value;
                                     // Look for the first numbered cell, in row-major order, whose
                                     // value is not repeated at any of its three matching
                                     // positions: a quarter turn either way and a half turn. The
                                     // bounds tests keep those positions inside non-square grids.
                                     // The cell's column, row and value go to orgData, and setting
-                                    // flag ends the search.
-                                    if (!flag && gridDimensionY - 1 - j < gridDimensionX && i < gridDimensionY)
+                                    // stop ends the search.
+                                    if (!stop && gridDimensionY - 1 - j < gridDimensionX && i < gridDimensionY)
                                     {
                                         if (currentData[gridDimensionY - 1 - j, i].Equals(string.Empty) ||
                                             !currentData[gridDimensionY - 1 - j, i].Equals(string.Empty) &&
-                                            int.Parse(currentData[gridDimensionY - 1 - j, i]) != num6)
+                                            int.Parse(currentData[gridDimensionY - 1 - j, i]) != value)
                                         {
                                             if (j < gridDimensionX && gridDimensionX - 1 - i < gridDimensionY)
                                             {
                                                 if (currentData[j, gridDimensionX - 1 - i].Equals(string.Empty) ||
                                                     !currentData[j, gridDimensionX - 1 - i].Equals(string.Empty) &&
-                                                    int.Parse(currentData[j, gridDimensionX - 1 - i]) != num6)
+                                                    int.Parse(currentData[j, gridDimensionX - 1 - i]) != value)
                                                 {
                                                     if (currentData[gridDimensionX - 1 - i, gridDimensionY - 1 - j].Equals(string.Empty) ||
                                                         !currentData[gridDimensionX - 1 - i, gridDimensionY - 1 - j].Equals(string.Empty) &&
-                                                        int.Parse(currentData[gridDimensionX - 1 - i, gridDimensionY - 1 - j]) != num6)
+                                                        int.Parse(currentData[gridDimensionX - 1 - i, gridDimensionY - 1 - j]) != value)
                                                     {
                                                         orgData = new int[]
                                                         {
                                                             i,
                                                             j,
-                                                            num6
+                                                            value
                                                         };
-                                                        flag = true;
+                                                        stop = true;
                                                     }
                                                 }
                                             }
@@ -670,20 +653,20 @@ namespace Canal
                         // enabled.
                         buttonEnabled.Add(9);
                         EnableButtons();
-                        for (int num7 = 0; num7 < toolStripButton.Length; num7++)
+                        for (int i = 0; i < toolStripButton.Length; i++)
                         {
-                            if (num7 >= 6)
+                            if (i >= 6)
                             {
-                                toolStripButton[num7].Enabled = true;
+                                toolStripButton[i].Enabled = true;
                             }
                             else
                             {
-                                toolStripButton[num7].Enabled = false;
+                                toolStripButton[i].Enabled = false;
                             }
                         }
                         FollowInputData();
                     }
-                    list.Clear();
+                    dataLines.Clear();
                 }
             }
             catch (Exception ex)
@@ -773,8 +756,8 @@ namespace Canal
                 FileName = Path.GetFileName(lastFile)
             };
             // Creates the start folder if it does not exist yet.
-            Directory.CreateDirectory(currentDirectry);
-            saveFileDialog.InitialDirectory = currentDirectry;
+            Directory.CreateDirectory(currentDirectory);
+            saveFileDialog.InitialDirectory = currentDirectory;
             string fileName;
             if (saveFileDialog.ShowDialog().Equals(DialogResult.OK))
             {
@@ -792,7 +775,7 @@ namespace Canal
             }
             else
             {
-                currentDirectry = Path.GetDirectoryName(fileName);
+                currentDirectory = Path.GetDirectoryName(fileName);
                 Encoding encoding = Encoding.GetEncoding("Shift_JIS");
                 try
                 {
@@ -805,22 +788,22 @@ namespace Canal
                     {
                         try
                         {
-                            string text2 = "Dat1:";
-                            string text3 = "Dat2:";
+                            string clues = "Dat1:";
+                            string states = "Dat2:";
                             for (int j = 0; j < gridDimensionY0; j++)
                             {
                                 for (int i = 0; i < gridDimensionX0; i++)
                                 {
-                                    text2 = text2 + textBox[i + j * gridDimensionX0].Text + ",";
-                                    text3 = text3 + orgHide[i, j] + ",";
+                                    clues = clues + textBox[i + j * gridDimensionX0].Text + ",";
+                                    states = states + orgHide[i, j] + ",";
                                 }
                             }
                             // Strip the trailing comma from each list. Dat2 gets no newline, so
                             // the file ends with its last value.
-                            text2 = text2.Substring(0, text2.Length - 1) + "\n";
-                            text3 = text3.Substring(0, text3.Length - 1);
-                            text += text2;
-                            text += text3;
+                            clues = clues.Substring(0, clues.Length - 1) + "\n";
+                            states = states.Substring(0, states.Length - 1);
+                            text += clues;
+                            text += states;
                             
                             byte[] bytes = encoding.GetBytes(text);
                             gZipStream.Write(bytes, 0, bytes.Length);
@@ -883,19 +866,12 @@ namespace Canal
             pageSetupDialog.PageSettings.Margins.Bottom = bottomMargin;
             if (pageSetupDialog.ShowDialog().Equals(DialogResult.OK))
             {
-                PageSetupDialog pageSetupDialog2 = pageSetupDialog;
-                object[] pageSettings = new object[]
-                {
-                    pageSetupDialog2.PageSettings.Margins,
-                    pageSetupDialog2.PageSettings.PaperSize,
-                    pageSetupDialog2.PageSettings.Landscape
-                };
-                leftMargin = ((Margins)pageSettings.GetValue(0)).Left;
-                rightMargin = ((Margins)pageSettings.GetValue(0)).Right;
-                topMargin = ((Margins)pageSettings.GetValue(0)).Top;
-                bottomMargin = ((Margins)pageSettings.GetValue(0)).Bottom;
-                paperSize = (PaperSize)pageSettings.GetValue(1);
-                landScape = (bool)pageSettings.GetValue(2);
+                leftMargin = pageSetupDialog.PageSettings.Margins.Left;
+                rightMargin = pageSetupDialog.PageSettings.Margins.Right;
+                topMargin = pageSetupDialog.PageSettings.Margins.Top;
+                bottomMargin = pageSetupDialog.PageSettings.Margins.Bottom;
+                paperSize = pageSetupDialog.PageSettings.PaperSize;
+                landScape = pageSetupDialog.PageSettings.Landscape;
             }
         }
 
@@ -904,7 +880,7 @@ namespace Canal
             if (flags == 0)
             {
                 previewDlg = new PrintPreviewDialog();
-                previewDlg.ClientSize = new Size((int)(formWidth), (int)(formHeight));
+                previewDlg.ClientSize = new Size((int)formWidth, (int)formHeight);
             }
             else if (flags == 1)
             {
@@ -913,7 +889,6 @@ namespace Canal
             PrintDocument printDocument = new PrintDocument();
             // Stored margins are divided by 2.54 and truncated: 100 becomes 39.
             printDocument.DefaultPageSettings.Margins.Left = (int)(leftMargin / 2.54);
-            printDocument.DefaultPageSettings.Margins.Right = (int)(rightMargin / 2.54);
             printDocument.DefaultPageSettings.Margins.Right = (int)(rightMargin / 2.54);
             printDocument.DefaultPageSettings.Margins.Top = (int)(topMargin / 2.54);
             printDocument.DefaultPageSettings.Margins.Bottom = (int)(bottomMargin / 2.54);

@@ -125,7 +125,7 @@ namespace Canal
 
 		private string lastFile;
 
-		private string currentDirectry;
+		private string currentDirectory;
 
 		private string[,] currentData;
 
@@ -238,7 +238,7 @@ namespace Canal
 			mouseMove = (ctrlDown = (quitProcess = (skipNext = (backRotate = (tryUndo = (tryRedo = (autoMake = (foreRotate = (doubleRotate = (textChanged = (addSolve = (canSolve = (quitSolve = false)))))))))))));
 			saveData = true;
 			string[] commandLineArgs = Environment.GetCommandLineArgs();
-			currentDirectry = System.IO.Path.GetDirectoryName(commandLineArgs[0]) + "\\data";
+			currentDirectory = System.IO.Path.GetDirectoryName(commandLineArgs[0]) + "\\data";
 			paperSize = new PaperSize("A4", 827, 1169);
 			prevData = string.Empty;
 			backColor0 = SystemColors.HotTrack;
@@ -247,12 +247,12 @@ namespace Canal
 			highlightColor0 = SystemColors.GradientActiveCaption;
 			// These unboxing casts throw if a setting is missing or of another type. The stored
 			// size replaces the 9x9 default set above.
-			saveParameter = (bool)global::Canal.Properties.Settings.Default["SaveParameter"];
-			gridDimensionX = (gridDimensionX0 = ((Point)global::Canal.Properties.Settings.Default["GridDimension"]).X);
-			gridDimensionY = (gridDimensionY0 = ((Point)global::Canal.Properties.Settings.Default["GridDimension"]).Y);
-			backColor = (Color)global::Canal.Properties.Settings.Default["BackColor"];
-			lineColor = (Color)global::Canal.Properties.Settings.Default["LineColor"];
-			highlightColor = (Color)global::Canal.Properties.Settings.Default["HighlightColor"];
+			saveParameter = (bool)Settings.Default["SaveParameter"];
+			gridDimensionX = (gridDimensionX0 = ((Point)Settings.Default["GridDimension"]).X);
+			gridDimensionY = (gridDimensionY0 = ((Point)Settings.Default["GridDimension"]).Y);
+			backColor = (Color)Settings.Default["BackColor"];
+			lineColor = (Color)Settings.Default["LineColor"];
+			highlightColor = (Color)Settings.Default["HighlightColor"];
 			buttonEnabled = new List<int>();
 			skipSolve = new List<int>();
 			cvData = new List<int[]>();
@@ -274,10 +274,6 @@ namespace Canal
 
 		private void Form1_SizeChanged(object sender, EventArgs e)
 		{
-			if (base.ClientSize.Height >= 100)
-			{
-				_ = base.ClientSize.Width;
-			}
 		}
 
 		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
@@ -298,13 +294,13 @@ namespace Canal
 			// A failed save is swallowed, so it never blocks closing.
 			try
 			{
-				global::Canal.Properties.Settings.Default["SaveParameter"] = saveParameter;
+				Settings.Default["SaveParameter"] = saveParameter;
 				// X0 and Y0 hold the size last passed to ResizeGridDimension.
-				global::Canal.Properties.Settings.Default["GridDimension"] = new Point(gridDimensionX0, gridDimensionY0);
-				global::Canal.Properties.Settings.Default["BackColor"] = backColor;
-				global::Canal.Properties.Settings.Default["LineColor"] = lineColor;
-				global::Canal.Properties.Settings.Default["HighlightColor"] = highlightColor;
-				global::Canal.Properties.Settings.Default.Save();
+				Settings.Default["GridDimension"] = new Point(gridDimensionX0, gridDimensionY0);
+				Settings.Default["BackColor"] = backColor;
+				Settings.Default["LineColor"] = lineColor;
+				Settings.Default["HighlightColor"] = highlightColor;
+				Settings.Default.Save();
 			}
 			catch (Exception)
 			{
@@ -338,105 +334,102 @@ namespace Canal
 				textBox[i].KeyUp += textBox_KeyUp;
 				textBox[i].TextChanged += textBox_TextChanged;
 			}
-			_ = Screen.PrimaryScreen.Bounds.Height;
-			int width = Screen.PrimaryScreen.Bounds.Width;
+			int screenWidth = Screen.PrimaryScreen.Bounds.Width;
 			// The integer division runs before the conversion: for 9 columns 385*9/10 gives 346,
 			// not 346.5.
-			double num = 385 * gridDimensionX / 10;
-			double num2 = 570 * gridDimensionY / 10;
-			formWidth = ((num < (double)width) ? num : ((double)width));
+			double width = 385 * gridDimensionX / 10;
+			double height = 570 * gridDimensionY / 10;
+			formWidth = ((width < screenWidth) ? width : screenWidth);
 			// When the width is clipped to the screen width, the height shrinks by the same ratio.
-			formHeight = ((num2 < (double)width * num2 / num) ? num2 : ((double)width * num2 / num));
+			formHeight = ((height < screenWidth * height / width) ? height : (screenWidth * height / width));
 			// cvMode is parked at -1 for the layout and restored just before the table is reset.
-			int num3 = cvMode;
+			int savedMode = cvMode;
 			if (cvMode >= 0)
 			{
 				cvMode = -1;
 			}
-			num = formWidth * 0.94;
-			num2 = formHeight * 0.75;
+			width = formWidth * 0.94;
+			height = formHeight * 0.75;
 			// The cell fits 94% of the width and 75% of the height, whichever is tighter. For 9x9,
 			// 325.24/9 = 36.14 wins over 384.75/9 = 42.75, and the client area becomes about 428
 			// by 506.
-			cellSize = ((num / (double)gridDimensionX < num2 / (double)gridDimensionY) ? (num / (double)gridDimensionX) : (num2 / (double)gridDimensionY));
-			formWidth = cellSize * (double)gridDimensionX + 3.0 + 100.0;
+			cellSize = ((width / gridDimensionX < height / gridDimensionY) ? (width / gridDimensionX) : (height / gridDimensionY));
+			formWidth = cellSize * gridDimensionX + 3.0 + 100.0;
 			// Below 9 columns the window keeps the 9x9 width, so the toolbar and the pad row are
 			// not cut off.
 			formWidth = ((formWidth > 428.0) ? formWidth : 428.0);
-			formHeight = cellSize * (double)gridDimensionY + 3.0 + 178.0;
+			formHeight = cellSize * gridDimensionY + 3.0 + 178.0;
 			// The font is cellSize/2.2 above 36 or from 2.2 up to below 35, cellSize/2 from 35 to
 			// 36, and 1 below 2.2. A cellSize of 36.14 gives about 16.4.
 			fontSize = ((cellSize > 36.0 || (cellSize < 35.0 && cellSize >= 2.2)) ? (cellSize / 2.2) : ((!(cellSize >= 35.0)) ? 1.0 : (cellSize / 2.0)));
-			double num4 = (double)button[10].Height;
-			double num5 = (double)toolStrip1.Bottom + 10.0;
-			double num6 = (double)button[11].Width;
+			double buttonHeight = button[10].Height;
+			double top = toolStrip1.Bottom + 10.0;
 			// Gaps between buttons are 30% of button 11's width, and each row sits 1.3 button
 			// heights below the last.
-			double num7 = 0.3 * num6;
-			num6 = (double)button[7].Width + (double)button[8].Width + (double)button[9].Width + (double)button[10].Width + 3.0 * num7;
-			button[7].Location = new Point((int)((formWidth - num6) * 0.5), (int)num5);
-			for (int j = 8; j < 11; j++)
+			double gap = 0.3 * button[11].Width;
+			double rowWidth = button[7].Width + button[8].Width + button[9].Width + button[10].Width + 3.0 * gap;
+			button[7].Location = new Point((int)((formWidth - rowWidth) * 0.5), (int)top);
+			for (int i = 8; i < 11; i++)
 			{
-				button[j].Location = new Point(button[j - 1].Right + (int)num7, (int)num5);
+				button[i].Location = new Point(button[i - 1].Right + (int)gap, (int)top);
 			}
 			// Centring counts button 12's width ten times, so buttons 12 to 21 are taken to share
 			// one width.
-			num6 = (double)button[11].Width + (double)button[12].Width * 10.0 + 10.0 * num7;
-			num5 += 1.3 * num4;
-			button[11].Location = new Point((int)((formWidth - num6) / 2.0), (int)num5);
-			for (int k = 12; k < 22; k++)
+			rowWidth = button[11].Width + button[12].Width * 10.0 + 10.0 * gap;
+			top += 1.3 * buttonHeight;
+			button[11].Location = new Point((int)((formWidth - rowWidth) / 2.0), (int)top);
+			for (int i = 12; i < 22; i++)
 			{
-				button[k].Location = new Point(button[k - 1].Right + (int)num7, (int)num5);
+				button[i].Location = new Point(button[i - 1].Right + (int)gap, (int)top);
 			}
-			num5 += 1.3 * num4;
-			double num8 = num5;
+			top += 1.3 * buttonHeight;
 			canvas = new PictureBox();
-			canvas.ClientSize = new Size((int)((double)gridDimensionX * cellSize) + 2, (int)((double)gridDimensionY * cellSize) + 2);
-			canvas.Location = new Point((int)((formWidth - (double)canvas.Width) * 0.5), (int)num8);
-			for (int l = 0; l < textBox.Length; l++)
+			canvas.ClientSize = new Size((int)(gridDimensionX * cellSize) + 2, (int)(gridDimensionY * cellSize) + 2);
+			canvas.Location = new Point((int)((formWidth - canvas.Width) * 0.5), (int)top);
+			for (int i = 0; i < textBox.Length; i++)
 			{
-				int num9 = l % gridDimensionX;
-				int num10 = l / gridDimensionX;
-				textBox[l].Width = (int)cellSize - 1;
-				textBox[l].Height = (int)cellSize - 1;
+				int column = i % gridDimensionX;
+				int row = i / gridDimensionX;
+				textBox[i].Width = (int)cellSize - 1;
+				textBox[i].Height = (int)cellSize - 1;
 				// Each label is placed from its left and upper neighbours, so this loop must run
 				// in index order (index = x + y * gridDimensionX). Labels are cellSize-1 wide with
 				// one free pixel between them and a 2 pixel start offset.
-				num5 = ((num10 != 0) ? ((double)(textBox[l - gridDimensionX].Bottom + 1)) : 2.0);
-				double num11 = ((num9 != 0) ? ((double)(textBox[l - 1].Right + 1)) : 2.0);
-				textBox[l].Location = new Point((int)num11, (int)num5);
-				textBox[l].BackColor = Color.Transparent;
-				canvas.Controls.Add(textBox[l]);
+				top = ((row != 0) ? (textBox[i - gridDimensionX].Bottom + 1) : 2.0);
+				double left = ((column != 0) ? (textBox[i - 1].Right + 1) : 2.0);
+				textBox[i].Location = new Point((int)left, (int)top);
+				textBox[i].BackColor = Color.Transparent;
+				canvas.Controls.Add(textBox[i]);
 			}
 			Controls.Add(canvas);
-			num6 = (double)button[0].Width + (double)button[1].Width + (double)button[2].Width + 2.0 * num7;
-			num5 = (double)canvas.Bottom + num7;
-			button[0].Location = new Point((int)((formWidth - num6) / 2.0), (int)num5);
-			for (int m = 1; m < 3; m++)
+			rowWidth = button[0].Width + button[1].Width + button[2].Width + 2.0 * gap;
+			top = canvas.Bottom + gap;
+			button[0].Location = new Point((int)((formWidth - rowWidth) / 2.0), (int)top);
+			for (int i = 1; i < 3; i++)
 			{
-				button[m].Location = new Point(button[m - 1].Right + (int)num7, (int)num5);
+				button[i].Location = new Point(button[i - 1].Right + (int)gap, (int)top);
 			}
-			num6 = (double)button[4].Width + (double)button[5].Width + (double)button[6].Width + 2.0 * num7;
-			num5 += (double)(int)(1.2999999523162842 * num4);
-			button[4].Location = new Point((int)((formWidth - num6) / 2.0), (int)num5);
-			for (int n = 5; n < 7; n++)
+			rowWidth = button[4].Width + button[5].Width + button[6].Width + 2.0 * gap;
+			top += (int)(1.3f * buttonHeight);
+			button[4].Location = new Point((int)((formWidth - rowWidth) / 2.0), (int)top);
+			for (int i = 5; i < 7; i++)
 			{
-				button[n].Location = new Point(button[n - 1].Right + (int)num7, (int)num5);
+				button[i].Location = new Point(button[i - 1].Right + (int)gap, (int)top);
 			}
-			for (int num12 = 0; num12 < button.Length; num12++)
+			for (int i = 0; i < button.Length; i++)
 			{
 				// Button 3 is hidden and never added to the form.
-				if (num12 == 3)
+				if (i == 3)
 				{
-					button[num12].Visible = false;
+					button[i].Visible = false;
 				}
 				else
 				{
-					Controls.Add(button[num12]);
+					Controls.Add(button[i]);
 				}
 			}
 			base.ClientSize = new Size((int)formWidth, (int)formHeight);
-			cvMode = num3;
+			cvMode = savedMode;
 			Cursor = Cursors.Arrow;
 			Bitmap image = new Bitmap(canvas.Width, canvas.Height);
 			// gr stays bound to the canvas bitmap after this method returns.
@@ -549,31 +542,26 @@ namespace Canal
 					// numbers. On a 9x9 grid whose other numbers sum to 75, only 1 to 6 is
 					// accepted, and nothing is accepted once the sum reaches 81. Every non-empty
 					// label must parse as an int, or int.Parse throws.
-					int num = gridDimensionX * gridDimensionY;
-					for (int num2 = 0; num2 < gridDimensionX; num2++)
+					int remaining = gridDimensionX * gridDimensionY;
+					for (int x = 0; x < gridDimensionX; x++)
 					{
-						for (int num3 = 0; num3 < gridDimensionY; num3++)
+						for (int y = 0; y < gridDimensionY; y++)
 						{
-							int num4 = num2 + num3 * gridDimensionX;
-							if (num4 != currentIndex && !textBox[num4].Text.Equals(string.Empty))
+							int index = x + y * gridDimensionX;
+							if (index != currentIndex && !textBox[index].Text.Equals(string.Empty))
 							{
-								num -= int.Parse(textBox[num4].Text);
+								remaining -= int.Parse(textBox[index].Text);
 							}
 						}
 					}
-					if (num <= 0)
+					if (remaining <= 0)
 					{
 						MessageBox.Show("入力不可", "エラー", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return false;
 					}
-					bool flag = true;
-					if (int.Parse(text) <= 0 || int.Parse(text) > num)
+					if (int.Parse(text) <= 0 || int.Parse(text) > remaining)
 					{
-						flag = false;
-					}
-					if (!flag)
-					{
-						MessageBox.Show($"入力数値({text})は不適切です\n1～{num}の半角数字を入力して下さい", "警告", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+						MessageBox.Show($"入力数値({text})は不適切です\n1～{remaining}の半角数字を入力して下さい", "警告", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						return false;
 					}
 				}
@@ -588,14 +576,14 @@ namespace Canal
 			}
 			if (placeMode == 1)
 			{
-				int num5 = currentIndex % gridDimensionX;
-				int num6 = currentIndex / gridDimensionX;
-				if (cvMode == 0 && !prevData.Equals(currentData[num5, num6]))
+				int x = currentIndex % gridDimensionX;
+				int y = currentIndex / gridDimensionX;
+				if (cvMode == 0 && !prevData.Equals(currentData[x, y]))
 				{
 					// A mode 1 step holds x, y and the previous value, with -1 for an empty cell.
 					// Shading steps hold five values, so cvData carries both shapes.
-					int item = ((!prevData.Equals(string.Empty)) ? int.Parse(prevData) : (-1));
-					cvData.Add(new int[3] { num5, num6, item });
+					int previous = ((!prevData.Equals(string.Empty)) ? int.Parse(prevData) : (-1));
+					cvData.Add(new int[3] { x, y, previous });
 					// cvCount points at the newest step, and button 8 is disabled after every new
 					// step.
 					cvCount = cvData.Count - 1;
@@ -661,27 +649,27 @@ namespace Canal
 			{
 				return;
 			}
-			int num = -1;
+			int index = -1;
 			for (int i = 0; i < textBox.Length; i++)
 			{
 				if (textBox[i].Equals(sender))
 				{
-					num = i;
+					index = i;
 					break;
 				}
 			}
-			if (num < 0)
+			if (index < 0)
 			{
 				return;
 			}
-			int num2 = num % gridDimensionX;
-			int num3 = num / gridDimensionX;
+			int col = index % gridDimensionX;
+			int row = index / gridDimensionX;
 			SelectTextBox(currentIndex, selected: false);
-			SelectTextBox(num, selected: true);
+			SelectTextBox(index, selected: true);
 			if (placeMode == 1)
 			{
 				cvMode = 0;
-				prevData = currentData[num2, num3];
+				prevData = currentData[col, row];
 			}
 			else
 			{
@@ -689,35 +677,35 @@ namespace Canal
 				{
 					return;
 				}
-				Point point = new Point(num2, num3);
+				Point point = new Point(col, row);
 				if (foreRotate || backRotate || doubleRotate)
 				{
 					// In a rotated view the clicked position is mapped first. isHide and
-					// currentData use the mapped point, while textBox keeps the screen index num.
-					point = Transformation(num2, num3);
+					// currentData use the mapped point, while textBox keeps the screen index.
+					point = Transformation(col, row);
 				}
 				int x = point.X;
 				int y = point.Y;
 				// The old state is kept so the step can restore it. 1 marks background shading, 0
 				// line shading (Ctrl held), and -1 cleared. A cell holding a number can only take
 				// line shading.
-				int num4 = isHide[x, y];
-				if (textBox[num].BackColor.Equals(Color.Transparent))
+				int previous = isHide[x, y];
+				if (textBox[index].BackColor.Equals(Color.Transparent))
 				{
 					if (currentData[x, y].Equals(string.Empty))
 					{
-						textBox[num].BackColor = (ctrlDown ? lineColor : backColor);
+						textBox[index].BackColor = (ctrlDown ? lineColor : backColor);
 						isHide[x, y] = ((!ctrlDown) ? 1 : 0);
 					}
 					else if (ctrlDown)
 					{
-						textBox[num].BackColor = lineColor;
+						textBox[index].BackColor = lineColor;
 						isHide[x, y] = 0;
 					}
 				}
 				else if (!ctrlDown)
 				{
-					textBox[num].BackColor = Color.Transparent;
+					textBox[index].BackColor = Color.Transparent;
 					isHide[x, y] = -1;
 				}
 				cvData.Add(new int[5]
@@ -725,7 +713,7 @@ namespace Canal
 					x,
 					y,
 					isHide[x, y],
-					num4,
+					previous,
 					cvCount
 				});
 				cvCount++;
@@ -774,9 +762,8 @@ namespace Canal
 			if (e.KeyCode.Equals(Keys.Down) || e.KeyCode.Equals(Keys.Left) || e.KeyCode.Equals(Keys.Right) || e.KeyCode.Equals(Keys.Up))
 			{
 				e.Handled = true;
-				_ = currentIndex % gridDimensionX;
-				int num = currentIndex / gridDimensionX;
-				int num2 = currentIndex;
+				int row = currentIndex / gridDimensionX;
+				int next = currentIndex;
 				// Arrow moves wrap around the grid. Right and Left run through rows in reading
 				// order, passing between the last cell and the first. Up and Down run through
 				// columns: on a 9-wide grid, Up from the top of column 3 lands on index 74 (column
@@ -785,60 +772,60 @@ namespace Canal
 				{
 					if (currentIndex % gridDimensionX < gridDimensionX - 1)
 					{
-						num2++;
+						next++;
 					}
-					else if (num < gridDimensionY - 1)
+					else if (row < gridDimensionY - 1)
 					{
-						num2 = (num + 1) * gridDimensionX;
+						next = (row + 1) * gridDimensionX;
 					}
 					else
 					{
-						num2 = 0;
+						next = 0;
 					}
 				}
 				else if (e.KeyCode.Equals(Keys.Left))
 				{
 					if (currentIndex % gridDimensionX > 0)
 					{
-						num2--;
+						next--;
 					}
-					else if (num > 0)
+					else if (row > 0)
 					{
-						num2 = gridDimensionX - 1 + (num - 1) * gridDimensionX;
+						next = gridDimensionX - 1 + (row - 1) * gridDimensionX;
 					}
 					else
 					{
-						num2 = gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
+						next = gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
 					}
 				}
 				else if (e.KeyCode.Equals(Keys.Up))
 				{
-					if (num > 0)
+					if (row > 0)
 					{
-						num2 = currentIndex % gridDimensionX + (num - 1) * gridDimensionX;
+						next = currentIndex % gridDimensionX + (row - 1) * gridDimensionX;
 					}
 					else if (currentIndex % gridDimensionX > 0)
 					{
-						num2 = currentIndex % gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
+						next = currentIndex % gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
 					}
 					else
 					{
-						num2 = gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
+						next = gridDimensionX - 1 + (gridDimensionY - 1) * gridDimensionX;
 					}
 				}
 				else if (e.KeyCode.Equals(Keys.Down))
 				{
-					if (num < gridDimensionY - 1)
+					if (row < gridDimensionY - 1)
 					{
-						num2 = currentIndex % gridDimensionX + (num + 1) * gridDimensionX;
+						next = currentIndex % gridDimensionX + (row + 1) * gridDimensionX;
 					}
 					else if (currentIndex % gridDimensionX < gridDimensionX - 1)
 					{
-						num2 = currentIndex % gridDimensionX + 1;
+						next = currentIndex % gridDimensionX + 1;
 					}
 					else
 					{
-						num2 = 0;
+						next = 0;
 					}
 				}
 				// In mode 1 the value of the cell being left is committed first; if that fails,
@@ -847,13 +834,13 @@ namespace Canal
 				{
 					if (currentIndex >= 0)
 					{
-						bool flag = false;
+						bool refused = false;
 						if (cvMode == 0)
 						{
 							if (!TextVerified(1))
 							{
 								e.Handled = true;
-								flag = true;
+								refused = true;
 							}
 						}
 						else
@@ -876,13 +863,13 @@ namespace Canal
 						{
 							EnableButton(8, enable: false);
 						}
-						if (flag)
+						if (refused)
 						{
 							return;
 						}
 					}
 					SelectTextBox(currentIndex, selected: false);
-					SelectTextBox(num2, selected: true);
+					SelectTextBox(next, selected: true);
 					prevData = currentData[currentIndex % gridDimensionX, currentIndex / gridDimensionX];
 					return;
 				}

@@ -217,8 +217,8 @@ namespace Canal
 			{
 				if (!Form1.saveData)
 				{
-					int num = form.ConfirmSaveData(0);
-					if (num == 0 && !form.ExportData() || num == 2)
+					int answer = form.ConfirmSaveData(0);
+					if (answer == 0 && !form.ExportData() || answer == 2)
 					{
 						return;
 					}
