@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Canal.Tests
 {
-	/// <summary>Save and load (job 11), through the toolbar, the menu of button 10 (job 10) and the file dialogs.</summary>
+	/// <summary>Save and load, through the toolbar, the menu of button 10 and the file dialogs.</summary>
 	public class FileTests
 	{
 		[Fact]

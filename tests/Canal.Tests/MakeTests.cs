@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Canal.Tests
 {
-	/// <summary>Auto puzzle (job 2) and pattern puzzle (job 5).</summary>
+	/// <summary>Auto puzzle and pattern puzzle.</summary>
 	public class MakeTests
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Canal.Tests
 {
-	/// <summary>Input (job 4), play (job 3), clear/undo/redo (job 8) and save/load (job 11).</summary>
+	/// <summary>Input, play, clear/undo/redo and save/load.</summary>
 	public class PlayTests
 	{
 		// A 5x5 puzzle and its answer: digits are clues, W canal, L land.

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Canal.Tests
 {
-	/// <summary>Job 12, with the printer stand-in (stubs/printer.sh) running.</summary>
+	/// <summary>Page setup, preview and print, with the printer stand-in (stubs/printer.sh) running.</summary>
 	public class PrintTests
 	{
 		/// <summary>Enters the clues 2 and 3 by input mode, finishes it and shades the last cell.</summary>

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Canal.Tests
 {
-	/// <summary>Next step (job 6), solve all (job 7) and the checks of NextSolution.</summary>
+	/// <summary>Next step, solve all and the checks of NextSolution.</summary>
 	public class SolverTests
 	{
 		// A 5x5 puzzle with one answer: digits are clues, W canal, L land.
