@@ -26,7 +26,7 @@ namespace Canal
 
             int x, y;
             bool bLocked;
-            int orgX, orgY, x6, y6;
+            int orgX, orgY, blockOffset, y6;
 
             if (flags == 0)
             {
@@ -1440,26 +1440,26 @@ namespace Canal
 
                         // Keep only undecided cells, each once; the rest of lstNext is dropped and
                         // the list is emptied for the next cell.
-                        List<int[]> lstUnhide = new List<int[]>();
+                        List<int[]> lstKept = new List<int[]>();
                         for (int i = 0; i < lstNext.Count; i++)
                         {
-                            if (isHide[lstNext[i][0], lstNext[i][1]] == -1 && !IsExist(lstUnhide, lstNext[i][0], lstNext[i][1]))
-                                lstUnhide.Add(lstNext[i]);
+                            if (isHide[lstNext[i][0], lstNext[i][1]] == -1 && !IsExist(lstKept, lstNext[i][0], lstNext[i][1]))
+                                lstKept.Add(lstNext[i]);
                         }
 
                         lstNext.Clear();
 
-                        if (lstUnhide.Count < 1)
+                        if (lstKept.Count < 1)
                             continue;
 
                         // Trial: mark the kept cells as land, measure the island from the number,
                         // and write the saved values back before anything else reads isHide.
-                        int[] iSave = new int[lstUnhide.Count];
+                        int[] iSave = new int[lstKept.Count];
 
-                        for (int i = 0; i < lstUnhide.Count; i++)
+                        for (int i = 0; i < lstKept.Count; i++)
                         {
-                            iSave[i] = isHide[lstUnhide[i][0], lstUnhide[i][1]];
-                            isHide[lstUnhide[i][0], lstUnhide[i][1]] = 0;
+                            iSave[i] = isHide[lstKept[i][0], lstKept[i][1]];
+                            isHide[lstKept[i][0], lstKept[i][1]] = 0;
                         }
 
                         routePath.Clear();
@@ -1468,8 +1468,8 @@ namespace Canal
                         turnOver = 0;
                         IslandSize(new Point(orgX, orgY));
 
-                        for (int i = 0; i < lstUnhide.Count; i++)
-                            isHide[lstUnhide[i][0], lstUnhide[i][1]] = iSave[i];
+                        for (int i = 0; i < lstKept.Count; i++)
+                            isHide[lstKept[i][0], lstKept[i][1]] = iSave[i];
 
                         // An island larger than the value, or one that did not grow past the
                         // number, rejects the trial, and its cells are not recorded.
@@ -1485,31 +1485,31 @@ namespace Canal
 
                             for (int i = 0; i < routePath.Count; i++)
                             {
-                                int idx1 = routePath[i].X;
-                                int idx2 = routePath[i].Y;
+                                int px = routePath[i].X;
+                                int py = routePath[i].Y;
 
-                                if (idx1 > 0 && isHide[idx1 - 1, idx2] == -1 && currentData[idx1 - 1, idx2].Equals(string.Empty) &&
-                                    routePath.IndexOf(new Point(idx1 - 1, idx2)) == -1 && ptList.IndexOf(new Point(idx1 - 1, idx2)) == -1)
+                                if (px > 0 && isHide[px - 1, py] == -1 && currentData[px - 1, py].Equals(string.Empty) &&
+                                    routePath.IndexOf(new Point(px - 1, py)) == -1 && ptList.IndexOf(new Point(px - 1, py)) == -1)
                                 {
-                                    ptList.Add(new Point(idx1 - 1, idx2));
+                                    ptList.Add(new Point(px - 1, py));
                                 }
 
-                                if (idx1 < gridDimensionX - 1 && isHide[idx1 + 1, idx2] == -1 && currentData[idx1 + 1, idx2].Equals(string.Empty) &&
-                                    routePath.IndexOf(new Point(idx1 + 1, idx2)) == -1 && ptList.IndexOf(new Point(idx1 + 1, idx2)) == -1)
+                                if (px < gridDimensionX - 1 && isHide[px + 1, py] == -1 && currentData[px + 1, py].Equals(string.Empty) &&
+                                    routePath.IndexOf(new Point(px + 1, py)) == -1 && ptList.IndexOf(new Point(px + 1, py)) == -1)
                                 {
-                                    ptList.Add(new Point(idx1 + 1, idx2));
+                                    ptList.Add(new Point(px + 1, py));
                                 }
 
-                                if (idx2 > 0 && isHide[idx1, idx2 - 1] == -1 && currentData[idx1, idx2 - 1].Equals(string.Empty) &&
-                                    routePath.IndexOf(new Point(idx1, idx2 - 1)) == -1 && ptList.IndexOf(new Point(idx1, idx2 - 1)) == -1)
+                                if (py > 0 && isHide[px, py - 1] == -1 && currentData[px, py - 1].Equals(string.Empty) &&
+                                    routePath.IndexOf(new Point(px, py - 1)) == -1 && ptList.IndexOf(new Point(px, py - 1)) == -1)
                                 {
-                                    ptList.Add(new Point(idx1, idx2 - 1));
+                                    ptList.Add(new Point(px, py - 1));
                                 }
 
-                                if (idx2 < gridDimensionY - 1 && isHide[idx1, idx2 + 1] == -1 && currentData[idx1, idx2 + 1].Equals(string.Empty) &&
-                                    routePath.IndexOf(new Point(idx1, idx2 + 1)) == -1 && ptList.IndexOf(new Point(idx1, idx2 + 1)) == -1)
+                                if (py < gridDimensionY - 1 && isHide[px, py + 1] == -1 && currentData[px, py + 1].Equals(string.Empty) &&
+                                    routePath.IndexOf(new Point(px, py + 1)) == -1 && ptList.IndexOf(new Point(px, py + 1)) == -1)
                                 {
-                                    ptList.Add(new Point(idx1, idx2 + 1));
+                                    ptList.Add(new Point(px, py + 1));
                                 }
                             }
 
@@ -1519,10 +1519,10 @@ namespace Canal
 
                         // The kept cells are recorded as land whether or not the island came out
                         // complete.
-                        for (int i = 0; i < lstUnhide.Count; i++)
-                            routeData.Add(lstUnhide[i]);
+                        for (int i = 0; i < lstKept.Count; i++)
+                            routeData.Add(lstKept[i]);
 
-                        lstUnhide.Clear();
+                        lstKept.Clear();
 
                         // routeData is a field and this branch never clears it, so entries left
                         // from before the call also stop the scan at the first cell examined. The
@@ -1659,10 +1659,10 @@ namespace Canal
 
                                 // For the end columns, the rows checked for water pairs are
                                 // shifted up by one when the number sits in row 0 or 1.
-                                int a = orgY < 2 ? Top - 1 : Top;
-                                int b = orgY < 2 ? Bottom : Bottom + 1;
+                                int startY = orgY < 2 ? Top - 1 : Top;
+                                int endY = orgY < 2 ? Bottom : Bottom + 1;
 
-                                for (y = a; y < b; y++)
+                                for (y = startY; y < endY; y++)
                                 {
                                     if (y < 0 || y > gridDimensionY - 2)
                                         continue;
@@ -1743,10 +1743,10 @@ namespace Canal
                                         lstHide.Add(new int[] { Right + 1, y, 1395 });
                                 }
 
-                                int a = orgX < 2 ? Left - 1 : Left;
-                                int b = orgX < 2 ? Right : Right + 1;
+                                int startX = orgX < 2 ? Left - 1 : Left;
+                                int endX = orgX < 2 ? Right : Right + 1;
 
-                                for (x = a; x < b; x++)
+                                for (x = startX; x < endX; x++)
                                 {
                                     if (x < 0 || x > gridDimensionX - 2)
                                         continue;
@@ -1782,9 +1782,9 @@ namespace Canal
             else if (flags == 6)
             {
                 #region NextSolution 6
-                // mFlag is set when the recorded cells reach exactly the value. Only then are
+                // bComplete is set when the recorded cells reach exactly the value. Only then are
                 // their neighbours returned as water after the scan.
-                bool mFlag = false;
+                bool bComplete = false;
 
                 for (orgY = 0; orgY < gridDimensionY; orgY++)
                 {
@@ -1958,7 +1958,7 @@ namespace Canal
                                                     routeData.Add(new int[] { x, orgY - 1, 3510 });
 
                                                 if (routeData.Count == intValue)
-                                                    mFlag = true;
+                                                    bComplete = true;
                                             }
                                         }
                                     }
@@ -2093,7 +2093,7 @@ namespace Canal
                                                     routeData.Add(new int[] { x, orgY + 1, 3520 });
 
                                                 if (routeData.Count == intValue)
-                                                    mFlag = true;
+                                                    bComplete = true;
                                             }
                                         }
                                     }
@@ -2114,7 +2114,7 @@ namespace Canal
                                     bLocked = true;
                                 else if (orgX <= gridDimensionX / 2)
                                 {
-                                    int iSave;
+                                    int col;
                                     int minY, maxY, cx;
 
                                     minY = maxY = -1;
@@ -2162,12 +2162,11 @@ namespace Canal
                                     {
                                         if (minY < 3)
                                         {
-                                            // iSave is only a column index in these two scans.
-                                            for (iSave = 0; iSave < gridDimensionX; iSave++)
+                                            for (col = 0; col < gridDimensionX; col++)
                                             {
                                                 for (y = 0; y <= minY; y++)
                                                 {
-                                                    if (!currentData[iSave, y].Equals(string.Empty) && int.Parse(currentData[iSave, y]) > gridDimensionY)
+                                                    if (!currentData[col, y].Equals(string.Empty) && int.Parse(currentData[col, y]) > gridDimensionY)
                                                     {
                                                         cx = 0;
                                                         break;
@@ -2181,11 +2180,11 @@ namespace Canal
 
                                         if (maxY > gridDimensionY - 4)
                                         {
-                                            for (iSave = 0; iSave < gridDimensionX; iSave++)
+                                            for (col = 0; col < gridDimensionX; col++)
                                             {
                                                 for (y = maxY; y < gridDimensionY; y++)
                                                 {
-                                                    if (!currentData[iSave, y].Equals(string.Empty) && int.Parse(currentData[iSave, y]) > gridDimensionY)
+                                                    if (!currentData[col, y].Equals(string.Empty) && int.Parse(currentData[col, y]) > gridDimensionY)
                                                     {
                                                         cx = 0;
                                                         break;
@@ -2228,7 +2227,7 @@ namespace Canal
                                                     routeData.Add(new int[] { orgX - 1, y, 3530 });
 
                                                 if (routeData.Count == intValue)
-                                                    mFlag = true;
+                                                    bComplete = true;
                                             }
                                         }
                                     }
@@ -2356,7 +2355,7 @@ namespace Canal
                                                 routeData.Add(new int[] { orgX + 1, y, 3540 });
 
                                             if (routeData.Count == intValue)
-                                                mFlag = true;
+                                                bComplete = true;
                                         }
                                     }
                                 }
@@ -2374,7 +2373,7 @@ namespace Canal
 
                 // Only when the recorded cells add up to exactly the value are their undecided,
                 // empty neighbours outside the set returned as water, tagged 3515 to 3518 by side.
-                if (mFlag)
+                if (bComplete)
                 {
                     List<Point> ptList = new List<Point>();
 
@@ -2538,18 +2537,18 @@ namespace Canal
                         // still smaller than the value. Each one starts over from n plus the cells
                         // within one step of it that CanHide rejects.
                         List<Point> pt1 = new List<Point>();
-                        int n1 = lstUnHide[n][0];
-                        int n2 = lstUnHide[n][1];
-                        int xvalue = int.Parse(currentData[n1, n2]);
+                        int nX = lstUnHide[n][0];
+                        int nY = lstUnHide[n][1];
+                        int nValue = int.Parse(currentData[nX, nY]);
 
-                        pt1.Add(new Point(n1, n2));
+                        pt1.Add(new Point(nX, nY));
 
                         int[] unSel;
                         List<Point> pt2 = new List<Point>();
                         List<Point> pt3 = new List<Point>();
                         List<Point> pt5;
                         Point[] pt6;
-                        int Sel2;
+                        int hideCnt;
 
                         // ptList snapshots the region, because routePath is overwritten by the
                         // island searches below.
@@ -2565,7 +2564,7 @@ namespace Canal
                             if (currentData[ptList[i].X, ptList[i].Y].Equals(string.Empty))
                                 continue;
 
-                            if (n1 == ptList[i].X || n2 == ptList[i].Y)
+                            if (nX == ptList[i].X || nY == ptList[i].Y)
                                 continue;
 
                             turnOver = 0;
@@ -2607,7 +2606,7 @@ namespace Canal
 
                             // First candidates: cells of the remaining region within one step of
                             // n, diagonals included, that CanHide rejects.
-                            if (!CanHide(x, y) && Math.Abs(x - n1) < 2 && Math.Abs(y - n2) < 2)
+                            if (!CanHide(x, y) && Math.Abs(x - nX) < 2 && Math.Abs(y - nY) < 2)
                                 pt1.Add(routePath[i]);
                         }
 
@@ -2616,7 +2615,7 @@ namespace Canal
                             x = routePath[i].X;
                             y = routePath[i].Y;
 
-                            if (x == n1 && y == n2)
+                            if (x == nX && y == nY)
                             {
                                 if (currentData[x, y].Equals(string.Empty))
                                 {
@@ -2651,30 +2650,30 @@ namespace Canal
                         // the region, add row cells that have water or the board edge above or
                         // below. The walk stops at a number, or at a cell with a number above or
                         // below it.
-                        if (pt1.Count < xvalue)
+                        if (pt1.Count < nValue)
                         {
                             pt1.Clear();
-                            pt1.Add(new Point(n1, n2));
+                            pt1.Add(new Point(nX, nY));
 
                             for (int i = 0; i < routePath.Count; i++)
                             {
                                 x = routePath[i].X;
                                 y = routePath[i].Y;
 
-                                if (!CanHide(x, y) && Math.Abs(x - n1) < 2 && Math.Abs(y - n2) < 2)
+                                if (!CanHide(x, y) && Math.Abs(x - nX) < 2 && Math.Abs(y - nY) < 2)
                                     pt1.Add(routePath[i]);
                             }
 
                             for (int m = 0; m < gridDimensionX; m++)
                             {
-                                if (m != n1 && isHide[m, n2] == 0 && routePath.IndexOf(new Point(m, n2)) != -1)
+                                if (m != nX && isHide[m, nY] == 0 && routePath.IndexOf(new Point(m, nY)) != -1)
                                 {
                                     for (int i = 0; i < routePath.Count; i++)
                                     {
                                         x = routePath[i].X;
                                         y = routePath[i].Y;
 
-                                        if (y == n2 && x != n1)
+                                        if (y == nY && x != nX)
                                         {
                                             if (!currentData[x, y].Equals(string.Empty) ||
                                                 (y > 0 && !currentData[x, y - 1].Equals(string.Empty)) ||
@@ -2697,53 +2696,53 @@ namespace Canal
                         // Fallback by the blocked side. With water or the edge above n, take every
                         // region cell among the eight around n except the one straight above. With
                         // water or the edge below, take every one except the one straight below.
-                        if (pt1.Count < xvalue)
+                        if (pt1.Count < nValue)
                         {
                             pt1.Clear();
-                            pt1.Add(new Point(n1, n2));
+                            pt1.Add(new Point(nX, nY));
 
                             for (int i = 0; i < routePath.Count; i++)
                             {
                                 x = routePath[i].X;
                                 y = routePath[i].Y;
 
-                                if (!CanHide(x, y) && Math.Abs(x - n1) < 2 && Math.Abs(y - n2) < 2)
+                                if (!CanHide(x, y) && Math.Abs(x - nX) < 2 && Math.Abs(y - nY) < 2)
                                     pt1.Add(routePath[i]);
                             }
 
-                            if (n2 == 0 || (n2 > 0 && isHide[n1, n2 - 1] == 1))
+                            if (nY == 0 || (nY > 0 && isHide[nX, nY - 1] == 1))
                             {
-                                if (routePath.IndexOf(new Point(n1 - 1, n2 - 1)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2 - 1)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2 - 1));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2 - 1)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2 - 1)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2 - 1));
-                                if (routePath.IndexOf(new Point(n1 - 1, n2)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2));
-                                if (routePath.IndexOf(new Point(n1, n2 + 1)) != -1 && pt1.IndexOf(new Point(n1, n2 + 1)) == -1)
-                                    pt1.Add(new Point(n1, n2 + 1));
-                                if (routePath.IndexOf(new Point(n1 - 1, n2 + 1)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2 + 1)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2 + 1));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2 + 1)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2 + 1)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2 + 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY - 1)) != -1 && pt1.IndexOf(new Point(nX - 1, nY - 1)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY - 1));
+                                if (routePath.IndexOf(new Point(nX + 1, nY - 1)) != -1 && pt1.IndexOf(new Point(nX + 1, nY - 1)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY - 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY)) != -1 && pt1.IndexOf(new Point(nX - 1, nY)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY));
+                                if (routePath.IndexOf(new Point(nX + 1, nY)) != -1 && pt1.IndexOf(new Point(nX + 1, nY)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY));
+                                if (routePath.IndexOf(new Point(nX, nY + 1)) != -1 && pt1.IndexOf(new Point(nX, nY + 1)) == -1)
+                                    pt1.Add(new Point(nX, nY + 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY + 1)) != -1 && pt1.IndexOf(new Point(nX - 1, nY + 1)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY + 1));
+                                if (routePath.IndexOf(new Point(nX + 1, nY + 1)) != -1 && pt1.IndexOf(new Point(nX + 1, nY + 1)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY + 1));
                             }
-                            else if (n2 == gridDimensionY - 1 || (n2 < gridDimensionY - 1 && isHide[n1, n2 + 1] == 1))
+                            else if (nY == gridDimensionY - 1 || (nY < gridDimensionY - 1 && isHide[nX, nY + 1] == 1))
                             {
-                                if (routePath.IndexOf(new Point(n1 - 1, n2 + 1)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2 + 1)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2 + 1));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2 + 1)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2 + 1)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2 + 1));
-                                if (routePath.IndexOf(new Point(n1 - 1, n2)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2));
-                                if (routePath.IndexOf(new Point(n1, n2 - 1)) != -1 && pt1.IndexOf(new Point(n1, n2 - 1)) == -1)
-                                    pt1.Add(new Point(n1, n2 - 1));
-                                if (routePath.IndexOf(new Point(n1 - 1, n2 - 1)) != -1 && pt1.IndexOf(new Point(n1 - 1, n2 - 1)) == -1)
-                                    pt1.Add(new Point(n1 - 1, n2 - 1));
-                                if (routePath.IndexOf(new Point(n1 + 1, n2 - 1)) != -1 && pt1.IndexOf(new Point(n1 + 1, n2 - 1)) == -1)
-                                    pt1.Add(new Point(n1 + 1, n2 - 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY + 1)) != -1 && pt1.IndexOf(new Point(nX - 1, nY + 1)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY + 1));
+                                if (routePath.IndexOf(new Point(nX + 1, nY + 1)) != -1 && pt1.IndexOf(new Point(nX + 1, nY + 1)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY + 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY)) != -1 && pt1.IndexOf(new Point(nX - 1, nY)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY));
+                                if (routePath.IndexOf(new Point(nX + 1, nY)) != -1 && pt1.IndexOf(new Point(nX + 1, nY)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY));
+                                if (routePath.IndexOf(new Point(nX, nY - 1)) != -1 && pt1.IndexOf(new Point(nX, nY - 1)) == -1)
+                                    pt1.Add(new Point(nX, nY - 1));
+                                if (routePath.IndexOf(new Point(nX - 1, nY - 1)) != -1 && pt1.IndexOf(new Point(nX - 1, nY - 1)) == -1)
+                                    pt1.Add(new Point(nX - 1, nY - 1));
+                                if (routePath.IndexOf(new Point(nX + 1, nY - 1)) != -1 && pt1.IndexOf(new Point(nX + 1, nY - 1)) == -1)
+                                    pt1.Add(new Point(nX + 1, nY - 1));
                             }
                         }
 
@@ -2753,17 +2752,17 @@ namespace Canal
                         for(int i = 0; i < routePath.Count; i++)
                             ptList.Add(routePath[i]);
 
-                        if (pt1.Count < xvalue)
+                        if (pt1.Count < nValue)
                         {
                             pt1.Clear();
-                            pt1.Add(new Point(n1, n2));
+                            pt1.Add(new Point(nX, nY));
 
                             for (int i = 0; i < routePath.Count; i++)
                             {
                                 x = routePath[i].X;
                                 y = routePath[i].Y;
 
-                                if (!CanHide(x, y) && Math.Abs(x - n1) < 2 && Math.Abs(y - n2) < 2)
+                                if (!CanHide(x, y) && Math.Abs(x - nX) < 2 && Math.Abs(y - nY) < 2)
                                     pt1.Add(routePath[i]);
                             }
 
@@ -2775,32 +2774,32 @@ namespace Canal
                                 x = routePath[i].X;
                                 y = routePath[i].Y;
 
-                                if (x != n1 || y != n2)
+                                if (x != nX || y != nY)
                                 {
                                     if (!currentData[x, y].Equals(string.Empty))
                                         break;
 
-                                    if (isHide[x, y] != 1 && x == n1 && (y == n2 + 1 || y == n2 - 1) && (x > 0 && isHide[x - 1, y] == 0 || x < gridDimensionX - 1 && isHide[x + 1, y] == 0) || (y == n2 && (x == n1 + 1 || x == n1 - 1) && ((y > 0 && isHide[x, y - 1] == 0) || (y < gridDimensionY - 1 && isHide[x, y + 1] == 0)) && pt1.IndexOf(routePath[i]) == -1))
+                                    if (isHide[x, y] != 1 && x == nX && (y == nY + 1 || y == nY - 1) && (x > 0 && isHide[x - 1, y] == 0 || x < gridDimensionX - 1 && isHide[x + 1, y] == 0) || (y == nY && (x == nX + 1 || x == nX - 1) && ((y > 0 && isHide[x, y - 1] == 0) || (y < gridDimensionY - 1 && isHide[x, y + 1] == 0)) && pt1.IndexOf(routePath[i]) == -1))
                                         pt1.Add(routePath[i]);
 
-                                    if (pt1.Count == xvalue)
+                                    if (pt1.Count == nValue)
                                         break;
                                 }
                             }
 
-                            if (pt1.Count < xvalue)
+                            if (pt1.Count < nValue)
                             {
                                 pt1.Clear();
-                                pt1.Add(new Point(n1, n2));
+                                pt1.Add(new Point(nX, nY));
 
                                 for (int i = 0; i < routePath.Count; i++)
                                 {
                                     x = routePath[i].X;
                                     y = routePath[i].Y;
 
-                                    if (x != n1 || y != n2)
+                                    if (x != nX || y != nY)
                                     {
-                                        if (!CanHide(x, y) && Math.Abs(x - n1) < 2 && Math.Abs(y - n2) < 2)
+                                        if (!CanHide(x, y) && Math.Abs(x - nX) < 2 && Math.Abs(y - nY) < 2)
                                             pt1.Add(routePath[i]);
                                     }
                                 }
@@ -2814,26 +2813,26 @@ namespace Canal
                                     x = ptList[i].X;
                                     y = ptList[i].Y;
 
-                                    if (x == n1 && y == n2)
+                                    if (x == nX && y == nY)
                                         continue;
 
                                     if (!currentData[x, y].Equals(string.Empty))
                                         break;
 
-                                    if (!(x <= 0 || x - 1 == n1 || (currentData[x - 1, y].Equals(string.Empty) &&
-                                        (y <= 0 || y - 1 == n2 || isHide[x, y - 1] == 1 || isHide[x - 1, y] == 1 || currentData[x - 1, y - 1].Equals(string.Empty)) &&
-                                        (y >= gridDimensionY - 1 || y + 1 == n2 || isHide[x, y + 1] == 1 || isHide[x - 1, y] == 1 || currentData[x - 1, y + 1].Equals(string.Empty)))))
+                                    if (!(x <= 0 || x - 1 == nX || (currentData[x - 1, y].Equals(string.Empty) &&
+                                        (y <= 0 || y - 1 == nY || isHide[x, y - 1] == 1 || isHide[x - 1, y] == 1 || currentData[x - 1, y - 1].Equals(string.Empty)) &&
+                                        (y >= gridDimensionY - 1 || y + 1 == nY || isHide[x, y + 1] == 1 || isHide[x - 1, y] == 1 || currentData[x - 1, y + 1].Equals(string.Empty)))))
                                         continue;
 
-                                    if (!(x >= gridDimensionX - 1 || x + 1 == n1 || (currentData[x + 1, y].Equals(string.Empty) &&
-                                        (y <= 0 || y - 1 == n2 || isHide[x, y - 1] == 1 || isHide[x + 1, y] == 1 || currentData[x + 1, y - 1].Equals(string.Empty)) &&
-                                        (y >= gridDimensionY - 1 || y + 1 == n2 || isHide[x, y + 1] == 1 || isHide[x + 1, y] == 1 || currentData[x + 1, y + 1].Equals(string.Empty)))))
+                                    if (!(x >= gridDimensionX - 1 || x + 1 == nX || (currentData[x + 1, y].Equals(string.Empty) &&
+                                        (y <= 0 || y - 1 == nY || isHide[x, y - 1] == 1 || isHide[x + 1, y] == 1 || currentData[x + 1, y - 1].Equals(string.Empty)) &&
+                                        (y >= gridDimensionY - 1 || y + 1 == nY || isHide[x, y + 1] == 1 || isHide[x + 1, y] == 1 || currentData[x + 1, y + 1].Equals(string.Empty)))))
                                         continue;
 
-                                    if (!(y <= 0 || y - 1 == n2 || currentData[x, y - 1].Equals(string.Empty)))
+                                    if (!(y <= 0 || y - 1 == nY || currentData[x, y - 1].Equals(string.Empty)))
                                         continue;
 
-                                    if (!(y >= gridDimensionY - 1 || y + 1 == n2 || currentData[x, y + 1].Equals(string.Empty)))
+                                    if (!(y >= gridDimensionY - 1 || y + 1 == nY || currentData[x, y + 1].Equals(string.Empty)))
                                         continue;
 
                                     bool bAdded = false;
@@ -2937,14 +2936,14 @@ namespace Canal
 
                                     // Cells on the outer row or column are added outright when n
                                     // is within two rows or columns of that edge.
-                                    if (n2 <= 1 && y == 0 && pt1.IndexOf(ptList[i]) == -1)
+                                    if (nY <= 1 && y == 0 && pt1.IndexOf(ptList[i]) == -1)
                                         pt1.Add(ptList[i]);
-                                    else if (n2 >= gridDimensionY - 2 && y == gridDimensionY - 1 && pt1.IndexOf(ptList[i]) == -1)
+                                    else if (nY >= gridDimensionY - 2 && y == gridDimensionY - 1 && pt1.IndexOf(ptList[i]) == -1)
                                         pt1.Add(ptList[i]);
 
-                                    if (n1 <= 1 && x == 0 && pt1.IndexOf(ptList[i]) == -1)
+                                    if (nX <= 1 && x == 0 && pt1.IndexOf(ptList[i]) == -1)
                                         pt1.Add(ptList[i]);
-                                    else if (n1 >= gridDimensionX - 2 && x == gridDimensionX - 1 && pt1.IndexOf(ptList[i]) == -1)
+                                    else if (nX >= gridDimensionX - 2 && x == gridDimensionX - 1 && pt1.IndexOf(ptList[i]) == -1)
                                         pt1.Add(ptList[i]);
                                 }
                             }
@@ -2970,7 +2969,7 @@ namespace Canal
                         bLocked = false;
 
                         // Trial each undecided candidate in turn: mark it land and measure n's
-                        // island. Go on only if the island has exactly xvalue cells and touches no
+                        // island. Go on only if the island has exactly nValue cells and touches no
                         // isolated water cell.
                         for (int i = 0; i < pt1.Count; i++)
                         {
@@ -2979,11 +2978,11 @@ namespace Canal
                                 isHide[pt1[i].X, pt1[i].Y] = 0;
 
                                 routePath.Clear();
-                                routePath.Add(new Point(n1, n2));
+                                routePath.Add(new Point(nX, nY));
 
                                 turnOver = 0;
-                                IslandSize(new Point(n1, n2));
-                                if (routePath.Count != xvalue)
+                                IslandSize(new Point(nX, nY));
+                                if (routePath.Count != nValue)
                                     continue;
 
                                 bLocked = false;
@@ -3103,7 +3102,7 @@ namespace Canal
                         // upward, and the undecided cells around it are collected in pt1.
                         if (bLocked)
                         {
-                            Sel2 = 0;
+                            hideCnt = 0;
 
                             pt1.Clear();
                             for (int i = 0; i < pt3.Count; i++)
@@ -3126,10 +3125,10 @@ namespace Canal
                             // Snapshot isHide, make all those neighbours water, and require that
                             // none of them has an undecided neighbour outside the island that
                             // CanHide rejects. Array.Copy treats two-dimensional arrays as one
-                            // flat row-major array and needs equal rank, so tst lines up cell for
-                            // cell only while isHide is also maxDim by maxDim.
-                            int[,] tst = new int[maxDim, maxDim];
-                            Array.Copy(isHide, tst, isHide.Length);
+                            // flat row-major array and needs equal rank, so isHide0 lines up cell
+                            // for cell only while isHide is also maxDim by maxDim.
+                            int[,] isHide0 = new int[maxDim, maxDim];
+                            Array.Copy(isHide, isHide0, isHide.Length);
 
                             for (int i = 0; i < pt1.Count; i++)
                                 isHide[pt1[i].X, pt1[i].Y] = 1;
@@ -3164,7 +3163,7 @@ namespace Canal
                                 }
                             }
 
-                            Array.Copy(tst, isHide, tst.Length);
+                            Array.Copy(isHide0, isHide, isHide0.Length);
 
                             if (bLocked)
                             {
@@ -3172,9 +3171,9 @@ namespace Canal
                                 // after this number.
                                 for (int i = 0; i < pt1.Count; i++)
                                 {
-                                    lstHide.Add(new int[3] { pt1[i].X, pt1[i].Y, 1800 + Sel2 });
+                                    lstHide.Add(new int[3] { pt1[i].X, pt1[i].Y, 1800 + hideCnt });
 
-                                    Sel2++;
+                                    hideCnt++;
                                 }
                                 break;
                             }
@@ -3496,13 +3495,13 @@ namespace Canal
                         // Only isolated water cells without a number.
                         if (isHide[orgX, orgY] == 1 && IsIsolated(0, orgX, orgY))
                         {
-                            int new_hr, new_vr, num, iSum;
+                            int refX, refY, markX, tag;
 
-                            new_hr = new_vr = num = iSum = -1;
+                            refX = refY = markX = tag = -1;
                             y = -1;
 
-                            // A left or right border cell with a number above or below it. (num,
-                            // y) is the cell to mark and (new_hr, new_vr) is a reference cell.
+                            // A left or right border cell with a number above or below it.
+                            // (markX, y) is the cell to mark and (refX, refY) is a reference cell.
                             // When both patterns match, the second one's values are kept.
                             if (orgY > 0 && orgY < gridDimensionY - 1 && (!currentData[orgX, orgY - 1].Equals(string.Empty) || !currentData[orgX, orgY + 1].Equals(string.Empty)))
                             {
@@ -3510,40 +3509,40 @@ namespace Canal
                                 {
                                     if (isHide[orgX + 1, orgY + 1] == 1 && !IsIsolated(0, orgX + 1, orgY + 1) && currentData[orgX + 1, orgY - 1].Equals(string.Empty) && currentData[orgX + 2, orgY].Equals(string.Empty))
                                     {
-                                        num = orgX + 1;
+                                        markX = orgX + 1;
                                         y = orgY;
-                                        new_hr = orgX + 1;
-                                        new_vr = orgY - 1;
-                                        iSum = 360;
+                                        refX = orgX + 1;
+                                        refY = orgY - 1;
+                                        tag = 360;
                                     }
 
                                     if (isHide[orgX + 1, orgY - 1] == 1 && !IsIsolated(0, orgX + 1, orgY - 1) && currentData[orgX + 1, orgY + 1].Equals(string.Empty) && currentData[orgX + 2, orgY].Equals(string.Empty))
                                     {
-                                        num = orgX + 1;
+                                        markX = orgX + 1;
                                         y = orgY;
-                                        new_hr = orgX + 1;
-                                        new_vr = orgY + 1;
-                                        iSum = 361;
+                                        refX = orgX + 1;
+                                        refY = orgY + 1;
+                                        tag = 361;
                                     }
                                 }
                                 else if (orgX == gridDimensionX - 1)
                                 {
                                     if (isHide[orgX - 1, orgY + 1] == 1 && !IsIsolated(0, orgX - 1, orgY + 1) && currentData[orgX - 1, orgY - 1].Equals(string.Empty) && currentData[orgX - 2, orgY].Equals(string.Empty))
                                     {
-                                        num = orgX - 1;
+                                        markX = orgX - 1;
                                         y = orgY;
-                                        new_hr = orgX - 1;
-                                        new_vr = orgY - 1;
-                                        iSum = 362;
+                                        refX = orgX - 1;
+                                        refY = orgY - 1;
+                                        tag = 362;
                                     }
 
                                     if (isHide[orgX - 1, orgY - 1] == 1 && !IsIsolated(0, orgX - 1, orgY - 1) && currentData[orgX - 1, orgY + 1].Equals(string.Empty) && currentData[orgX - 2, orgY].Equals(string.Empty))
                                     {
-                                        num = orgX - 1;
+                                        markX = orgX - 1;
                                         y = orgY;
-                                        new_hr = orgX - 1;
-                                        new_vr = orgY + 1;
-                                        iSum = 363;
+                                        refX = orgX - 1;
+                                        refY = orgY + 1;
+                                        tag = 363;
                                     }
                                 }
                             }
@@ -3554,51 +3553,52 @@ namespace Canal
                                 {
                                     if (isHide[orgX + 1, orgY + 1] == 1 && !IsIsolated(0, orgX + 1, orgY + 1) && currentData[orgX - 1, orgY + 1].Equals(string.Empty) && currentData[orgX, orgY + 2].Equals(string.Empty))
                                     {
-                                        num = orgX;
+                                        markX = orgX;
                                         y = orgY + 1;
-                                        iSum = 364;
-                                        new_hr = orgX - 1;
-                                        new_vr = orgY + 1;
+                                        tag = 364;
+                                        refX = orgX - 1;
+                                        refY = orgY + 1;
                                     }
 
                                     if (isHide[orgX - 1, orgY + 1] == 1 && !IsIsolated(0, orgX - 1, orgY + 1) && currentData[orgX + 1, orgY + 1].Equals(string.Empty) && currentData[orgX, orgY + 2].Equals(string.Empty))
                                     {
-                                        num = orgX;
+                                        markX = orgX;
                                         y = orgY + 1;
-                                        new_hr = orgX + 1;
-                                        new_vr = orgY + 1;
-                                        iSum = 365;
+                                        refX = orgX + 1;
+                                        refY = orgY + 1;
+                                        tag = 365;
                                     }
                                 }
                                 else if (orgY == gridDimensionY - 1)
                                 {
                                     if (isHide[orgX + 1, orgY - 1] == 1 && !IsIsolated(0, orgX + 1, orgY - 1) && currentData[orgX - 1, orgY - 1].Equals(string.Empty) && currentData[orgX, orgY - 2].Equals(string.Empty))
                                     {
-                                        num = orgX;
+                                        markX = orgX;
                                         y = orgY - 1;
-                                        new_hr = orgX - 1;
-                                        new_vr = orgY - 1;
-                                        iSum = 366;
+                                        refX = orgX - 1;
+                                        refY = orgY - 1;
+                                        tag = 366;
                                     }
 
                                     if (isHide[orgX - 1, orgY - 1] == 1 && !IsIsolated(0, orgX - 1, orgY - 1) && currentData[orgX + 1, orgY - 1].Equals(string.Empty) && currentData[orgX, orgY - 2].Equals(string.Empty))
                                     {
-                                        num = orgX;
+                                        markX = orgX;
                                         y = orgY - 1;
-                                        new_hr = orgX + 1;
-                                        new_vr = orgY - 1;
-                                        iSum = 367;
+                                        refX = orgX + 1;
+                                        refY = orgY - 1;
+                                        tag = 367;
                                     }
                                 }
                             }
 
-                            // num and y are always set together, so this means no pattern matched.
-                            if (num < 0 && y < 0)
+                            // markX and y are always set together, so this means no pattern
+                            // matched.
+                            if (markX < 0 && y < 0)
                                 continue;
 
                             bLocked = false;
 
-                            // Mark (num, y) as water when any number on the board has a shortest
+                            // Mark (markX, y) as water when any number on the board has a shortest
                             // path to the reference cell, both ends counted, no longer than its
                             // value. A 4 at (3,2) with reference (1,1) is 3 steps away, which
                             // makes 4 cells with both ends, so it qualifies.
@@ -3607,7 +3607,7 @@ namespace Canal
                                 for (int j = 0; j < gridDimensionX; j++)
                                 {
                                     if (!currentData[j, i].Equals(string.Empty) &&
-                                        (int)(Math.Abs(j - new_hr) + Math.Abs(i - new_vr)) + 1 <= int.Parse(currentData[j, i]))
+                                        Math.Abs(j - refX) + Math.Abs(i - refY) + 1 <= int.Parse(currentData[j, i]))
                                     {
                                         bLocked = true;
                                         break;
@@ -3618,8 +3618,8 @@ namespace Canal
                                     break;
                             }
 
-                            if (bLocked && isHide[num, y] != 1)
-                                lstHide.Add(new int[3] { num, y, iSum });
+                            if (bLocked && isHide[markX, y] != 1)
+                                lstHide.Add(new int[3] { markX, y, tag });
                         }
 
                         if (skipNext)
@@ -3650,7 +3650,7 @@ namespace Canal
 
                         int addCnt;
                         addCnt = 0;
-                        bool BLock2;
+                        bool bLocked2;
 
                         // Top-left corner. The value is orgX + orgY + 1 or + 2, which is equal to
                         // or one more than the cell count of an L-shaped path from here to (0,0).
@@ -3662,16 +3662,16 @@ namespace Canal
                             // row 0 is blocked by water, by another number, or by land or numbers
                             // beside it.
                             bLocked = false;
-                            for (x = orgY; x >= 0; x--)
+                            for (y = orgY; y >= 0; y--)
                             {
-                                if (isHide[orgX, x] == 1 || (x != orgY && !currentData[orgX, x].Equals(string.Empty)))
+                                if (isHide[orgX, y] == 1 || (y != orgY && !currentData[orgX, y].Equals(string.Empty)))
                                 {
                                     bLocked = true;
                                     break;
                                 }
 
-                                if ((orgX > 0 && ((x > 0 && x != orgY && isHide[orgX - 1, x] == 0) || !currentData[orgX - 1, x].Equals(string.Empty))) ||
-                                    (orgX < gridDimensionX - 1 && ((isHide[orgX + 1, x] == 0 || !currentData[orgX + 1, x].Equals(string.Empty)))))
+                                if ((orgX > 0 && ((y > 0 && y != orgY && isHide[orgX - 1, y] == 0) || !currentData[orgX - 1, y].Equals(string.Empty))) ||
+                                    (orgX < gridDimensionX - 1 && ((isHide[orgX + 1, y] == 0 || !currentData[orgX + 1, y].Equals(string.Empty)))))
                                 {
                                     bLocked = true;
                                     break;
@@ -3696,20 +3696,20 @@ namespace Canal
                                 }
                             }
 
-                            // BLock2 is the same for the other path, left along row orgY and then
+                            // bLocked2 is the same for the other path, left along row orgY and then
                             // up column 0.
-                            BLock2 = false;
-                            for (y = orgX; y >= 0; y--)
+                            bLocked2 = false;
+                            for (x = orgX; x >= 0; x--)
                             {
-                                if (isHide[y, orgY] == 1 || (y != orgX && !currentData[y, orgY].Equals(string.Empty)))
+                                if (isHide[x, orgY] == 1 || (x != orgX && !currentData[x, orgY].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
-                                if ((orgY > 0 && ((y > 0 && y != orgX && isHide[y, orgY - 1] == 0) || !currentData[y, orgY - 1].Equals(string.Empty))) ||
-                                    (orgY < gridDimensionY - 1 && ((isHide[y, orgY + 1] == 0 || !currentData[y, orgY + 1].Equals(string.Empty)))))
+                                if ((orgY > 0 && ((x > 0 && x != orgX && isHide[x, orgY - 1] == 0) || !currentData[x, orgY - 1].Equals(string.Empty))) ||
+                                    (orgY < gridDimensionY - 1 && ((isHide[x, orgY + 1] == 0 || !currentData[x, orgY + 1].Equals(string.Empty)))))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                             }
@@ -3718,40 +3718,40 @@ namespace Canal
                             {
                                 if (isHide[0, y] == 1 || (y != orgY && !currentData[0, y].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                                 if (y != orgY)
                                 {
                                     if (isHide[1, y] == 0 || !currentData[1, y].Equals(string.Empty))
                                     {
-                                        BLock2 = true;
+                                        bLocked2 = true;
                                         break;
                                     }
                                 }
                             }
 
                             // When exactly one of the two paths is open, it goes into lstNext.
-                            // Tags count down from 420 and 430 by distance: x 1 with orgY 3 gives
+                            // Tags count down from 420 and 430 by distance: y 1 with orgY 3 gives
                             // 418.
-                            if (!bLocked && BLock2)
+                            if (!bLocked && bLocked2)
                             {
                                 addCnt++;
 
-                                for (x = orgY; x >= 0; x--)
-                                    lstNext.Add(new int[3] { orgX, x, 420 + x - orgY });
+                                for (y = orgY; y >= 0; y--)
+                                    lstNext.Add(new int[3] { orgX, y, 420 + y - orgY });
                                 for (x = orgX - 1; x >= 0; x--)
                                     lstNext.Add(new int[3] { x, 0, 430 + x - orgX });
                             }
 
-                            if (bLocked && !BLock2)
+                            if (bLocked && !bLocked2)
                             {
                                 addCnt++;
 
                                 for (x = orgX; x >= 0; x--)
                                     lstNext.Add(new int[3] { x, orgY, 420 + x - orgX });
-                                for (x = orgY - 1; x >= 0; x--)
-                                    lstNext.Add(new int[3] { 0, x, 430 + x - orgY });
+                                for (y = orgY - 1; y >= 0; y--)
+                                    lstNext.Add(new int[3] { 0, y, 430 + y - orgY });
                             }
                         }
 
@@ -3760,16 +3760,16 @@ namespace Canal
                         if (intValue > gridDimensionX - orgX + orgY - 1 && intValue < gridDimensionX - orgX + orgY + 2 && IsIsolated(3, orgX, orgY))
                         {
                             bLocked = false;
-                            for (x = orgY; x >= 0; x--)
+                            for (y = orgY; y >= 0; y--)
                             {
-                                if (isHide[orgX, x] == 1 || (x != orgY && !currentData[orgX, x].Equals(string.Empty)))
+                                if (isHide[orgX, y] == 1 || (y != orgY && !currentData[orgX, y].Equals(string.Empty)))
                                 {
                                     bLocked = true;
                                     break;
                                 }
 
-                                if ((orgX > 0 && (isHide[orgX - 1, x] == 0 || !currentData[orgX - 1, x].Equals(string.Empty))) ||
-                                    (orgX < gridDimensionX - 1 && ((x > 0 && x != orgY && isHide[orgX + 1, x] == 0) || !currentData[orgX + 1, x].Equals(string.Empty))))
+                                if ((orgX > 0 && (isHide[orgX - 1, y] == 0 || !currentData[orgX - 1, y].Equals(string.Empty))) ||
+                                    (orgX < gridDimensionX - 1 && ((y > 0 && y != orgY && isHide[orgX + 1, y] == 0) || !currentData[orgX + 1, y].Equals(string.Empty))))
                                 {
                                     bLocked = true;
                                     break;
@@ -3794,18 +3794,18 @@ namespace Canal
                                 }
                             }
 
-                            BLock2 = false;
+                            bLocked2 = false;
                             for (x = orgX; x < gridDimensionX; x++)
                             {
                                 if (isHide[x, orgY] == 1 || (x != orgX && !currentData[x, orgY].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                                 if ((orgY > 0 && ((x < gridDimensionX - 1 && x != orgX && isHide[x, orgY - 1] == 0) || !currentData[x, orgY - 1].Equals(string.Empty))) ||
                                     (orgY < gridDimensionY - 1 && ((isHide[x, orgY + 1] == 0 || !currentData[x, orgY + 1].Equals(string.Empty)))))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                             }
@@ -3814,7 +3814,7 @@ namespace Canal
                             {
                                 if (isHide[gridDimensionX - 1, y] == 1 || (y != orgY && !currentData[gridDimensionX - 1, y].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
 
@@ -3822,30 +3822,30 @@ namespace Canal
                                 {
                                     if (isHide[gridDimensionX - 2, y] == 0 || !currentData[gridDimensionX - 2, y].Equals(string.Empty))
                                     {
-                                        BLock2 = true;
+                                        bLocked2 = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!bLocked && BLock2)
+                            if (!bLocked && bLocked2)
                             {
                                 addCnt++;
 
-                                for (x = orgY; x >= 0; x--)
-                                    lstNext.Add(new int[3] { orgX, x, 440 + x - orgY });
+                                for (y = orgY; y >= 0; y--)
+                                    lstNext.Add(new int[3] { orgX, y, 440 + y - orgY });
                                 for (x = orgX + 1; x < gridDimensionX; x++)
                                     lstNext.Add(new int[3] { x, 0, 450 + x - orgX });
                             }
 
-                            if (bLocked && !BLock2)
+                            if (bLocked && !bLocked2)
                             {
                                 addCnt++;
 
                                 for (x = orgX; x < gridDimensionX; x++)
                                     lstNext.Add(new int[3] { x, orgY, 440 + x - orgX });
-                                for (x = orgY - 1; x >= 0; x--)
-                                    lstNext.Add(new int[3] { gridDimensionX - 1, x, 450 + x - orgY });
+                                for (y = orgY - 1; y >= 0; y--)
+                                    lstNext.Add(new int[3] { gridDimensionX - 1, y, 450 + y - orgY });
                             }
                         }
 
@@ -3853,16 +3853,16 @@ namespace Canal
                         if (intValue > gridDimensionY - orgY + orgX - 1 && intValue < gridDimensionY - orgY + orgX + 2 && IsIsolated(3, orgX, orgY))
                         {
                             bLocked = false;
-                            for (x = orgY; x < gridDimensionY; x++)
+                            for (y = orgY; y < gridDimensionY; y++)
                             {
-                                if (isHide[orgX, x] == 1 || (x != orgY && !currentData[orgX, x].Equals(string.Empty)))
+                                if (isHide[orgX, y] == 1 || (y != orgY && !currentData[orgX, y].Equals(string.Empty)))
                                 {
                                     bLocked = true;
                                     break;
                                 }
 
-                                if ((orgX > 0 && ((x != orgY && x < gridDimensionY - 1 && isHide[orgX - 1, x] == 0) || !currentData[orgX - 1, x].Equals(string.Empty))) ||
-                                    (orgX < gridDimensionX - 1 && (isHide[orgX + 1, x] == 0 || !currentData[orgX + 1, x].Equals(string.Empty))))
+                                if ((orgX > 0 && ((y != orgY && y < gridDimensionY - 1 && isHide[orgX - 1, y] == 0) || !currentData[orgX - 1, y].Equals(string.Empty))) ||
+                                    (orgX < gridDimensionX - 1 && (isHide[orgX + 1, y] == 0 || !currentData[orgX + 1, y].Equals(string.Empty))))
                                 {
                                     bLocked = true;
                                     break;
@@ -3887,56 +3887,56 @@ namespace Canal
                                 }
                             }
 
-                            BLock2 = false;
+                            bLocked2 = false;
                             for (x = orgX; x >= 0; x--)
                             {
                                 if (isHide[x, orgY] == 1 || (x != orgX && !currentData[x, orgY].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                                 if ((orgY > 0 && (isHide[x, orgY - 1] == 0 || !currentData[x, orgY - 1].Equals(string.Empty))) ||
                                     (orgY < gridDimensionY - 1 && ((x > 0 && x != orgX && isHide[x, orgY + 1] == 0) || !currentData[x, orgY + 1].Equals(string.Empty))))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                             }
 
-                            for (x = orgY; x < gridDimensionY; x++)
+                            for (y = orgY; y < gridDimensionY; y++)
                             {
-                                if (isHide[0, x] == 1 || (x != orgY && !currentData[0, x].Equals(string.Empty)))
+                                if (isHide[0, y] == 1 || (y != orgY && !currentData[0, y].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
-                                if (x != orgY)
+                                if (y != orgY)
                                 {
-                                    if (isHide[1, x] == 0 || !currentData[1, x].Equals(string.Empty))
+                                    if (isHide[1, y] == 0 || !currentData[1, y].Equals(string.Empty))
                                     {
-                                        BLock2 = true;
+                                        bLocked2 = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!bLocked && BLock2)
+                            if (!bLocked && bLocked2)
                             {
                                 addCnt++;
-                                for (x = orgY; x < gridDimensionY; x++)
-                                    lstNext.Add(new int[3] { orgX, x, 460 + x - orgY });
+                                for (y = orgY; y < gridDimensionY; y++)
+                                    lstNext.Add(new int[3] { orgX, y, 460 + y - orgY });
                                 for (x = orgX - 1; x >= 0; x--)
                                     lstNext.Add(new int[3] { x, gridDimensionY - 1, 470 + x - orgX });
                             }
 
-                            if (bLocked && !BLock2)
+                            if (bLocked && !bLocked2)
                             {
                                 addCnt++;
 
                                 for (x = orgX; x >= 0; x--)
                                     lstNext.Add(new int[3] { x, orgY, 460 + x - orgX });
-                                for (x = orgY + 1; x < gridDimensionY; x++)
-                                    lstNext.Add(new int[3] { 0, x, 470 + x - orgY });
+                                for (y = orgY + 1; y < gridDimensionY; y++)
+                                    lstNext.Add(new int[3] { 0, y, 470 + y - orgY });
                             }
                         }
 
@@ -3945,16 +3945,16 @@ namespace Canal
                         if (intValue > gridDimensionX - orgX + gridDimensionY - orgY - 2 && intValue < gridDimensionX - orgX + gridDimensionY - orgY + 1 && IsIsolated(3, orgX, orgY))
                         {
                             bLocked = false;
-                            for (x = orgY; x < gridDimensionY; x++)
+                            for (y = orgY; y < gridDimensionY; y++)
                             {
-                                if (isHide[orgX, x] == 1 || (x != orgY && !currentData[orgX, x].Equals(string.Empty)))
+                                if (isHide[orgX, y] == 1 || (y != orgY && !currentData[orgX, y].Equals(string.Empty)))
                                 {
                                     bLocked = true;
                                     break;
                                 }
 
-                                if ((orgX > 0 && (isHide[orgX - 1, x] == 0 || !currentData[orgX - 1, x].Equals(string.Empty))) ||
-                                    (orgX < gridDimensionX - 1 && ((x != orgY && x < gridDimensionY - 1) && isHide[orgX + 1, x] == 0 || !currentData[orgX + 1, x].Equals(string.Empty))))
+                                if ((orgX > 0 && (isHide[orgX - 1, y] == 0 || !currentData[orgX - 1, y].Equals(string.Empty))) ||
+                                    (orgX < gridDimensionX - 1 && ((y != orgY && y < gridDimensionY - 1) && isHide[orgX + 1, y] == 0 || !currentData[orgX + 1, y].Equals(string.Empty))))
                                 {
                                     bLocked = true;
                                     break;
@@ -3979,57 +3979,57 @@ namespace Canal
                                 }
                             }
 
-                            BLock2 = false;
+                            bLocked2 = false;
                             for (x = orgX; x < gridDimensionX; x++)
                             {
                                 if (isHide[x, orgY] == 1 || (x != orgX && !currentData[x, orgY].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                                 if ((orgY > 0 && (isHide[x, orgY - 1] == 0 || !currentData[x, orgY - 1].Equals(string.Empty))) ||
                                     (orgY < gridDimensionY - 1 && ((x < gridDimensionX - 1 && x != orgX && isHide[x, orgY + 1] == 0) || !currentData[x, orgY + 1].Equals(string.Empty))))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
                             }
 
-                            for (x = orgY; x < gridDimensionY; x++)
+                            for (y = orgY; y < gridDimensionY; y++)
                             {
-                                if (isHide[gridDimensionX - 1, x] == 1 || (x != orgY && !currentData[gridDimensionX - 1, x].Equals(string.Empty)))
+                                if (isHide[gridDimensionX - 1, y] == 1 || (y != orgY && !currentData[gridDimensionX - 1, y].Equals(string.Empty)))
                                 {
-                                    BLock2 = true;
+                                    bLocked2 = true;
                                     break;
                                 }
-                                if (x != orgY)
+                                if (y != orgY)
                                 {
-                                    if (isHide[gridDimensionX - 2, x] == 0 || !currentData[gridDimensionX - 2, x].Equals(string.Empty))
+                                    if (isHide[gridDimensionX - 2, y] == 0 || !currentData[gridDimensionX - 2, y].Equals(string.Empty))
                                     {
-                                        BLock2 = true;
+                                        bLocked2 = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!bLocked && BLock2)
+                            if (!bLocked && bLocked2)
                             {
                                 addCnt++;
 
-                                for (x = orgY; x < gridDimensionY; x++)
-                                    lstNext.Add(new int[3] { orgX, x, 480 + x - orgY });
+                                for (y = orgY; y < gridDimensionY; y++)
+                                    lstNext.Add(new int[3] { orgX, y, 480 + y - orgY });
                                 for (x = orgX + 1; x < gridDimensionX; x++)
                                     lstNext.Add(new int[3] { x, gridDimensionY - 1, 490 + x - orgX });
                             }
 
-                            if (bLocked && !BLock2)
+                            if (bLocked && !bLocked2)
                             {
                                 addCnt++;
 
                                 for (x = orgX; x < gridDimensionX; x++)
                                     lstNext.Add(new int[3] { x, orgY, 480 + x - orgX });
-                                for (x = orgY + 1; x < gridDimensionY; x++)
-                                    lstNext.Add(new int[3] { gridDimensionX - 1, x, 490 + x - orgY });
+                                for (y = orgY + 1; y < gridDimensionY; y++)
+                                    lstNext.Add(new int[3] { gridDimensionX - 1, y, 490 + y - orgY });
                             }
                         }
 
@@ -4275,15 +4275,16 @@ namespace Canal
 
                         // Bottom edge. The number is in row gridDimensionY - 3 or - 2, and the
                         // island is taken as the 2 by 2 block in those two rows from column orgX.
-                        // temp1, temp2 and x6 place the water. With 10 rows, orgY 7 and orgY 8
-                        // both give row 6 above the block and rows 7 and 8 in column orgX + 2.
+                        // temp1, temp2 and blockOffset place the water. With 10 rows, orgY 7 and
+                        // orgY 8 both give row 6 above the block and rows 7 and 8 in column
+                        // orgX + 2.
                         if (orgY == gridDimensionY - 3 || orgY == gridDimensionY - 2)
                         {
                             int temp1, temp2;
 
                             temp1 = (orgY == gridDimensionY - 3) ? 1 : -1;
                             temp2 = (orgY == gridDimensionY - 3) ? 1 : 2;
-                            x6 = (orgY == gridDimensionY - 3) ? 0 : -1;
+                            blockOffset = (orgY == gridDimensionY - 3) ? 0 : -1;
 
                             // Rightward placement: the number is in column 0, or the two cells to
                             // its left in these rows are water.
@@ -4345,7 +4346,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                            for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                             {
                                                 if (isHide[orgX + 2, y] == 0)
                                                 {
@@ -4366,7 +4367,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { x, orgY - temp2, 2540 });
                                         }
 
-                                        for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                        for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                         {
                                             if (isHide[orgX + 2, y] != 1)
                                                 lstHide.Add(new int[3] { orgX + 2, y, 2541 });
@@ -4427,7 +4428,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                            for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                             {
                                                 if (isHide[orgX - 2, y] == 0)
                                                 {
@@ -4446,7 +4447,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { x, orgY - temp2, 2542 });
                                         }
 
-                                        for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                        for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                         {
                                             if (isHide[orgX - 2, y] != 1)
                                                 lstHide.Add(new int[3] { orgX - 2, y, 2543 });
@@ -4464,7 +4465,7 @@ namespace Canal
 
                             temp1 = (orgY == 1) ? 1 : -1;
                             temp2 = (orgY == 1) ? 2 : 1;
-                            x6 = (orgY == 1) ? 0 : -1;
+                            blockOffset = (orgY == 1) ? 0 : -1;
 
                             if (orgX == 0 || (orgX > 0 && orgX < gridDimensionX - 2 && isHide[orgX - 1, orgY] == 1 && isHide[orgX - 1, orgY + temp1] == 1))
                             {
@@ -4517,7 +4518,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                            for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                             {
                                                 if (isHide[orgX + 2, y] == 0)
                                                 {
@@ -4536,7 +4537,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { x, orgY + temp2, 2546 });
                                         }
 
-                                        for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                        for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                         {
                                             if (isHide[orgX + 2, y] != 1)
                                                 lstHide.Add(new int[3] { orgX + 2, y, 2547 });
@@ -4596,7 +4597,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                            for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                             {
                                                 if (isHide[orgX - 2, y] == 0)
                                                 {
@@ -4615,7 +4616,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { x, orgY + temp2, 2548 });
                                         }
 
-                                        for (y = orgY + x6; y < orgY + 2 + x6; y++)
+                                        for (y = orgY + blockOffset; y < orgY + 2 + blockOffset; y++)
                                         {
                                             if (isHide[orgX - 2, y] != 1)
                                                 lstHide.Add(new int[3] { orgX - 2, y, 2549 });
@@ -4634,7 +4635,7 @@ namespace Canal
 
                             temp1 = (orgX == gridDimensionX - 3) ? 1 : -1;
                             temp2 = (orgX == gridDimensionX - 3) ? 1 : 2;
-                            x6 = (orgX == gridDimensionX - 3) ? 0 : -1;
+                            blockOffset = (orgX == gridDimensionX - 3) ? 0 : -1;
 
                             if (orgY == 0 || (orgY > 0 && orgY < gridDimensionY - 2 && isHide[orgX, orgY - 1] == 1 && isHide[orgX + temp1, orgY - 1] == 1))
                             {
@@ -4687,7 +4688,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                            for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                             {
                                                 if (isHide[x, orgY + 2] == 0)
                                                 {
@@ -4706,7 +4707,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { orgX - temp2, y, 2550 });
                                         }
 
-                                        for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                        for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                         {
                                             if (isHide[x, orgY + 2] != 1)
                                                 lstHide.Add(new int[3] { x, orgY + 2, 2551 });
@@ -4766,7 +4767,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                            for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                             {
                                                 if (isHide[x, orgY - 2] == 0)
                                                 {
@@ -4785,7 +4786,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { orgX - temp2, y, 2552 });
                                         }
 
-                                        for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                        for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                         {
                                             if (isHide[x, orgY - 2] != 1)
                                                 lstHide.Add(new int[3] { x, orgY - 2, 2553 });
@@ -4803,7 +4804,7 @@ namespace Canal
 
                             temp1 = (orgX == 1) ? 1 : -1;
                             temp2 = (orgX == 1) ? 2 : 1;
-                            x6 = (orgX == 1) ? 0 : -1;
+                            blockOffset = (orgX == 1) ? 0 : -1;
 
                             if (orgY == 0 || (orgY > 0 && orgY < gridDimensionY - 2 && isHide[orgX, orgY - 1] == 1 && isHide[orgX + temp1, orgY - 1] == 1))
                             {
@@ -4856,7 +4857,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                            for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                             {
                                                 if (isHide[x, orgY + 2] == 0)
                                                 {
@@ -4875,7 +4876,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { orgX + temp2, y, 2556 });
                                         }
 
-                                        for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                        for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                         {
                                             if (isHide[x, orgY + 2] != 1)
                                                 lstHide.Add(new int[3] { x, orgY + 2, 2557 });
@@ -4935,7 +4936,7 @@ namespace Canal
 
                                         if (!bLocked)
                                         {
-                                            for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                            for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                             {
                                                 if (isHide[x, orgY - 2] == 0)
                                                 {
@@ -4954,7 +4955,7 @@ namespace Canal
                                                 lstHide.Add(new int[3] { orgX + temp2, y, 2558 });
                                         }
 
-                                        for (x = orgX + x6; x < orgX + 2 + x6; x++)
+                                        for (x = orgX + blockOffset; x < orgX + 2 + blockOffset; x++)
                                         {
                                             if (isHide[x, orgY - 2] != 1)
                                                 lstHide.Add(new int[3] { x, orgY - 2, 2559 });
@@ -4999,10 +5000,10 @@ namespace Canal
                         if (ptList.Count >= 3 || orgX <= 0 || orgX >= gridDimensionX - 1 || orgY <= 0 || orgY >= gridDimensionY - 1)
                             continue;
 
-                        for (int n1 = 0; n1 < ptList.Count; n1++)
+                        for (int i = 0; i < ptList.Count; i++)
                         {
-                            x = ptList[n1].X;
-                            y = ptList[n1].Y;
+                            x = ptList[i].X;
+                            y = ptList[i].Y;
 
                             // Candidates on the border or already water are skipped, which also
                             // keeps every index one step away from the candidate on the grid.
