@@ -19,15 +19,15 @@ namespace Canal
             // 横方向
             routeData.Clear();
 
-            // The result is {d1, e1, f1, g1}: columns d1 to e1 and rows f1 to g1, both inclusive.
+            // The result is {left, right, top, bottom}: columns left to right and rows top to bottom, both inclusive.
             // A bound that was not found stays -1. routeData is emptied on every call.
-            int d1, e1, f1, g1;
-            d1 = e1 = f1 = g1 = -1;
+            int left, right, top, bottom;
+            left = right = top = bottom = -1;
 
             // pred_count counts the start cell before it is tested, so it is at least 1. The
             // upward walk covers y1 down to y1 - holdSum, so pred_count can reach holdSum + 1.
             int pred_count = 0, next_count = 0;
-            bool isHole = false;
+            bool foundVertical = false;
 
             // Walks up column x1. A cell counts only if isHide is -1 and it is empty (the start
             // cell may hold a value), the next cell up is neither 0 nor filled, and the partner
@@ -92,36 +92,36 @@ namespace Canal
                 {
                     // Near the left or right edge the band is fixed to two columns: columns 0 and
                     // 1 for x1 of 0 or 1, and the last two for x1 of gridDimensionX - 2 or - 1.
-                    // For any other column d1 and e1 stay -1.
-                    d1 = x1;
-                    e1 = x1 + 1;
+                    // For any other column left and right stay -1.
+                    left = x1;
+                    right = x1 + 1;
                 }
                 else if (x1 == 1 || x1 == gridDimensionX - 1)
                 {
-                    d1 = x1 - 1;
-                    e1 = x1;
+                    left = x1 - 1;
+                    right = x1;
                 }
                 if (pred_count <= holdSum && pred_count <= next_count)
                 {
                     // When the upper run is not longer, the range starts at the top of the upper
                     // run. For y1 5, pred_count 2 and holdSum 3, that gives rows 4 to 6.
-                    f1 = y1 - (pred_count - 1);
-                    g1 = f1 + holdSum - 1;
-                    isHole = true;
+                    top = y1 - (pred_count - 1);
+                    bottom = top + holdSum - 1;
+                    foundVertical = true;
                 }
                 else if (next_count < holdSum && next_count < pred_count)
                 {
                     // Otherwise the range ends at the bottom of the lower run. For y1 5,
-                    // next_count 1 and holdSum 3, g1 is 6 and f1 is 4.
-                    g1 = y1 + next_count;
-                    f1 = g1 - (holdSum - 1);
-                    isHole = true;
+                    // next_count 1 and holdSum 3, bottom is 6 and top is 4.
+                    bottom = y1 + next_count;
+                    top = bottom - (holdSum - 1);
+                    foundVertical = true;
                 }
             }
 
             // A vertical fit returns at once, and the horizontal pass below runs only when none
             // was found.
-            if (isHole) return new int[] { d1, e1, f1, g1 };
+            if (foundVertical) return new int[] { left, right, top, bottom };
 
             // 縦方向
             pred_count = next_count = 0;
@@ -181,29 +181,29 @@ namespace Canal
                 // 3マス檻の場合横方向で2マス限定させる処理
                 if (y1 == 0 || y1 == gridDimensionY - 2)
                 {
-                    f1 = y1;
-                    g1 = y1 + 1;
+                    top = y1;
+                    bottom = y1 + 1;
                 }
                 else if (y1 == 1 || y1 == gridDimensionY - 1)
                 {
-                    f1 = y1 - 1;
-                    g1 = y1;
+                    top = y1 - 1;
+                    bottom = y1;
                 }
                 if (pred_count <= holdSum && pred_count <= next_count)
                 {
                     // Same placement along x. For x1 4, pred_count 3 and holdSum 4, that gives
                     // columns 2 to 5.
-                    d1 = x1 - (pred_count - 1);
-                    e1 = d1 + holdSum - 1;
+                    left = x1 - (pred_count - 1);
+                    right = left + holdSum - 1;
                 }
                 else if (next_count < holdSum && next_count < pred_count)
                 {
-                    e1 = x1 + next_count;
-                    d1 = e1 - (holdSum - 1);
+                    right = x1 + next_count;
+                    left = right - (holdSum - 1);
                 }
             }
 
-            return new int[] { d1, e1, f1, g1 };
+            return new int[] { left, right, top, bottom };
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace Canal
                     {
                         // The side with fewer usable cells is walked first, and the other side is
                         // used only if the total has not reached value.
-                        bool isJoin = false;
+                        bool reachedValue = false;
                         int count = 0;
                         for (var y = y1; y > y1 - sum_pred; --y)
                         {
@@ -318,13 +318,13 @@ namespace Canal
                                 // island, two extension cells are added.
                                 if (routeData.Count >= value)
                                 {
-                                    isJoin = true;
+                                    reachedValue = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (!isJoin)
+                        if (!reachedValue)
                         {
                             // 前方横から答えが見つからなかった場合変更
                             for (var y = y1 + 1; y < y1 + 1 + sum_next; ++y)
@@ -348,7 +348,7 @@ namespace Canal
 
                     else
                     {
-                        bool isJoin = false;
+                        bool reachedValue = false;
                         int count = 0;
                         for (var y = y1 + 1; y < y1 + 1 + sum_next; ++y)
                         {
@@ -363,13 +363,13 @@ namespace Canal
 
                                 if (routeData.Count >= value)
                                 {
-                                    isJoin = true;
+                                    reachedValue = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (!isJoin)
+                        if (!reachedValue)
                         {
                             // 前方横から答えが見つからなかった場合変更
                             for (var y = y1; y > y1 - sum_pred; --y)
@@ -454,7 +454,7 @@ namespace Canal
 
                         if (sum_pred <= sum_next)
                         {
-                            bool isJoin = false;
+                            bool reachedValue = false;
                             int count = 0;
                             for (var y = y1; y > y1 - sum_pred; --y)
                             {
@@ -469,13 +469,13 @@ namespace Canal
 
                                     if (routeData.Count >= value)
                                     {
-                                        isJoin = true;
+                                        reachedValue = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!isJoin)
+                            if (!reachedValue)
                             {
                                 // 前方より後方から答えが見つからなかった場合変更
                                 for (var y = y1 + 1; y < y1 + 1 + sum_next; ++y)
@@ -497,7 +497,7 @@ namespace Canal
 
                         else
                         {
-                            bool isJoin = false;
+                            bool reachedValue = false;
                             int count = 0;
                             for (var y = y1 + 1; y < y1 + 1 + sum_next; ++y)
                             {
@@ -512,13 +512,13 @@ namespace Canal
 
                                     if (routeData.Count >= value)
                                     {
-                                        isJoin = true;
+                                        reachedValue = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!isJoin)
+                            if (!reachedValue)
                             {
                                 // 前方より後方から答えが見つからなかった場合変更
                                 for (var y = y1; y > y1 - sum_pred; --y)
@@ -605,7 +605,7 @@ namespace Canal
 
                     if (sum_pred <= sum_next)
                     {
-                        bool isJoin = false;
+                        bool reachedValue = false;
                         int count = 0;
                         for (var x = x1; x > x1 - sum_pred; --x)
                         {
@@ -620,13 +620,13 @@ namespace Canal
 
                                 if (routeData.Count >= value)
                                 {
-                                    isJoin = true;
+                                    reachedValue = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (!isJoin)
+                        if (!reachedValue)
                         {
                             // 前方横から答えが見つからなかった場合変更
                             for (var x = x1 + 1; x < x1 + 1 + sum_next; ++x)
@@ -648,7 +648,7 @@ namespace Canal
 
                     else
                     {
-                        bool isJoin = false;
+                        bool reachedValue = false;
                         int count = 0;
                         for (var x = x1 + 1; x < x1 + 1 + sum_next; ++x)
                         {
@@ -663,13 +663,13 @@ namespace Canal
 
                                 if (routeData.Count >= value)
                                 {
-                                    isJoin = true;
+                                    reachedValue = true;
                                     break;
                                 }
                             }
                         }
 
-                        if (!isJoin)
+                        if (!reachedValue)
                         {
                             // 前方横から答えが見つからなかった場合変更
                             for (var x = x1; x > x1 - sum_pred; --x)
@@ -752,7 +752,7 @@ namespace Canal
 
                         if (sum_pred <= sum_next)
                         {
-                            bool isJoin = false;
+                            bool reachedValue = false;
                             int count = 0;
                             for (var x = x1; x > x1 - sum_pred; --x)
                             {
@@ -767,13 +767,13 @@ namespace Canal
 
                                     if (routeData.Count >= value)
                                     {
-                                        isJoin = true;
+                                        reachedValue = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!isJoin)
+                            if (!reachedValue)
                             {
                                 // 前方横から答えが見つからなかった場合変更
                                 for (var x = x1 + 1; x < x1 + 1 + sum_next; ++x)
@@ -795,7 +795,7 @@ namespace Canal
 
                         else
                         {
-                            bool isJoin = false;
+                            bool reachedValue = false;
                             int count = 0;
                             for (var x = x1 + 1; x < x1 + 1 + sum_next; ++x)
                             {
@@ -810,13 +810,13 @@ namespace Canal
 
                                     if (routeData.Count >= value)
                                     {
-                                        isJoin = true;
+                                        reachedValue = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (!isJoin)
+                            if (!reachedValue)
                             {
                                 // 前方横から答えが見つからなかった場合変更
                                 for (var x = x1; x > x1 - sum_pred; --x)
@@ -847,20 +847,20 @@ namespace Canal
             // in some round.
             canSolve = false;
 
-            // blackHoleData is replaced only in a round that returns new cells, so the list
+            // confirmedData is replaced only in a round that returns new cells, so the list
             // returned is the one from the last round that had any, or empty if none did.
-            List<int[]> blackHoleData = new List<int[]>();
+            List<int[]> confirmedData = new List<int[]>();
             List<int[]> newData;
 
-            List<int[]> temp = new List<int[]>();
+            List<int[]> savedRouteData = new List<int[]>();
             // Entries are copied one by one because routeData is cleared next. The saved arrays
             // are the same instances, not copies.
-            for (var h = 0; h < routeData.Count; ++h) temp.Add(routeData[h]);
+            for (var h = 0; h < routeData.Count; ++h) savedRouteData.Add(routeData[h]);
             routeData.Clear();
 
             // keepResult decides at the end whether this run's cells stay in routeData.
             bool keepResult = false;
-            int countx = 0;
+            int roundCount = 0;
             do
             {
                 newData = NextSolution();
@@ -877,10 +877,10 @@ namespace Canal
                 if (routeData.Count == 0 && newData.Count == 0)
                 {
                     // Array.Copy treats both 2-D arrays as one flat row-major run, so this needs
-                    // isHide to have no more than maxDim * maxDim elements. dd is the board every
+                    // isHide to have no more than maxDim * maxDim elements. hideSnapshot is the board every
                     // failed try and every skip is restored to.
-                    int[,] dd = new int[maxDim, maxDim];
-                    Array.Copy(isHide, dd, isHide.Length);
+                    int[,] hideSnapshot = new int[maxDim, maxDim];
+                    Array.Copy(isHide, hideSnapshot, isHide.Length);
 
                     // Tries step numbers 0 to 20 in order and stops at the first that leaves cells
                     // in routeData or newData.
@@ -888,7 +888,7 @@ namespace Canal
                     {
                         if (skipNext)
                         {
-                            Array.Copy(dd, isHide, dd.Length);
+                            Array.Copy(hideSnapshot, isHide, hideSnapshot.Length);
                             break;
                         }
                         // Step numbers listed in skipSolve are not tried.
@@ -907,13 +907,13 @@ namespace Canal
                             {
                                 newData.Clear();
                                 routeData.Clear();
-                                Array.Copy(dd, isHide, dd.Length);
+                                Array.Copy(hideSnapshot, isHide, hideSnapshot.Length);
                                 break;
                             }
                             if (routeData.Count > 0 || newData.Count > 0) break;
                             // A try that found nothing is rolled back to the snapshot taken before
                             // the k loop, so every start index begins from the same board.
-                            Array.Copy(dd, isHide, dd.Length);
+                            Array.Copy(hideSnapshot, isHide, hideSnapshot.Length);
 
                         } while (currentIndex < gridDimensionX * gridDimensionY - 1);
 
@@ -958,12 +958,12 @@ namespace Canal
                                         // AdditionalSolution5 runs against a copy: whatever it
                                         // writes into isHide is undone right after, and only its
                                         // returned list goes on.
-                                        int[,] ccdd = new int[maxDim, maxDim];
-                                        Array.Copy(isHide, ccdd, isHide.Length);
+                                        int[,] orgHidden = new int[maxDim, maxDim];
+                                        Array.Copy(isHide, orgHidden, isHide.Length);
 
                                         newData = AdditionalSolution5();
 
-                                        Array.Copy(ccdd, isHide, ccdd.Length);
+                                        Array.Copy(orgHidden, isHide, orgHidden.Length);
                                     }
                                 }
                             }
@@ -973,7 +973,7 @@ namespace Canal
 
                 // キャンバスに通る道を回答
                 if (newData.Count > 0)
-                    blackHoleData = ConfirmCanalPath(newData);
+                    confirmedData = ConfirmCanalPath(newData);
 
                 // データの解決
                 if (routeData.Count > 0)
@@ -989,17 +989,17 @@ namespace Canal
                 {
                     // 最終的にすべてを消すとどちらもとけるか判定
                     canSolve = true;
-                    // In placeMode 3 the solved round is logged into cvData. blackHoleData cells
+                    // In placeMode 3 the solved round is logged into cvData. confirmedData cells
                     // get 1 in the third field, routeData cells get 0, and each entry is numbered
                     // by cvCount in the order added. This must run before routeData is cleared
                     // further down.
                     if (placeMode == 3)
                     {
                         int j, k;
-                        for (var p = 0; p < blackHoleData.Count; ++p)
+                        for (var p = 0; p < confirmedData.Count; ++p)
                         {
-                            j = blackHoleData[p][0];
-                            k = blackHoleData[p][1];
+                            j = confirmedData[p][0];
+                            k = confirmedData[p][1];
                             Point point = new Point(j, k);
                             // Coordinates go through Transformation whenever any of the three
                             // rotation flags is set, so cvData holds them in that frame.
@@ -1033,8 +1033,8 @@ namespace Canal
                 newData.Clear();
 
                 // At most hideSize + 1 rounds run; hideSize 30 allows 31.
-                countx++;
-            } while (countx <= hideSize && !skipNext);
+                roundCount++;
+            } while (roundCount <= hideSize && !skipNext);
 
             // Without keepResult, routeData is emptied, so only the entries saved on entry come
             // back. With keepResult, routeData keeps this run's cells and the saved entries are
@@ -1046,9 +1046,9 @@ namespace Canal
             }
 
             // データを回復
-            for (var h = 0; h < temp.Count; ++h) routeData.Add(temp[h]);
+            for (var h = 0; h < savedRouteData.Count; ++h) routeData.Add(savedRouteData[h]);
 
-            return blackHoleData;
+            return confirmedData;
         }
 
         #endregion Private Methods

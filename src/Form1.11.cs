@@ -19,18 +19,18 @@ namespace Canal
             // canSolve is a shared field. Callers read it right after this call returns, so every
             // run must reset it first.
             canSolve = false;
-            List<int[]> hData = new List<int[]>();
-            List<int[]> tempData = new List<int[]>(), rmData = new List<int[]>();
+            List<int[]> confirmedData = new List<int[]>();
+            List<int[]> tempData = new List<int[]>(), savedRouteData = new List<int[]>();
             // Nested calls share routeData with the caller. It is set aside here and put back at
             // the end so the caller's list survives this run.
             for (int i = 0; i < routeData.Count; i++)
             {
-                rmData.Add(routeData[i]);
+                savedRouteData.Add(routeData[i]);
             }
             routeData.Clear();
 
             //initial mode
-            int hideCnt = 0;
+            int roundCount = 0;
             do
             {
                 tempData = NextSolution();
@@ -41,8 +41,8 @@ namespace Canal
                     {
                         // Each probe below may mark cells. This snapshot lets every failed probe
                         // be undone before the next one.
-                        int[,] orgshowData = new int[maxDim, maxDim];
-                        Array.Copy(isHide, orgshowData, isHide.Length);
+                        int[,] hideSnapshot = new int[maxDim, maxDim];
+                        Array.Copy(isHide, hideSnapshot, isHide.Length);
                         // Tries NextSolution1 with each k from 0 to 20 except those in skipSolve,
                         // stopping at the first one that yields anything.
                         for (int k = 0; k < 21; k++)
@@ -59,7 +59,7 @@ namespace Canal
                                     {
                                         tempData.Clear();
                                         routeData.Clear();
-                                        Array.Copy(orgshowData, isHide, orgshowData.Length);
+                                        Array.Copy(hideSnapshot, isHide, hideSnapshot.Length);
                                         break;
                                     }
 
@@ -67,7 +67,7 @@ namespace Canal
 
                                     // Nothing found with this attempt, so clear its marks before
                                     // the next one.
-                                    Array.Copy(orgshowData, isHide, orgshowData.Length);
+                                    Array.Copy(hideSnapshot, isHide, hideSnapshot.Length);
                                 } while (currentIndex < gridDimensionX * gridDimensionY - 1);
                                 if (skipNext || routeData.Count > 0 || tempData.Count > 0) break;
                             }
@@ -108,9 +108,9 @@ namespace Canal
                         }
                     }
 
-                    // Each round replaces hData. Only the last productive round's cells are
+                    // Each round replaces confirmedData. Only the last productive round's cells are
                     // returned and logged.
-                    if (tempData.Count > 0) hData = ConfirmCanalPath(tempData);
+                    if (tempData.Count > 0) confirmedData = ConfirmCanalPath(tempData);
                     if (routeData.Count > 0)
                     {
                         for (int i = 0; i < routeData.Count; i++)
@@ -131,10 +131,10 @@ namespace Canal
                         if (placeMode == 3)
                         {
                             int val1, val2;
-                            for (int i = 0; i < hData.Count; i++)
+                            for (int i = 0; i < confirmedData.Count; i++)
                             {
-                                val1 = hData[i][0];
-                                val2 = hData[i][1];
+                                val1 = confirmedData[i][0];
+                                val2 = confirmedData[i][1];
                                 Point point = new Point(val1, val2);
                                 if (foreRotate || backRotate || doubleRotate) point = Transformation(val1, val2);
                                 cvData.Add(new int[] { point.X, point.Y, 1, -1, cvCount });
@@ -163,12 +163,12 @@ namespace Canal
                     Array.Copy(isHide, orgHide, isHide.Length);
                     routeData.Clear();
                     tempData.Clear();
-                    hideCnt++;
+                    roundCount++;
                 }
-            } while (hideCnt <= hideSize && !skipNext);
-            for (int i = 0; i < rmData.Count; i++) routeData.Add(rmData[i]);
+            } while (roundCount <= hideSize && !skipNext);
+            for (int i = 0; i < savedRouteData.Count; i++) routeData.Add(savedRouteData[i]);
 
-            return hData;
+            return confirmedData;
         }
 
         /// <summary>
@@ -219,9 +219,7 @@ namespace Canal
                             {
                                 for (int j = 0; j < dotPath.Count; j++)
                                 {
-                                    int val3 = dotPath[j][0];
-                                    int val4 = dotPath[j][1];
-                                    withinTerritory = WithinTerritory(val1, val2, val3, val4);
+                                    withinTerritory = WithinTerritory(val1, val2, dotPath[j][0], dotPath[j][1]);
                                     if (withinTerritory) break;
                                 }
 
@@ -409,8 +407,8 @@ namespace Canal
             // solve. A success adds the point with tag 1999. routeData is restored from the copy
             // taken on entry after each failure.
             List<int[]> tempPath = new List<int[]>();
-            List<int[]> newPath = new List<int[]>();
-            for (int i = 0; i < routeData.Count; i++) newPath.Add(routeData[i]);
+            List<int[]> savedRouteData = new List<int[]>();
+            for (int i = 0; i < routeData.Count; i++) savedRouteData.Add(routeData[i]);
 
             for (int i = 0; i < pts.Count; i++)
             {
@@ -431,7 +429,7 @@ namespace Canal
                         {
                             tempPath.Clear();
                             routeData.Clear();
-                            for(int j=0; j<newPath.Count; j++) routeData.Add(newPath[j]);
+                            for(int j=0; j<savedRouteData.Count; j++) routeData.Add(savedRouteData[j]);
                         }
                     }
                     // Each attempt restarts from orgHide, not from the board as it was on entry.
@@ -453,44 +451,44 @@ namespace Canal
         {
             List<int[]> tempPath = new List<int[]>();
             List<Point> holdPath = new List<Point>();
-            int[,] orgSolves1 = new int[maxDim, maxDim];
-            // orgSolves1 holds the board as it was on entry. Every failed guess restores it.
-            Array.Copy(isHide, orgSolves1, isHide.Length);
+            int[,] orgHidden = new int[maxDim, maxDim];
+            // orgHidden holds the board as it was on entry. Every failed guess restores it.
+            Array.Copy(isHide, orgHidden, isHide.Length);
             Array.Copy(orgHide, isHide, isHide.Length);
             for (int i = 0; i < routePath.Count; i++)
             {
                 holdPath.Add(routePath[i]);
             }
             List<Point> wholePath = GetWholePath1();
-            List<Point> tempSolves = new List<Point>();
-            List<Point> newPath10 = new List<Point>();
+            List<Point> candidates = new List<Point>();
+            List<Point> neighbours = new List<Point>();
             for (int i = 0; i < wholePath.Count; i++)
             {
-                newPath10.Clear();
-                newPath10 = CanHidePath(wholePath[i]);
-                for (int j = 0; j < newPath10.Count; j++)
+                neighbours.Clear();
+                neighbours = CanHidePath(wholePath[i]);
+                for (int j = 0; j < neighbours.Count; j++)
                 {
-                    if (tempSolves.IndexOf(newPath10[j]) == -1) tempSolves.Add(newPath10[j]);
+                    if (candidates.IndexOf(neighbours[j]) == -1) candidates.Add(neighbours[j]);
                 }
             }
 
-            for (int i = 0; i < tempSolves.Count; i++)
+            for (int i = 0; i < candidates.Count; i++)
             {
                 if (quitProcess || skipNext) break;
 
-                if (CanHide(tempSolves[i].X, tempSolves[i].Y))
+                if (CanHide(candidates[i].X, candidates[i].Y))
                 {
-                    isHide[tempSolves[i].X, tempSolves[i].Y] = 1;
+                    isHide[candidates[i].X, candidates[i].Y] = 1;
                     tempPath = CanSolvePuzzle(5);
                     // If the guessed cell can no longer be marked after solving, the guess is
                     // rejected outright.
-                    if (!CanHide(tempSolves[i].X, tempSolves[i].Y))
+                    if (!CanHide(candidates[i].X, candidates[i].Y))
                     {
                         tempPath.Clear();
                         routeData.Clear();
                         isHide = new int[maxDim, maxDim];
-                        Array.Copy(orgSolves1, isHide, orgSolves1.Length);
-                        isHide[tempSolves[i].X, tempSolves[i].Y] = -1;
+                        Array.Copy(orgHidden, isHide, orgHidden.Length);
+                        isHide[candidates[i].X, candidates[i].Y] = -1;
                     }
                     else
                     {
@@ -501,15 +499,15 @@ namespace Canal
                             tempPath.Clear();
                             routeData.Clear();
                             isHide = new int[maxDim, maxDim];
-                            Array.Copy(orgSolves1, isHide, orgSolves1.Length);
+                            Array.Copy(orgHidden, isHide, orgHidden.Length);
                             if (skipNext) break;
 
-                            isHide[tempSolves[i].X, tempSolves[i].Y] = 1;
+                            isHide[candidates[i].X, candidates[i].Y] = 1;
                             tempPath = CanSolvePuzzle1(5);
                         }
                         if (canSolve)
                         {
-                            tempPath.Add(new int[] { tempSolves[i].X, tempSolves[i].Y, 2000 });
+                            tempPath.Add(new int[] { candidates[i].X, candidates[i].Y, 2000 });
                             if (placeMode == 0 || placeMode == 2) break;
                             this.Invoke(followSolvePuzzleDelegate, new object[] { 2, 3, 7, tempPath });
                             break;
@@ -519,8 +517,8 @@ namespace Canal
                             tempPath.Clear();
                             routeData.Clear();
                             isHide = new int[maxDim, maxDim];
-                            Array.Copy(orgSolves1, isHide, orgSolves1.Length);
-                            isHide[tempSolves[i].X, tempSolves[i].Y] = -1;
+                            Array.Copy(orgHidden, isHide, orgHidden.Length);
+                            isHide[candidates[i].X, candidates[i].Y] = -1;
                         }
                     }
                 }
@@ -530,36 +528,36 @@ namespace Canal
             else
             {
                 // The pair search needs at least two candidates.
-                if (!canSolve && tempSolves.Count > 1)
+                if (!canSolve && candidates.Count > 1)
                 {
-                    tempPath = AdditionalSolution51(tempSolves);
+                    tempPath = AdditionalSolution51(candidates);
                     if(tempPath.Count == 0 && routeData.Count == 0)
                     {
-                        newPath10.Clear();
-                        for(int i=0; i<tempSolves.Count; i++)
+                        neighbours.Clear();
+                        for(int i=0; i<candidates.Count; i++)
                         {
                             if(skipNext) break;
 
-                            if (CanHide(tempSolves[i].X, tempSolves[i].Y))
+                            if (CanHide(candidates[i].X, candidates[i].Y))
                             {
                                 // The cell stays marked during the two-step search and is reset
                                 // unless AdditionalSolution50 finds something.
-                                isHide[tempSolves[i].X, tempSolves[i].Y] = 1;
-                                newPath10 = CanHidePath(tempSolves[i]);
-                                if (newPath10.Count != 0)
+                                isHide[candidates[i].X, candidates[i].Y] = 1;
+                                neighbours = CanHidePath(candidates[i]);
+                                if (neighbours.Count != 0)
                                 {
-                                    tempPath = AdditionalSolution50(newPath10, i);
+                                    tempPath = AdditionalSolution50(neighbours, i);
                                     if (tempPath.Count > 0 || routeData.Count>0)
                                         break;
                                 }
-                                isHide[tempSolves[i].X, tempSolves[i].Y] = -1;
+                                isHide[candidates[i].X, candidates[i].Y] = -1;
                             }
                         }
                     }
                 }
             }
 
-            tempSolves.Clear();
+            candidates.Clear();
             return tempPath;
         }
 
@@ -700,17 +698,17 @@ namespace Canal
         {
             bool solved = false;
             List<int[]> tempPath = new List<int[]>();
-            // orgSolves1 keeps the entry board and orgSolves2 keeps orgHide. Both are changed
+            // orgHidden keeps the entry board and savedOrgHide keeps orgHide. Both are changed
             // during a trial and restored after each failed pair.
-            int[,] orgSolves1 = new int[maxDim, maxDim];
-            int[,] orgSolves2 = new int[maxDim, maxDim];
-            Array.Copy(isHide, orgSolves1, isHide.Length);
+            int[,] orgHidden = new int[maxDim, maxDim];
+            int[,] savedOrgHide = new int[maxDim, maxDim];
+            Array.Copy(isHide, orgHidden, isHide.Length);
             Array.Copy(orgHide, isHide, isHide.Length);
-            Array.Copy(orgHide, orgSolves2, orgHide.Length);
-            List<int[]> data = new List<int[]>();
+            Array.Copy(orgHide, savedOrgHide, orgHide.Length);
+            List<int[]> savedRouteData = new List<int[]>();
             for (int i = 0; i < routeData.Count; i++)
             {
-                data.Add(routeData[i]);
+                savedRouteData.Add(routeData[i]);
             }
             for (int i = 0; i < pts.Count; i++)
             {
@@ -730,7 +728,7 @@ namespace Canal
                     // orgHide back into isHide, so progress builds up across rounds.
                     orgHide[pts[i].X, pts[i].Y] = 1;
                     orgHide[pts[j].X, pts[j].Y] = 1;
-                    int hideCnt = 0, cCount1 = cvData.Count, oCount1 = cvCount;
+                    int roundCount = 0, cCount1 = cvData.Count, oCount1 = cvCount;
                     do
                     {
                         if (skipNext) break;
@@ -811,8 +809,8 @@ namespace Canal
 
                         if (routeData.Count == 0 && tempPath.Count == 0) break;
 
-                        hideCnt++;
-                    } while (hideCnt <= hideSize);
+                        roundCount++;
+                    } while (roundCount <= hideSize);
 
                     if (solved)
                     {
@@ -827,12 +825,12 @@ namespace Canal
                         tempPath.Clear();
                         cvData.RemoveRange(cCount1, cvData.Count - cCount1);
                         cvCount = oCount1;
-                        Array.Copy(orgSolves1, isHide, orgSolves1.Length);
-                        Array.Copy(orgSolves2, orgHide, orgSolves2.Length);
+                        Array.Copy(orgHidden, isHide, orgHidden.Length);
+                        Array.Copy(savedOrgHide, orgHide, savedOrgHide.Length);
                         isHide[pts[i].X, pts[i].Y] = -1;
                         isHide[pts[j].X, pts[j].Y] = -1;
                         routeData.Clear();
-                        for (int k = 0; k < data.Count; k++) routeData.Add(data[k]);
+                        for (int k = 0; k < savedRouteData.Count; k++) routeData.Add(savedRouteData[k]);
                         if (quitProcess || skipNext) break;
                     }
                 }
@@ -863,11 +861,11 @@ namespace Canal
         private List<int[]> AdditionalSolution52(List<Point> pts)
         {
             List<int[]> tempPath = new List<int[]>();
-            int[,] orgSolves1 = new int[maxDim, maxDim];
-            Array.Copy(isHide, orgSolves1, isHide.Length);
+            int[,] orgHidden = new int[maxDim, maxDim];
+            Array.Copy(isHide, orgHidden, isHide.Length);
             Array.Copy(orgHide, isHide, isHide.Length);
-            List<int[]> data = new List<int[]>();
-            for (int i = 0; i < routeData.Count; i++) data.Add(routeData[i]);
+            List<int[]> savedRouteData = new List<int[]>();
+            for (int i = 0; i < routeData.Count; i++) savedRouteData.Add(routeData[i]);
 
             for (int i = 0; i < pts.Count; i++)
             {
@@ -905,7 +903,7 @@ namespace Canal
                         }
                         else
                         {
-                            Array.Copy(orgSolves1, isHide, isHide.Length);
+                            Array.Copy(orgHidden, isHide, isHide.Length);
                             tempPath.Clear();
                             // The retry starts from the entry board with all three guesses marked
                             // again.
@@ -913,7 +911,7 @@ namespace Canal
                             isHide[pts[j].X, pts[j].Y] = 1;
                             isHide[pts[k].X, pts[k].Y] = 1;
                             routeData.Clear();
-                            for (int m = 0; m < data.Count; m++) routeData.Add(data[m]);
+                            for (int m = 0; m < savedRouteData.Count; m++) routeData.Add(savedRouteData[m]);
                             if (skipNext) break;
 
                             tempPath = CanSolvePuzzle1(5);
@@ -929,13 +927,13 @@ namespace Canal
                             }
                             else
                             {
-                                Array.Copy(orgSolves1, isHide, isHide.Length);
+                                Array.Copy(orgHidden, isHide, isHide.Length);
                                 tempPath.Clear();
                                 isHide[pts[i].X, pts[i].Y] = -1;
                                 isHide[pts[j].X, pts[j].Y] = -1;
                                 isHide[pts[k].X, pts[k].Y] = -1;
                                 routeData.Clear();
-                                for (int m = 0; m < data.Count; m++) routeData.Add(data[m]);
+                                for (int m = 0; m < savedRouteData.Count; m++) routeData.Add(savedRouteData[m]);
                                 if (quitProcess || skipNext) break;
                             }
                         }
