@@ -84,25 +84,25 @@ namespace Canal
                         // Corner checks for an undecided empty cell at (0,0) or at the
                         // bottom-right corner. They index one row and one column inward, so the
                         // grid needs at least two rows and two columns.
-                        int hideCnt, usedCnt, hideNum, curnum;
+                        int innerNumCnt, edgeNumCnt, hideNum, curnum;
                         if (x == 0 && y == 0) {
                             // Top row test. It fires when (0,1) and the last cell of row 1 are
                             // both 1 and row 0 holds no 1 cell and exactly one number. Row 1 must
                             // hold no number, and that number must be at least the grid width.
                             // Every row-0 cell with orgHide not 0 is then entered with tag 500.
                             if (isHide[x, y + 1] == 1 && isHide[gridDimensionX - 1, y + 1] == 1) {
-                                hideNum = hideCnt = usedCnt = curnum = 0;
+                                hideNum = innerNumCnt = edgeNumCnt = curnum = 0;
                                 for (int w = x; w < gridDimensionX; w++) {
                                     if (isHide[w, y] == 1)
                                         hideNum++;
                                     if (!currentData[w, y].Equals(string.Empty)) {
                                         curnum = int.Parse(currentData[w, y]);
-                                        usedCnt++;
+                                        edgeNumCnt++;
                                     }
                                     if (!currentData[w, y + 1].Equals(string.Empty))
-                                        hideCnt++;
+                                        innerNumCnt++;
                                 }
-                                if (hideNum == 0 && usedCnt == 1 && hideCnt == 0 && curnum >= gridDimensionX) {
+                                if (hideNum == 0 && edgeNumCnt == 1 && innerNumCnt == 0 && curnum >= gridDimensionX) {
                                     for (int w = x; w < gridDimensionX; w++)
                                         if (orgHide[w, y] != 0)
                                             routeData.Add(new int[3] { w, y, 500 });
@@ -112,18 +112,18 @@ namespace Canal
                             // Same test down the left column, with the number compared to the grid
                             // height; entries get tag 501.
                             if (isHide[x + 1, y] == 1 && isHide[x + 1, gridDimensionY - 1] == 1) {
-                                hideNum = hideCnt = usedCnt = curnum = 0;
+                                hideNum = innerNumCnt = edgeNumCnt = curnum = 0;
                                 for (int w = y; w < gridDimensionY; w++) {
                                     if (isHide[x, w] == 1)
                                         hideNum++;
                                     if (!currentData[x, w].Equals(string.Empty)) {
                                         curnum = int.Parse(currentData[x, w]);
-                                        usedCnt++;
+                                        edgeNumCnt++;
                                     }
                                     if (!currentData[x + 1, w].Equals(string.Empty))
-                                        hideCnt++;
+                                        innerNumCnt++;
                                 }
-                                if (hideNum == 0 && usedCnt == 1 && hideCnt == 0 && curnum >= gridDimensionY) {
+                                if (hideNum == 0 && edgeNumCnt == 1 && innerNumCnt == 0 && curnum >= gridDimensionY) {
                                     for (int w = y; w < gridDimensionY; w++)
                                         if (orgHide[x, w] != 0)
                                             routeData.Add(new int[3] { x, w, 501 });
@@ -135,18 +135,18 @@ namespace Canal
                             // Mirror of the top row test on the bottom row, scanned right to left;
                             // tag 502.
                             if (isHide[x, y - 1] == 1 && isHide[0, y - 1] == 1) {
-                                hideNum = hideCnt = usedCnt = curnum = 0;
+                                hideNum = innerNumCnt = edgeNumCnt = curnum = 0;
                                 for (int w = x; w >= 0; w--) {
                                     if (isHide[w, y] == 1)
                                         hideNum++;
                                     if (!currentData[w, y].Equals(string.Empty)) {
                                         curnum = int.Parse(currentData[w, y]);
-                                        usedCnt++;
+                                        edgeNumCnt++;
                                     }
                                     if (!currentData[w, y - 1].Equals(string.Empty))
-                                        hideCnt++;
+                                        innerNumCnt++;
                                 }
-                                if (hideNum == 0 && usedCnt == 1 && hideCnt == 0 && curnum >= gridDimensionX) {
+                                if (hideNum == 0 && edgeNumCnt == 1 && innerNumCnt == 0 && curnum >= gridDimensionX) {
                                     for (int w = x; w >= 0; w--)
                                         if (orgHide[w, y] != 0)
                                             routeData.Add(new int[3] { w, y, 502 });
@@ -156,18 +156,18 @@ namespace Canal
                             // Mirror of the left column test on the right column, scanned bottom
                             // to top; tag 503.
                             if (isHide[x - 1, y] == 1 && isHide[x - 1, 0] == 1) {
-                                hideNum = hideCnt = usedCnt = curnum = 0;
+                                hideNum = innerNumCnt = edgeNumCnt = curnum = 0;
                                 for (int w = y; w >= 0; w--) {
                                     if (isHide[x, w] == 1)
                                         hideNum++;
                                     if (!currentData[x, w].Equals(string.Empty)) {
                                         curnum = int.Parse(currentData[x, w]);
-                                        usedCnt++;
+                                        edgeNumCnt++;
                                     }
                                     if (!currentData[x - 1, w].Equals(string.Empty))
-                                        hideCnt++;
+                                        innerNumCnt++;
                                 }
-                                if (hideNum == 0 && usedCnt == 1 && hideCnt == 0 && curnum >= gridDimensionY) {
+                                if (hideNum == 0 && edgeNumCnt == 1 && innerNumCnt == 0 && curnum >= gridDimensionY) {
                                     for (int w = y; w >= 0; w--)
                                         if (orgHide[x, w] != 0)
                                             routeData.Add(new int[3] { x, w, 503 });
@@ -316,7 +316,7 @@ namespace Canal
         /// more than two blocks or only one, when no cell touches both, or when every trial fails.
         /// </summary>
         private List<int[]> AdditionalSolution4() {
-            int i = 0, hideRoute = 0;
+            int blockCount = 0, firstBlockSize = 0;
             bool found = false;
             List<int[]> solution = new List<int[]>();
             List<Point> hidePath = new List<Point>();
@@ -334,14 +334,14 @@ namespace Canal
                     routePath.Add(new Point(x, y));
                     turnOver = 0;
                     GetRoutePath(new Point(x, y), true);
-                    // i counts blocks. hideRoute keeps the size of the first block, which marks
+                    // blockCount counts blocks. firstBlockSize keeps the size of the first block, which marks
                     // where the second block starts in hidePath.
-                    i++;
-                    if (i == 1)
-                        hideRoute = routePath.Count;
+                    blockCount++;
+                    if (blockCount == 1)
+                        firstBlockSize = routePath.Count;
                     // When a third block is reached the search stops before adding it, and an
                     // empty list is returned.
-                    if (i > 2) {
+                    if (blockCount > 2) {
                         found = true;
                         break;
                     }
@@ -353,33 +353,33 @@ namespace Canal
             }
             if (found)
                 return solution;
-            // The first block's cells were added first, so k below hideRoute means the first
-            // block. For example, blocks of 5 and 3 cells give hideRoute 5, with indices 0–4 for
+            // The first block's cells were added first, so k below firstBlockSize means the first
+            // block. For example, blocks of 5 and 3 cells give firstBlockSize 5, with indices 0–4 for
             // the first block and 5–7 for the second. Neighbours of the first block go to pt,
             // neighbours of the second to pt1.
             for (int k = 0; k < hidePath.Count; k++) {
                 j = hidePath[k].X;
                 i1 = hidePath[k].Y;
-                if (j > 0 && isHide[j - 1, i1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j - 1, i1)) == -1 && currentData[j - 1, i1].Equals(string.Empty)) {
-                    if (k < hideRoute)
+                if (j > 0 && isHide[j - 1, i1] == -1 && (k < firstBlockSize ? pt : pt1).IndexOf(new Point(j - 1, i1)) == -1 && currentData[j - 1, i1].Equals(string.Empty)) {
+                    if (k < firstBlockSize)
                         pt.Add(new Point(j - 1, i1));
                     else
                         pt1.Add(new Point(j - 1, i1));
                 }
-                if (j < gridDimensionX - 1 && isHide[j + 1, i1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j + 1, i1)) == -1 && currentData[j + 1, i1].Equals(string.Empty)) {
-                    if (k < hideRoute)
+                if (j < gridDimensionX - 1 && isHide[j + 1, i1] == -1 && (k < firstBlockSize ? pt : pt1).IndexOf(new Point(j + 1, i1)) == -1 && currentData[j + 1, i1].Equals(string.Empty)) {
+                    if (k < firstBlockSize)
                         pt.Add(new Point(j + 1, i1));
                     else
                         pt1.Add(new Point(j + 1, i1));
                 }
-                if (i1 > 0 && isHide[j, i1 - 1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j, i1 - 1)) == -1 && currentData[j, i1 - 1].Equals(string.Empty)) {
-                    if (k < hideRoute)
+                if (i1 > 0 && isHide[j, i1 - 1] == -1 && (k < firstBlockSize ? pt : pt1).IndexOf(new Point(j, i1 - 1)) == -1 && currentData[j, i1 - 1].Equals(string.Empty)) {
+                    if (k < firstBlockSize)
                         pt.Add(new Point(j, i1 - 1));
                     else
                         pt1.Add(new Point(j, i1 - 1));
                 }
-                if (i1 < gridDimensionY - 1 && isHide[j, i1 + 1] == -1 && (k < hideRoute ? pt : pt1).IndexOf(new Point(j, i1 + 1)) == -1 && currentData[j, i1 + 1].Equals(string.Empty)) {
-                    if (k < hideRoute)
+                if (i1 < gridDimensionY - 1 && isHide[j, i1 + 1] == -1 && (k < firstBlockSize ? pt : pt1).IndexOf(new Point(j, i1 + 1)) == -1 && currentData[j, i1 + 1].Equals(string.Empty)) {
+                    if (k < firstBlockSize)
                         pt.Add(new Point(j, i1 + 1));
                     else
                         pt1.Add(new Point(j, i1 + 1));
@@ -418,24 +418,24 @@ namespace Canal
         /// value.
         /// </summary>
         private bool IsHideBlockClosed1(int flags, int mode, int j, int i, int col, int row) {
-            int num = isHide[col, row];
+            int savedHide = isHide[col, row];
             isHide[col, row] = 1;
             bool res = IsHideBlockClosed(flags, mode, j, i);
-            isHide[col, row] = num;
+            isHide[col, row] = savedHide;
             return res;
         }
 
         /// <summary>
         /// Checks the 1-blocks touching (j,i) in the order left, right, up, down. Returns true for
         /// the first block whose undecided empty neighbours all pass the flags test. routePath is
-        /// shared state, so it is copied into pt first and put back on every return.
+        /// shared state, so it is copied into orgList first and put back on every return.
         /// </summary>
         private bool IsHideBlockClosed(int flags, int mode, int j, int i) {
             int j1, i1;
             bool found = false;
-            List<Point> pt = new List<Point>();
+            List<Point> orgList = new List<Point>();
             for (int j2 = 0; j2 < routePath.Count; j2++)
-                pt.Add(routePath[j2]);
+                orgList.Add(routePath[j2]);
             // && binds tighter than ||, so mode 2 picks the left side whatever its value;
             // otherwise the left neighbour must be 1. Modes 1, 4 and 3 force the right, upper and
             // lower side the same way below. A forced side is indexed without a bounds test, so
@@ -450,9 +450,9 @@ namespace Canal
                 // once, with routePath restored.
                 if (routePath.Count == hideSize) {
                     routePath.Clear();
-                    for (int j2 = 0; j2 < pt.Count; j2++)
-                        routePath.Add(pt[j2]);
-                    pt.Clear();
+                    for (int j2 = 0; j2 < orgList.Count; j2++)
+                        routePath.Add(orgList[j2]);
+                    orgList.Clear();
                     return false;
                 }
                 for (int j2 = 0; j2 < routePath.Count; j2++) {
@@ -510,9 +510,9 @@ namespace Canal
                 GetRoutePath(new Point(j + 1, i), true);
                 if (routePath.Count == hideSize) {
                     routePath.Clear();
-                    for (int j2 = 0; j2 < pt.Count; j2++)
-                        routePath.Add(pt[j2]);
-                    pt.Clear();
+                    for (int j2 = 0; j2 < orgList.Count; j2++)
+                        routePath.Add(orgList[j2]);
+                    orgList.Clear();
                     return false;
                 }
                 for (int j2 = 0; j2 < routePath.Count; j2++) {
@@ -564,9 +564,9 @@ namespace Canal
                 GetRoutePath(new Point(j, i - 1), true);
                 if (routePath.Count == hideSize) {
                     routePath.Clear();
-                    for (int j2 = 0; j2 < pt.Count; j2++)
-                        routePath.Add(pt[j2]);
-                    pt.Clear();
+                    for (int j2 = 0; j2 < orgList.Count; j2++)
+                        routePath.Add(orgList[j2]);
+                    orgList.Clear();
                     return false;
                 }
                 for (int j2 = 0; j2 < routePath.Count; j2++) {
@@ -618,9 +618,9 @@ namespace Canal
                 GetRoutePath(new Point(j, i + 1), true);
                 if (routePath.Count == hideSize) {
                     routePath.Clear();
-                    for (int j2 = 0; j2 < pt.Count; j2++)
-                        routePath.Add(pt[j2]);
-                    pt.Clear();
+                    for (int j2 = 0; j2 < orgList.Count; j2++)
+                        routePath.Add(orgList[j2]);
+                    orgList.Clear();
                     return false;
                 }
                 for (int j2 = 0; j2 < routePath.Count; j2++) {
@@ -665,9 +665,9 @@ namespace Canal
                 }
             }
             routePath.Clear();
-            for (int j2 = 0; j2 < pt.Count; j2++)
-                routePath.Add(pt[j2]);
-            pt.Clear();
+            for (int j2 = 0; j2 < orgList.Count; j2++)
+                routePath.Add(orgList[j2]);
+            orgList.Clear();
             return found;
         }
 

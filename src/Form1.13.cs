@@ -18,7 +18,7 @@ namespace Canal
         /// </summary>
         private int UnHideLocked(int col, int row)
         {
-            int cell = -1;
+            int dir = -1;
             // Both vertical sides are closed, so only a horizontal exit can be reported from here.
             if ((row == 0 || (row > 0 && (isHide[col, row - 1] == 0 || !currentData[col, row - 1].Equals(string.Empty))))
                 && (row == gridDimensionY - 1 || (row < gridDimensionY - 1 && (isHide[col, row + 1] == 0 || !currentData[col, row + 1].Equals(string.Empty)))))
@@ -29,11 +29,11 @@ namespace Canal
                     {
                         if (isHide[col + 1, row] == -1 && currentData[col + 1, row].Equals(string.Empty))
                         {
-                            cell = 1;
+                            dir = 1;
                         }
                         else if (isHide[col + 1, row] == 0 || !currentData[col + 1, row].Equals(string.Empty))
                         {
-                            cell = 0;
+                            dir = 0;
                         }
                     }
                 }
@@ -43,11 +43,11 @@ namespace Canal
                     {
                         if (isHide[col - 1, row] == -1 && currentData[col - 1, row].Equals(string.Empty))
                         {
-                            cell = 2;
+                            dir = 2;
                         }
                         else if (isHide[col - 1, row] == 0 || !currentData[col - 1, row].Equals(string.Empty))
                         {
-                            cell = 0;
+                            dir = 0;
                         }
                     }
                 }
@@ -62,11 +62,11 @@ namespace Canal
                         {
                             if (isHide[col, row + 1] == -1 && currentData[col, row + 1].Equals(string.Empty))
                             {
-                                cell = 3;
+                                dir = 3;
                             }
                             else if (isHide[col, row + 1] == 0 || !currentData[col, row + 1].Equals(string.Empty))
                             {
-                                cell = 0;
+                                dir = 0;
                             }
                         }
                     }
@@ -76,17 +76,17 @@ namespace Canal
                         {
                             if (isHide[col, row - 1] == -1 && currentData[col, row - 1].Equals(string.Empty))
                             {
-                                cell = 4;
+                                dir = 4;
                             }
                             else if (isHide[col, row - 1] == 0 || !currentData[col, row - 1].Equals(string.Empty))
                             {
-                                cell = 0;
+                                dir = 0;
                             }
                         }
                     }
                 }
             }
-            return cell;
+            return dir;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Canal
         /// </summary>
         private int HybridLocked(int col, int row)
         {
-            int cell = -1;
+            int dir = -1;
             if (col == 0 || (col > 0 && isHide[col - 1, row] != -1))
             {
                 if (col == gridDimensionX - 1 || (col < gridDimensionX - 1 && isHide[col + 1, row] != -1))
@@ -103,7 +103,7 @@ namespace Canal
                     {
                         if (row == gridDimensionY - 1 || (row < gridDimensionY - 1 && isHide[col, row + 1] != -1))
                         {
-                            cell = 0;
+                            dir = 0;
                         }
                     }
                 }
@@ -117,11 +117,11 @@ namespace Canal
             {
                 if (col < gridDimensionX - 1 && isHide[col + 1, row] == -1 && (col == 0 || (col > 0 && (isHide[col - 1, row] == 1 || isHide[col - 1, row] == 0 || !currentData[col - 1, row].Equals(string.Empty)))))
                 {
-                    cell = 1;
+                    dir = 1;
                 }
                 else if (col > 0 && isHide[col - 1, row] == -1 && (col == gridDimensionX - 1 || (col < gridDimensionX - 1 && (isHide[col + 1, row] == 1 || isHide[col + 1, row] == 0 || !currentData[col + 1, row].Equals(string.Empty)))))
                 {
-                    cell = 2;
+                    dir = 2;
                 }
             }
             else if (col == 0 || (col > 0 && (isHide[col - 1, row] != -1 || !currentData[col - 1, row].Equals(string.Empty))))
@@ -130,15 +130,15 @@ namespace Canal
                 {
                     if (row < gridDimensionY - 1 && isHide[col, row + 1] == -1 && (row == 0 || (row > 0 && (isHide[col, row - 1] == 1 || isHide[col, row - 1] == 0 || !currentData[col, row - 1].Equals(string.Empty)))))
                     {
-                        cell = 3;
+                        dir = 3;
                     }
                     else if (row > 0 && isHide[col, row - 1] == -1 && (row == gridDimensionY - 1 || (row < gridDimensionY - 1 && (isHide[col, row + 1] == 1 || isHide[col, row + 1] == 0 || !currentData[col, row + 1].Equals(string.Empty)))))
                     {
-                        cell = 4;
+                        dir = 4;
                     }
                 }
             }
-            return cell;
+            return dir;
         }
 
         /// <summary>
@@ -146,12 +146,12 @@ namespace Canal
         /// </summary>
         private int CanExtendUnHide(int j, int i)
         {
-            int cell = HybridLocked(j,i);
+            int dir = HybridLocked(j,i);
             int count = 0;
             int col, row;
             int ii, jj;
             ii = jj = -1;
-            if (cell > 0)
+            if (dir > 0)
             {
                 List<Point> orgList = new List<Point>();
                 for (int n = 0; n < routePath.Count; n++)
@@ -210,9 +210,9 @@ namespace Canal
                 if(count == 1)
                 {
                     int value = int.Parse(currentData[ii, jj]);
-                    int value2 = isHide[ii, jj];
+                    int savedHide = isHide[ii, jj];
                     // The number's own isHide is forced to 0 during the probes and put back to
-                    // value2 after the loop, whichever way the loop ends.
+                    // savedHide after the loop, whichever way the loop ends.
                     isHide[ii, jj] = 0;
 
                     routePath.Clear();
@@ -249,7 +249,7 @@ namespace Canal
                             isHide[col - 1, row] = -1;
                             if (routePath.Count > value)
                             {
-                                cell = 0;
+                                dir = 0;
                             }
                         }
                         if (col < gridDimensionX - 1 && isHide[col + 1, row] == -1 && calList.IndexOf(new Point(col + 1, row)) == -1 && currentData[col + 1, row].Equals(string.Empty))
@@ -264,7 +264,7 @@ namespace Canal
                             isHide[col + 1, row] = -1;
                             if (routePath.Count > value)
                             {
-                                cell = 0;
+                                dir = 0;
                             }
                         }
                         if (row > 0 && isHide[col, row - 1] == -1 && calList.IndexOf(new Point(col, row - 1)) == -1 && currentData[col, row - 1].Equals(string.Empty))
@@ -279,7 +279,7 @@ namespace Canal
                             isHide[col, row - 1] = -1;
                             if (routePath.Count > value)
                             {
-                                cell = 0;
+                                dir = 0;
                             }
                         }
                         if (row < gridDimensionY - 1 && isHide[col, row + 1] == -1 && calList.IndexOf(new Point(col, row + 1)) == -1 && currentData[col, row + 1].Equals(string.Empty))
@@ -294,18 +294,18 @@ namespace Canal
                             isHide[col, row + 1] = -1;
                             if (routePath.Count > value)
                             {
-                                cell = 0; 
+                                dir = 0; 
                             }
                         }
-                        // Stop at the first refusal, since no later probe sets cell back above 0.
-                        if (cell == 0)
+                        // Stop at the first refusal, since no later probe sets dir back above 0.
+                        if (dir == 0)
                         {
                             break;
                         }
                     }
-                    isHide[ii, jj] = value2;
+                    isHide[ii, jj] = savedHide;
                 }
-                if (count < 2 && cell > 0)
+                if (count < 2 && dir > 0)
                 {
                     // routePath now holds the last region computed above. With one number the
                     // region must stay below value - 1 cells, e.g. fewer than 3 cells for a 4.
@@ -315,43 +315,43 @@ namespace Canal
                     {
                         // Refuse when the cell beyond (j, i) in the chosen direction is the grid
                         // edge, or lies outside routePath with isHide other than -1.
-                        switch (cell)
+                        switch (dir)
                         {
                             case 1:
                                 if (j == gridDimensionX - 1 || (j < gridDimensionX - 1 && routePath.IndexOf(new Point(j + 1, i)) == -1 && isHide[j + 1, i] != -1))
                                 {
-                                    cell = 0;
+                                    dir = 0;
                                 }
                                 break;
                             case 2:
                                 if (j == 0 || (j > 0 && routePath.IndexOf(new Point(j - 1, i)) == -1 && isHide[j - 1, i] != -1))
                                 {
-                                    cell = 0;
+                                    dir = 0;
                                 }
                                 break;
                             case 3:
                                 if (i == gridDimensionY - 1 || (i < gridDimensionY - 1 && routePath.IndexOf(new Point(j, i + 1)) == -1 && isHide[j, i + 1] != -1))
                                 {
-                                    cell = 0;
+                                    dir = 0;
                                 }
                                 break;
                             case 4:
                                 if (i == 0 || (i > 0 && routePath.IndexOf(new Point(j, i - 1)) == -1 && isHide[j, i - 1] != -1))
                                 {
-                                    cell = 0;
+                                    dir = 0;
                                 }
                                 break;
                         }
                     }
                     else
                     {
-                        cell = 0;
+                        dir = 0;
                     }
                 }
                 else
                 {
                     // Two or more numbers in reach always refuse.
-                    cell = 0;
+                    dir = 0;
                 }
                 routePath.Clear();
                 for (int n = 0; n < orgList.Count; n++)
@@ -360,7 +360,7 @@ namespace Canal
                 }
                 orgList.Clear();
             }
-            return cell;
+            return dir;
         }
         
         /// <summary>
@@ -488,15 +488,15 @@ namespace Canal
 
                                             isHide[ii - 1, jj] = -1;
 
-                                            int v = 0;
+                                            int numSum = 0;
                                             for (int n1 = 0; n1 < routePath.Count; n1++)
                                             {
                                                 if (!currentData[routePath[n1].X, routePath[n1].Y].Equals(string.Empty))
                                                 {
-                                                    v += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
+                                                    numSum += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
                                                 }
                                             }
-                                            if (v > routePath.Count)
+                                            if (numSum > routePath.Count)
                                             {
                                                 skip = true;
                                                 // This break leaves the loop over region cells, not
@@ -536,15 +536,15 @@ namespace Canal
 
                                             isHide[ii + 1, jj] = -1;
 
-                                            int v = 0;
+                                            int numSum = 0;
                                             for (int n1 = 0; n1 < routePath.Count; n1++)
                                             {
                                                 if (!currentData[routePath[n1].X, routePath[n1].Y].Equals(string.Empty))
                                                 {
-                                                    v += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
+                                                    numSum += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
                                                 }
                                             }
-                                            if (v > routePath.Count)
+                                            if (numSum > routePath.Count)
                                             {
                                                 skip = true;
                                                 break;
@@ -579,15 +579,15 @@ namespace Canal
 
                                             isHide[ii, jj - 1] = -1;
 
-                                            int v = 0;
+                                            int numSum = 0;
                                             for (int n1 = 0; n1 < routePath.Count; n1++)
                                             {
                                                 if (!currentData[routePath[n1].X, routePath[n1].Y].Equals(string.Empty))
                                                 {
-                                                    v += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
+                                                    numSum += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
                                                 }
                                             }
-                                            if (v > routePath.Count)
+                                            if (numSum > routePath.Count)
                                             {
                                                 skip = true;
                                                 break;
@@ -622,15 +622,15 @@ namespace Canal
 
                                             isHide[ii, jj + 1] = -1;
 
-                                            int v = 0;
+                                            int numSum = 0;
                                             for (int n1 = 0; n1 < routePath.Count; n1++)
                                             {
                                                 if (!currentData[routePath[n1].X, routePath[n1].Y].Equals(string.Empty))
                                                 {
-                                                    v += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
+                                                    numSum += int.Parse(currentData[routePath[n1].X, routePath[n1].Y]);
                                                 }
                                             }
-                                            if (v > routePath.Count)
+                                            if (numSum > routePath.Count)
                                             {
                                                 skip = true;
                                                 break;
@@ -720,13 +720,13 @@ namespace Canal
             {
                 orgList.Add(routePath[n]);
             }
-            List<Point> aList = new List<Point>();
+            List<Point> walked = new List<Point>();
             Point paPoint = new Point(col1, row1);
-            aList.Add(paPoint);
+            walked.Add(paPoint);
             int temp = 0;
             do
             {
-                int gList = aList.Count;
+                int prevCount = walked.Count;
                 if (paPoint.X == col)
                 {
                     if (paPoint.Y == row)
@@ -737,10 +737,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y + 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col,row)))
                                 {
                                     break;
@@ -752,10 +752,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y - 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col,row)))
                                 {
                                     break;
@@ -763,14 +763,14 @@ namespace Canal
                             }
                         }
                     }
-                    if (gList == aList.Count)
+                    if (prevCount == walked.Count)
                     {
                         if (orgList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
                             {
                                 paPoint = new Point(paPoint.X + 1, paPoint.Y);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -779,10 +779,10 @@ namespace Canal
                         }
                         if (orgList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
                             {
                                 paPoint = new Point(paPoint.X - 1, paPoint.Y);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -795,10 +795,10 @@ namespace Canal
                 {
                     if (orgList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) != -1)
                     {
-                        if (aList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
+                        if (walked.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
                         {
                             paPoint = new Point(paPoint.X + 1, paPoint.Y);
-                            aList.Add(paPoint);
+                            walked.Add(paPoint);
                             if (paPoint.Equals(new Point(col, row)))
                             {
                                 break;
@@ -809,10 +809,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y + 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -824,10 +824,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y - 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -835,14 +835,14 @@ namespace Canal
                             }
                         }
                     }
-                    if (gList == aList.Count)
+                    if (prevCount == walked.Count)
                     {
                         if (orgList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
                             {
                                 paPoint = new Point(paPoint.X - 1, paPoint.Y);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -855,10 +855,10 @@ namespace Canal
                 {
                     if (orgList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) != -1)
                     {
-                        if (aList.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
+                        if (walked.IndexOf(new Point(paPoint.X - 1, paPoint.Y)) == -1)
                         {
                             paPoint = new Point(paPoint.X - 1, paPoint.Y);
-                            aList.Add(paPoint);
+                            walked.Add(paPoint);
                             if (paPoint.Equals(new Point(col, row)))
                             {
                                 break;
@@ -869,10 +869,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y + 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y + 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -884,10 +884,10 @@ namespace Canal
                     {
                         if (orgList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X, paPoint.Y - 1)) == -1)
                             {
                                 paPoint = new Point(paPoint.X, paPoint.Y - 1);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -895,14 +895,14 @@ namespace Canal
                             }
                         }
                     }
-                    if (gList == aList.Count)
+                    if (prevCount == walked.Count)
                     {
                         if (orgList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) != -1)
                         {
-                            if (aList.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
+                            if (walked.IndexOf(new Point(paPoint.X + 1, paPoint.Y)) == -1)
                             {
                                 paPoint = new Point(paPoint.X + 1, paPoint.Y);
-                                aList.Add(paPoint);
+                                walked.Add(paPoint);
                                 if (paPoint.Equals(new Point(col, row)))
                                 {
                                     break;
@@ -913,7 +913,7 @@ namespace Canal
                 }
                 temp++;
             } while (temp <= orgList.Count);
-            if(aList.Count <= value)
+            if(walked.Count <= value)
             {
                 res = true;
             }
