@@ -13,7 +13,7 @@ namespace Canal {
 		private void PlaceNumberOnTable() {
 			int routeLength;
 			bool isSolved;
-			List<Point> hidePoint = new List<Point>();
+			List<Point> countedPoint = new List<Point>();
 			List<Point> tempList = new List<Point>();
 			
 			while(true) {
@@ -103,22 +103,22 @@ namespace Canal {
 				// below.
 				routeLength = routePath.Count;
 				routePath.Clear();
-				hidePoint.Clear();
+				countedPoint.Clear();
 				tempList.Clear();
 				
-				List<Point> intersectPoint = new List<Point>();
+				List<Point> releasedPoint = new List<Point>();
 				
 				for(int r=0; r<gridDimensionY; r++) {
 					for(int c=0; c<gridDimensionX; c++) {
 						orgPoint = new Point(c, r);
 						
-						if(isHide[c, r] != 1 && hidePoint.IndexOf(orgPoint) == -1) {
+						if(isHide[c, r] != 1 && countedPoint.IndexOf(orgPoint) == -1) {
 							routePath.Clear();
 							routePath.Add(orgPoint);
 							turnOver = 0;
 							GetRoutePath(orgPoint, false);
 							
-							int longRoute = routePath.Count;
+							int regionSize = routePath.Count;
 							
 							for(int k=0; k<routePath.Count; k++) {
 								tempList.Add(routePath[k]);
@@ -161,13 +161,13 @@ namespace Canal {
 										// Exactly one more cell means the freed cell joined only
 										// this region without merging it with another open region.
 										// Otherwise the cell is hidden again.
-										if(routePath.Count == longRoute + 1) {
+										if(routePath.Count == regionSize + 1) {
 											// Recorded so the outer scan treats the freed cell as
 											// part of a counted region and starts no new clue
 											// there.
-											intersectPoint.Add(new Point(PointX - 1, PointY));
+											releasedPoint.Add(new Point(PointX - 1, PointY));
 											routeLength--;
-											longRoute++;
+											regionSize++;
 										}
 										else {
 											isHide[PointX - 1, PointY] = 1;
@@ -203,10 +203,10 @@ namespace Canal {
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);
 										
-										if(routePath.Count == longRoute + 1) {
-											intersectPoint.Add(new Point(PointX + 1, PointY));
+										if(routePath.Count == regionSize + 1) {
+											releasedPoint.Add(new Point(PointX + 1, PointY));
 											routeLength--;
-											longRoute++;
+											regionSize++;
 										}
 										else {
 											isHide[PointX + 1, PointY] = 1;
@@ -242,10 +242,10 @@ namespace Canal {
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);
 										
-										if(routePath.Count == longRoute + 1) {
-											intersectPoint.Add(new Point(PointX, PointY - 1));
+										if(routePath.Count == regionSize + 1) {
+											releasedPoint.Add(new Point(PointX, PointY - 1));
 											routeLength--;
-											longRoute++;
+											regionSize++;
 										}
 										else {
 											isHide[PointX, PointY - 1] = 1;
@@ -281,10 +281,10 @@ namespace Canal {
 										turnOver = 0;
 										GetRoutePath(new Point(PointX, PointY), false);
 										
-										if(routePath.Count == longRoute + 1) {
-											intersectPoint.Add(new Point(PointX, PointY + 1));
+										if(routePath.Count == regionSize + 1) {
+											releasedPoint.Add(new Point(PointX, PointY + 1));
 											routeLength--;
-											longRoute++;
+											regionSize++;
 										}
 										else {
 											isHide[PointX, PointY + 1] = 1;
@@ -299,24 +299,24 @@ namespace Canal {
 							
 							// The clue goes on the first scanned cell of the region; it only feeds
 							// the count check below, which clears it.
-							currentData[c, r] = longRoute.ToString();
+							currentData[c, r] = regionSize.ToString();
 
 							for(int k=0; k<tempList.Count; k++) {
-								hidePoint.Add(tempList[k]);
+								countedPoint.Add(tempList[k]);
 							}
 
-							for(int k=0; k<intersectPoint.Count; k++) {
-								hidePoint.Add(intersectPoint[k]);
+							for(int k=0; k<releasedPoint.Count; k++) {
+								countedPoint.Add(releasedPoint[k]);
 							}
 
 							// 次のループ処理のため各リストをクリア
 							tempList.Clear();
-							intersectPoint.Clear();
+							releasedPoint.Clear();
 						}
 					}
 				}
 				
-				hidePoint.Clear();
+				countedPoint.Clear();
 
 				// 数値が不一致なら再試行
 				hideSize = routeLength = 0;
@@ -479,9 +479,7 @@ namespace Canal {
 				if(quitProcess) break;
 
 				// 水平、垂直、点対称処理を行う
-				int rotateCount = rand.Next(4);
-				
-				switch(rotateCount) {
+				switch(rand.Next(4)) {
 					case 1:
 						HorizontalFlip();
 						break;
@@ -500,9 +498,9 @@ namespace Canal {
 				// 数値配置箇所を数え、数値部を配置し数値格納用配列に格納する
 				for(int r=0; r<gridDimensionY; r++) {
 					for(int c=0; c<gridDimensionX; c++) {
-						// hidePoint, emptied above, makes sure each open region gets exactly one
+						// countedPoint, emptied above, makes sure each open region gets exactly one
 						// clue.
-						if(isHide[c, r] != 1 && hidePoint.IndexOf(new Point(c, r)) == -1) {
+						if(isHide[c, r] != 1 && countedPoint.IndexOf(new Point(c, r)) == -1) {
 							routePath.Clear();
 							routePath.Add(new Point(c, r));
 							turnOver = 0;
@@ -512,7 +510,7 @@ namespace Canal {
 							currentData[numericPoint.X, numericPoint.Y] = routePath.Count.ToString();
 							
 							for(int i=0; i<routePath.Count; i++) {
-								if(hidePoint.IndexOf(routePath[i]) == -1) hidePoint.Add(routePath[i]);
+								if(countedPoint.IndexOf(routePath[i]) == -1) countedPoint.Add(routePath[i]);
 							}
 						}
 					}
@@ -539,7 +537,7 @@ namespace Canal {
 		/// </summary>
 		void FollowPlaceNumberOnTable() {
 			int n, cellValue;
-			bool ditected = false;
+			bool detected = false;
 
 			for(int r=0; r<gridDimensionY; r++) {
 				for(int c=0; c<gridDimensionX; c++) {
@@ -557,7 +555,7 @@ namespace Canal {
 						// cells it lands on under a quarter turn each way and a half turn. The
 						// bounds tests keep those positions inside the grid when width and height
 						// differ. orgData keeps the column, row and value of that clue.
-						if(!ditected && gridDimensionY - 1 -r < gridDimensionX && c < gridDimensionY) {
+						if(!detected && gridDimensionY - 1 -r < gridDimensionX && c < gridDimensionY) {
 							if(currentData[gridDimensionY - 1 - r, c].Equals(string.Empty) ||
 							   (!currentData[gridDimensionY - 1 - r, c].Equals(string.Empty) && int.Parse(currentData[gridDimensionY - 1 - r, c]) != cellValue)) {
 								if(r < gridDimensionX && gridDimensionX -1 - c < gridDimensionY) {
@@ -567,7 +565,7 @@ namespace Canal {
 										   (!currentData[gridDimensionX - 1 - c, gridDimensionY - 1 -r].Equals(string.Empty) && int.Parse(currentData[gridDimensionX - 1 - c, gridDimensionY - 1 -r]) != cellValue)) {
 								
 											orgData = new int[] {c, r, cellValue};
-											ditected = true;
+											detected = true;
 										}
 									}
 								}

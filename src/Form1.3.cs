@@ -24,7 +24,7 @@ namespace Canal
             {
                 orgRoutePath.Add(routePath[i]);
             }
-            List<Point> pathPoint = new List<Point>();
+            List<Point> cluePoint = new List<Point>();
 
             if (col > 0)
             {
@@ -47,7 +47,7 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            pathPoint.Add(routePath[i]);
+                            cluePoint.Add(routePath[i]);
                         }
                     }
                     // checkArea must be read before the saved path is appended, otherwise the
@@ -59,7 +59,7 @@ namespace Canal
                     }
                     // A region with two or more clues passes this test. int.Parse throws if the
                     // clue text is not an integer.
-                    if (pathPoint.Count == 0 || (pathPoint.Count == 1 && checkArea < int.Parse(currentData[pathPoint[0].X, pathPoint[0].Y])))
+                    if (cluePoint.Count == 0 || (cluePoint.Count == 1 && checkArea < int.Parse(currentData[cluePoint[0].X, cluePoint[0].Y])))
                     {
                         return false;
                     }
@@ -69,9 +69,9 @@ namespace Canal
             {
                 if (isHide[col + 1, row] == 0)
                 {
-                    // This is the same probe toward the right-hand neighbour. pathPoint is cleared
+                    // This is the same probe toward the right-hand neighbour. cluePoint is cleared
                     // because it still holds the clues from the previous probe.
-                    pathPoint.Clear();
+                    cluePoint.Clear();
                     isHide[col, row] = 1;
 
                     routePath.Clear();
@@ -85,7 +85,7 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            pathPoint.Add(routePath[i]);
+                            cluePoint.Add(routePath[i]);
                         }
                     }
                     int checkArea = routePath.Count;
@@ -93,7 +93,7 @@ namespace Canal
                     {
                         routePath.Add(orgRoutePath[i]);
                     }
-                    if (pathPoint.Count == 0 || (pathPoint.Count == 1 && checkArea < int.Parse(currentData[pathPoint[0].X, pathPoint[0].Y])))
+                    if (cluePoint.Count == 0 || (cluePoint.Count == 1 && checkArea < int.Parse(currentData[cluePoint[0].X, cluePoint[0].Y])))
                     {
                         return false;
                     }
@@ -103,7 +103,7 @@ namespace Canal
             {
                 if (isHide[col, row - 1] == 0)
                 {
-                    pathPoint.Clear();
+                    cluePoint.Clear();
                     isHide[col, row] = 1;
 
                     routePath.Clear();
@@ -117,7 +117,7 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            pathPoint.Add(routePath[i]);
+                            cluePoint.Add(routePath[i]);
                         }
                     }
                     int checkArea = routePath.Count;
@@ -125,7 +125,7 @@ namespace Canal
                     {
                         routePath.Add(orgRoutePath[i]);
                     }
-                    if (pathPoint.Count == 0 || (pathPoint.Count == 1 && checkArea < int.Parse(currentData[pathPoint[0].X, pathPoint[0].Y])))
+                    if (cluePoint.Count == 0 || (cluePoint.Count == 1 && checkArea < int.Parse(currentData[cluePoint[0].X, cluePoint[0].Y])))
                     {
                         return false;
                     }
@@ -135,7 +135,7 @@ namespace Canal
             {
                 if (isHide[col, row + 1] == 0)
                 {
-                    pathPoint.Clear();
+                    cluePoint.Clear();
                     isHide[col, row] = 1;
 
                     routePath.Clear();
@@ -149,7 +149,7 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            pathPoint.Add(routePath[i]);
+                            cluePoint.Add(routePath[i]);
                         }
                     }
                     int checkArea = routePath.Count;
@@ -157,7 +157,7 @@ namespace Canal
                     {
                         routePath.Add(orgRoutePath[i]);
                     }
-                    if (pathPoint.Count == 0 || (pathPoint.Count == 1 && checkArea < int.Parse(currentData[pathPoint[0].X, pathPoint[0].Y])))
+                    if (cluePoint.Count == 0 || (cluePoint.Count == 1 && checkArea < int.Parse(currentData[cluePoint[0].X, cluePoint[0].Y])))
                     {
                         return false;
                     }
@@ -170,20 +170,20 @@ namespace Canal
         /// Returns true as soon as a 4-neighbour whose isHide is -1 lies in a region, with
         /// (col,row) walled off, that holds exactly one clue equal to the region's size. Example: 5
         /// connected cells with the single clue 5 pass. The same cells with clues 2 and 3 sum to 5
-        /// but fail, because n1 is 2. After each probe both the cell's isHide and routePath are
-        /// restored exactly.
+        /// but fail, because clueCount is 2. After each probe both the cell's isHide and routePath
+        /// are restored exactly.
         /// </summary>
         private bool CanHide2(int col, int row)
         {
             List<Point> orgRoutePath = new List<Point>();
-            int n1 = 0, n2 = 0;
-            int orgHide = isHide[col, row];
+            int clueCount = 0, clueTotal = 0;
+            int orgCellHide = isHide[col, row];
 
             if (col > 0)
             {
                 if (isHide[col - 1, row] == -1)
                 {
-                    n1 = n2 = 0;
+                    clueCount = clueTotal = 0;
                     isHide[col, row] = 1;
 
                     for (int i = 0; i < routePath.Count; i++)
@@ -199,13 +199,13 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            n1++;
-                            // n2 sums the clue values; when n1 is 1 it is simply that clue's
-                            // value.
-                            n2 += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
+                            clueCount++;
+                            // clueTotal sums the clue values; when clueCount is 1 it is simply
+                            // that clue's value.
+                            clueTotal += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
                         }
                     }
-                    isHide[col, row] = orgHide;
+                    isHide[col, row] = orgCellHide;
 
                     int checkArea = routePath.Count;
                     // routePath is cleared before the saved path is copied back, so it ends
@@ -218,7 +218,7 @@ namespace Canal
                     }
                     orgRoutePath.Clear();
 
-                    if (n1 == 1 && n2 == checkArea)
+                    if (clueCount == 1 && clueTotal == checkArea)
                     {
                         return true;
                     }
@@ -228,7 +228,7 @@ namespace Canal
             {
                 if (isHide[col + 1, row] == -1)
                 {
-                    n1 = n2 = 0;
+                    clueCount = clueTotal = 0;
                     isHide[col, row] = 1;
                     for (int i = 0; i < routePath.Count; i++)
                     {
@@ -243,11 +243,11 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            n1++;
-                            n2 += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
+                            clueCount++;
+                            clueTotal += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
                         }
                     }
-                    isHide[col, row] = orgHide;
+                    isHide[col, row] = orgCellHide;
 
                     int checkArea = routePath.Count;
                     routePath.Clear();
@@ -257,7 +257,7 @@ namespace Canal
                     }
                     orgRoutePath.Clear();
 
-                    if (n1 == 1 && n2 == checkArea)
+                    if (clueCount == 1 && clueTotal == checkArea)
                     {
                         return true;
                     }
@@ -267,7 +267,7 @@ namespace Canal
             {
                 if (isHide[col, row - 1] == -1)
                 {
-                    n1 = n2 = 0;
+                    clueCount = clueTotal = 0;
                     isHide[col, row] = 1;
                     for (int i = 0; i < routePath.Count; i++)
                     {
@@ -282,11 +282,11 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            n1++;
-                            n2 += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
+                            clueCount++;
+                            clueTotal += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
                         }
                     }
-                    isHide[col, row] = orgHide;
+                    isHide[col, row] = orgCellHide;
 
                     int checkArea = routePath.Count;
                     routePath.Clear();
@@ -296,7 +296,7 @@ namespace Canal
                     }
                     orgRoutePath.Clear();
 
-                    if (n1 == 1 && n2 == checkArea)
+                    if (clueCount == 1 && clueTotal == checkArea)
                     {
                         return true;
                     }
@@ -306,7 +306,7 @@ namespace Canal
             {
                 if (isHide[col, row + 1] == -1)
                 {
-                    n1 = n2 = 0;
+                    clueCount = clueTotal = 0;
                     isHide[col, row] = 1;
                     for (int i = 0; i < routePath.Count; i++)
                     {
@@ -321,11 +321,11 @@ namespace Canal
                     {
                         if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                         {
-                            n1++;
-                            n2 += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
+                            clueCount++;
+                            clueTotal += int.Parse(currentData[routePath[i].X, routePath[i].Y]);
                         }
                     }
-                    isHide[col, row] = orgHide;
+                    isHide[col, row] = orgCellHide;
 
                     int checkArea = routePath.Count;
                     routePath.Clear();
@@ -335,7 +335,7 @@ namespace Canal
                     }
                     orgRoutePath.Clear();
 
-                    if (n1 == 1 && n2 == checkArea)
+                    if (clueCount == 1 && clueTotal == checkArea)
                     {
                         return true;
                     }
@@ -366,7 +366,7 @@ namespace Canal
                 return separate;
             }
 
-            List<Point> orgRoutePath = new List<Point>();
+            List<Point> neighbours = new List<Point>();
             Point pt1 = new Point(-1, -1);
 
             if (pt.X > 0)
@@ -387,7 +387,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
                     }
                 }
             }
@@ -409,7 +409,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -432,7 +432,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -455,7 +455,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -478,7 +478,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -501,7 +501,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -524,7 +524,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -547,7 +547,7 @@ namespace Canal
                                 halfClosed = true;
                             }
                         }
-                        orgRoutePath.Add(pt1);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -555,25 +555,25 @@ namespace Canal
             // Only neighbours not already in routePath are added to it. The recursion below still
             // visits every neighbour in the local list, including cells routePath already holds.
             // Only pt0, orgPoint and the turnOver cap stop the walk from going round in circles.
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                if (routePath.IndexOf(orgRoutePath[i]) == -1)
+                if (routePath.IndexOf(neighbours[i]) == -1)
                 {
-                    routePath.Add(orgRoutePath[i]);
+                    routePath.Add(neighbours[i]);
                 }
             }
 
             // Once any branch reports a separation, the remaining neighbours are skipped and true
             // passes up unchanged.
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
                 if (separate == true)
                 {
                     destPoint = pt1;
-                    orgRoutePath.Clear();
+                    neighbours.Clear();
                     break;
                 }
-                separate = IsSeparated(separate, orgRoutePath[i], pt);
+                separate = IsSeparated(separate, neighbours[i], pt);
             }
             return separate;
         }
@@ -596,17 +596,17 @@ namespace Canal
                 return;
             }
 
-            List<Point> orgRoutePath = new List<Point>();
-            Point Pt;
+            List<Point> neighbours = new List<Point>();
+            Point pt1;
 
             if (pt.X > 0)
             {
                 if ((hide.Equals(true) && isHide[pt.X - 1, pt.Y] == 1) || (hide.Equals(false) && isHide[pt.X - 1, pt.Y] != 1))
                 {
-                    Pt = new Point(pt.X - 1, pt.Y);
-                    if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                    pt1 = new Point(pt.X - 1, pt.Y);
+                    if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                     {
-                        orgRoutePath.Add(Pt);
+                        neighbours.Add(pt1);
                     }
                 }
             }
@@ -614,10 +614,10 @@ namespace Canal
             {
                 if ((hide.Equals(true) && isHide[pt.X + 1, pt.Y] == 1) || (hide.Equals(false) && isHide[pt.X + 1, pt.Y] != 1))
                 {
-                    Pt = new Point(pt.X + 1, pt.Y);
-                    if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                    pt1 = new Point(pt.X + 1, pt.Y);
+                    if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                     {
-                        orgRoutePath.Add(Pt);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -626,10 +626,10 @@ namespace Canal
             {
                 if ((hide.Equals(true) && isHide[pt.X, pt.Y - 1] == 1) || (hide.Equals(false) && isHide[pt.X, pt.Y - 1] != 1))
                 {
-                    Pt = new Point(pt.X, pt.Y - 1);
-                    if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                    pt1 = new Point(pt.X, pt.Y - 1);
+                    if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                     {
-                        orgRoutePath.Add(Pt);
+                        neighbours.Add(pt1);
 
                     }
                 }
@@ -638,32 +638,32 @@ namespace Canal
             {
                 if ((hide.Equals(true) && isHide[pt.X, pt.Y + 1] == 1) || (hide.Equals(false) && isHide[pt.X, pt.Y + 1] != 1))
                 {
-                    Pt = new Point(pt.X, pt.Y + 1);
-                    if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                    pt1 = new Point(pt.X, pt.Y + 1);
+                    if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                     {
-                        orgRoutePath.Add(Pt);
+                        neighbours.Add(pt1);
 
                     }
                 }
             }
-            if (orgRoutePath.Count < 1)
+            if (neighbours.Count < 1)
             {
                 return;
             }
             // All new neighbours go into routePath before any recursion, so sibling branches see
             // them as taken and no cell is listed twice.
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                routePath.Add(orgRoutePath[i]);
+                routePath.Add(neighbours[i]);
             }
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                GetRoutePath(orgRoutePath[i], hide);
+                GetRoutePath(neighbours[i], hide);
             }
         }
 
         /// <summary>
-        /// Grows routePath through 4-neighbours whose isHide is 0. flags is worked out again from
+        /// Grows routePath through 4-neighbours whose isHide is 0. hasClue is worked out again from
         /// the whole routePath on every call. Once routePath holds a clue cell only empty cells are
         /// added, so a further clue ends the growth on that side. While no clue is present, several
         /// clue cells can join in the same call. The caller seeds routePath and zeroes turnOver.
@@ -676,91 +676,91 @@ namespace Canal
             {
                 return;
             }
-            bool flags = false;
+            bool hasClue = false;
 
             for (int i = 0; i < routePath.Count; i++)
             {
                 if (!currentData[routePath[i].X, routePath[i].Y].Equals(string.Empty))
                 {
-                    flags = true;
+                    hasClue = true;
                     break;
                 }
             }
-            List<Point> orgRoutePath = new List<Point>();
-            // Pt is built before the bounds check but is only indexed inside it.
-            Point Pt = new Point(pt.X - 1, pt.Y);
+            List<Point> neighbours = new List<Point>();
+            // pt1 is built before the bounds check but is only indexed inside it.
+            Point pt1 = new Point(pt.X - 1, pt.Y);
 
             if (pt.X > 0)
             {
-                if (isHide[Pt.X, Pt.Y] == 0)
+                if (isHide[pt1.X, pt1.Y] == 0)
                 {
-                    if ((flags && currentData[Pt.X, Pt.Y].Equals(string.Empty)) || (!flags))
+                    if ((hasClue && currentData[pt1.X, pt1.Y].Equals(string.Empty)) || (!hasClue))
                     {
-                        if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                        if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                         {
-                            orgRoutePath.Add(Pt);
+                            neighbours.Add(pt1);
 
                         }
                     }
                 }
             }
-            Pt = new Point(pt.X + 1, pt.Y);
+            pt1 = new Point(pt.X + 1, pt.Y);
             if (pt.X < gridDimensionX - 1)
             {
-                if (isHide[Pt.X, pt.Y] == 0)
+                if (isHide[pt1.X, pt.Y] == 0)
                 {
-                    if ((flags && currentData[Pt.X, Pt.Y].Equals(string.Empty)) || (!flags))
+                    if ((hasClue && currentData[pt1.X, pt1.Y].Equals(string.Empty)) || (!hasClue))
                     {
-                        if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                        if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                         {
-                            orgRoutePath.Add(Pt);
+                            neighbours.Add(pt1);
 
                         }
                     }
                 }
             }
-            Pt = new Point(pt.X, pt.Y + 1);
+            pt1 = new Point(pt.X, pt.Y + 1);
             if (pt.Y < gridDimensionY - 1)
             {
-                if (isHide[Pt.X, Pt.Y] == 0)
+                if (isHide[pt1.X, pt1.Y] == 0)
                 {
-                    if ((flags && currentData[Pt.X, Pt.Y].Equals(string.Empty)) || (!flags))
+                    if ((hasClue && currentData[pt1.X, pt1.Y].Equals(string.Empty)) || (!hasClue))
                     {
-                        if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                        if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                         {
-                            orgRoutePath.Add(Pt);
+                            neighbours.Add(pt1);
 
                         }
                     }
                 }
             }
-            Pt = new Point(pt.X, pt.Y - 1);
+            pt1 = new Point(pt.X, pt.Y - 1);
             if (pt.Y > 0)
             {
-                if (isHide[Pt.X, Pt.Y] == 0)
+                if (isHide[pt1.X, pt1.Y] == 0)
                 {
-                    if ((flags && currentData[Pt.X, Pt.Y].Equals(string.Empty)) || (!flags))
+                    if ((hasClue && currentData[pt1.X, pt1.Y].Equals(string.Empty)) || (!hasClue))
                     {
-                        if (routePath.IndexOf(Pt) == -1 && orgRoutePath.IndexOf(Pt) == -1)
+                        if (routePath.IndexOf(pt1) == -1 && neighbours.IndexOf(pt1) == -1)
                         {
-                            orgRoutePath.Add(Pt);
+                            neighbours.Add(pt1);
 
                         }
                     }
                 }
             }
-            if (orgRoutePath.Count < 1)
+            if (neighbours.Count < 1)
             {
                 return;
             }
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                routePath.Add(orgRoutePath[i]);
+                routePath.Add(neighbours[i]);
             }
 
-            for (int i = 0; i < orgRoutePath.Count; i++)
+            for (int i = 0; i < neighbours.Count; i++)
             {
-                IslandSize(orgRoutePath[i]);
+                IslandSize(neighbours[i]);
             }
         }
 
@@ -823,7 +823,7 @@ namespace Canal
                 bool orgAutoMake = autoMake;
                 placeMode = 1;
                 autoMake = false;
-                bool flags = false;
+                bool hasWork = false;
 
                 for (int row = 0; row < gridDimensionY; row++)
                 {
@@ -832,16 +832,16 @@ namespace Canal
                         // Any shaded cell or clue counts as existing work worth offering to reuse.
                         if (isHide[col, row] == 1 || !currentData[col, row].Equals(string.Empty))
                         {
-                            flags = true;
+                            hasWork = true;
                             break;
                         }
                     }
-                    if (flags)
+                    if (hasWork)
                     {
                         break;
                     }
                 }
-                if (flags)
+                if (hasWork)
                 {
                     DialogResult dr = MessageBox.Show("現在のパズルを利用しますか？", "確認", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation);
                     if (dr.Equals(DialogResult.Yes))
@@ -889,8 +889,8 @@ namespace Canal
             else
             {
                 SetStatusLabel(1, "");
-                bool bAllDubbed = false;
-                bool bButtonEnabled5 = false;
+                bool cluesTouch = false;
+                bool detected = false;
                 hideSize = 0;
 
                 for (int row = 0; row < gridDimensionY; row++)
@@ -912,37 +912,37 @@ namespace Canal
                                 (row > 0 && !currentData[col, row - 1].Equals(string.Empty)) ||
                                 (row < gridDimensionY - 1 && !currentData[col, row + 1].Equals(string.Empty)))
                             {
-                                bAllDubbed = true;
+                                cluesTouch = true;
                             }
                             // Clue text must parse as an integer, otherwise int.Parse throws a
                             // FormatException.
-                            int value0 = int.Parse(currentData[col, row]);
-                            hideSize += value0;
+                            int cellValue = int.Parse(currentData[col, row]);
+                            hideSize += cellValue;
                             // Compares each clue with the three cells it maps to under a quarter
                             // turn either way and under a half turn. The bounds tests keep the
                             // quarter-turn positions inside a non-square grid. Example on 5×5:
                             // (1,0) maps to (4,1), (0,3) and (3,4). orgData keeps the first clue,
                             // in row-major order, whose three images all lack its value.
-                            // bButtonEnabled5 is reset before it is used later, so only orgData
+                            // detected is reset before it is used later, so only orgData
                             // carries this result.
-                            if (!bButtonEnabled5 && gridDimensionY - 1 - row < gridDimensionX && col < gridDimensionY)
+                            if (!detected && gridDimensionY - 1 - row < gridDimensionX && col < gridDimensionY)
                             {
                                 if (currentData[gridDimensionY - 1 - row, col].Equals(string.Empty) ||
                                     (!currentData[gridDimensionY - 1 - row, col].Equals(string.Empty) &&
-                                    int.Parse(currentData[gridDimensionY - 1 - row, col]) != value0))
+                                    int.Parse(currentData[gridDimensionY - 1 - row, col]) != cellValue))
                                 {
                                     if (row < gridDimensionX && gridDimensionX - 1 - col < gridDimensionY)
                                     {
                                         if (currentData[row, gridDimensionX - 1 - col].Equals(string.Empty) ||
                                             (!currentData[row, gridDimensionX - 1 - col].Equals(string.Empty) &&
-                                            int.Parse(currentData[row, gridDimensionX - 1 - col]) != value0))
+                                            int.Parse(currentData[row, gridDimensionX - 1 - col]) != cellValue))
                                         {
                                             if (currentData[gridDimensionX - 1 - col, gridDimensionY - 1 - row].Equals(string.Empty) ||
                                                 (!currentData[gridDimensionX - 1 - col, gridDimensionY - 1 - row].Equals(string.Empty) &&
-                                                int.Parse(currentData[gridDimensionX - 1 - col, gridDimensionY - 1 - row]) != value0))
+                                                int.Parse(currentData[gridDimensionX - 1 - col, gridDimensionY - 1 - row]) != cellValue))
                                             {
-                                                orgData = new int[] { col, row, value0 };
-                                                bButtonEnabled5 = true;
+                                                orgData = new int[] { col, row, cellValue };
+                                                detected = true;
                                             }
                                         }
                                     }
@@ -982,20 +982,20 @@ namespace Canal
                     return;
                 }
 
-                int haveColRow = 0;
-                int haveValue = 0;
-                int haveCol = -1, haveRow = -1;
-                bButtonEnabled5 = false;
+                int clueCount = 0;
+                int clueTotal = 0;
+                int clueCol = -1, clueRow = -1;
+                detected = false;
                 for (int row = 0; row < gridDimensionY; row++)
                 {
                     for (int col = 0; col < gridDimensionX; col++)
                     {
                         if (!currentData[col, row].Equals(string.Empty))
                         {
-                            haveColRow++;
-                            haveCol = col;
-                            haveRow = row;
-                            haveValue += int.Parse(currentData[col, row]);
+                            clueCount++;
+                            clueCol = col;
+                            clueRow = row;
+                            clueTotal += int.Parse(currentData[col, row]);
                         }
                     }
                 }
@@ -1003,27 +1003,27 @@ namespace Canal
                 // with clues 3 and 4 gives 25 − 7 = 18.
                 hideSize = gridDimensionX * gridDimensionY - hideSize;
 
-                List<int[]> ahideIndex = new List<int[]>();
+                List<int[]> canalCells = new List<int[]>();
                 // A single clue is checked against CanalSize. With 25 cells and 5 entries
                 // returned, the clue must be at least 20.
-                if (haveColRow == 1 && haveValue < gridDimensionX * gridDimensionY)
+                if (clueCount == 1 && clueTotal < gridDimensionX * gridDimensionY)
                 {
-                    ahideIndex = CanalSize(haveCol, haveRow);
-                    if (haveValue < gridDimensionX * gridDimensionY - ahideIndex.Count)
+                    canalCells = CanalSize(clueCol, clueRow);
+                    if (clueTotal < gridDimensionX * gridDimensionY - canalCells.Count)
                     {
-                        bButtonEnabled5 = true;
+                        detected = true;
                     }
                 }
-                if (bAllDubbed || bButtonEnabled5)
+                if (cluesTouch || detected)
                 {
                     string warnTxt = "";
-                    if (bAllDubbed)
+                    if (cluesTouch)
                     {
                         warnTxt = "数値マスの配置が不適切です\n（数値マスを上下左右に接続することはできません）\n出題を続けますか？\n";
                     }
-                    else if (bButtonEnabled5)
+                    else if (detected)
                     {
-                        warnTxt = string.Format("数値マスの値は{0}以上が必要です\n出題を続けますか？\n", gridDimensionX * gridDimensionY - ahideIndex.Count);
+                        warnTxt = string.Format("数値マスの値は{0}以上が必要です\n出題を続けますか？\n", gridDimensionX * gridDimensionY - canalCells.Count);
                     }
                     // OK returns while still in setting mode, so the setter can keep editing.
                     // Cancel abandons setting, clears the undo history and restores the idle
@@ -1106,14 +1106,14 @@ namespace Canal
         }
 
         /// <summary>
-        /// flags 0 keeps the clues and records each one as {col, row, value}. flags 1 clears the
+        /// mode 0 keeps the clues and records each one as {col, row, value}. mode 1 clears the
         /// table, and any other value does neither. Both paths enter setting mode with button 1 and
         /// buttons 11 to 21 enabled.
         /// </summary>
-        private void HandMakePuzzle(int flags)
+        private void HandMakePuzzle(int mode)
         {
             ClearTableModification();
-            if (flags == 0)
+            if (mode == 0)
             {
                 routeData.Clear();
                 for (int i = 0; i < gridDimensionX; i++)
@@ -1127,7 +1127,7 @@ namespace Canal
                     }
                 }
             }
-            else if (flags == 1)
+            else if (mode == 1)
             {
                 ResetNumberTable();
             }
@@ -1176,8 +1176,7 @@ namespace Canal
             {
                 for (int col = 0; col < gridDimensionX; col++)
                 {
-                    Color textBackColor = textBox[col + row * gridDimensionX].BackColor;
-                    if (textBackColor.Equals(Color.Transparent))
+                    if (textBox[col + row * gridDimensionX].BackColor.Equals(Color.Transparent))
                     {
                         isHide[col, row] = -1;
                     }
