@@ -151,15 +151,15 @@ using Microsoft.Win32;
 							}
 							if (invalidPattern)
 							{
-								DialogResult dialogResult2 = MessageBox.Show("水路マスのパターンが不適切です\n出題を続けますか？\n", "確認", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
+								DialogResult dialogResult = MessageBox.Show("水路マスのパターンが不適切です\n出題を続けますか？\n", "確認", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
 								// OK returns to setup so the pattern can be edited further.
-								if (dialogResult2.Equals(DialogResult.OK))
+								if (dialogResult.Equals(DialogResult.OK))
 								{
 									return;
 								}
 								// Cancel abandons setup and returns to the initial editing state,
 								// with nothing to save and no undo history.
-								if (dialogResult2.Equals(DialogResult.Cancel))
+								if (dialogResult.Equals(DialogResult.Cancel))
 								{
 									placeMode = -1;
 									saveData = true;

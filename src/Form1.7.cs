@@ -19,7 +19,7 @@ namespace Canal
         /// </summary>
         private List<int[]> CanalSize(int col, int row)
         {
-            List<int[]> TODO = new List<int[]>();
+            List<int[]> canalCells = new List<int[]>();
             int sizeCanal;
             if (row == 0)
             {
@@ -31,7 +31,7 @@ namespace Canal
                     if (isHide[i, row] != 1)
                     {
                         // The count starts at 0, so the fifth cell added in this branch gets 3004.
-                        TODO.Add(new int[3] { i, row, 3000 + sizeCanal });
+                        canalCells.Add(new int[3] { i, row, 3000 + sizeCanal });
                         sizeCanal++;
                     }
 
@@ -49,7 +49,7 @@ namespace Canal
                     {
                         if (isHide[gridDimensionX - 1, i] != 1)
                         {
-                            TODO.Add(new int[3] { gridDimensionX - 1, i, 3000 + sizeCanal });
+                            canalCells.Add(new int[3] { gridDimensionX - 1, i, 3000 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -66,7 +66,7 @@ namespace Canal
                     {
                         if (isHide[i, gridDimensionY - 1] != 1)
                         {
-                            TODO.Add(new int[3] { i, gridDimensionY - 1, 3000 + sizeCanal });
+                            canalCells.Add(new int[3] { i, gridDimensionY - 1, 3000 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -87,7 +87,7 @@ namespace Canal
                         {
                             if (isHide[0, i] != 1)
                             {
-                                TODO.Add(new int[3] { 0, i, 3000 + sizeCanal });
+                                canalCells.Add(new int[3] { 0, i, 3000 + sizeCanal });
                                 sizeCanal++;
                             }
 
@@ -103,7 +103,7 @@ namespace Canal
                     {
                         if (isHide[0, i] != 1)
                         {
-                            TODO.Add(new int[3] { 0, i, 3000 + sizeCanal });
+                            canalCells.Add(new int[3] { 0, i, 3000 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -129,7 +129,7 @@ namespace Canal
                                 }
                                 if (isHide[i, 0] != 1)
                                 {
-                                    TODO.Add(new int[3] { i, 0, 3000 + sizeCanal });
+                                    canalCells.Add(new int[3] { i, 0, 3000 + sizeCanal });
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -157,7 +157,7 @@ namespace Canal
                             {
                                 if (isHide[j, i] != 1)
                                 {
-                                    TODO.Add(new int[3] { j, i, 3000 + sizeCanal });
+                                    canalCells.Add(new int[3] { j, i, 3000 + sizeCanal });
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -184,7 +184,7 @@ namespace Canal
                 {
                     if (isHide[i, row] != 1)
                     {
-                        TODO.Add(new int[3] { i, row, 3100 + sizeCanal });
+                        canalCells.Add(new int[3] { i, row, 3100 + sizeCanal });
                         sizeCanal++;
                     }
 
@@ -202,7 +202,7 @@ namespace Canal
                     {
                         if (isHide[gridDimensionX - 1, i] != 1)
                         {
-                            TODO.Add(new int[3] { gridDimensionX - 1, i, 3100 + sizeCanal });
+                            canalCells.Add(new int[3] { gridDimensionX - 1, i, 3100 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -218,7 +218,7 @@ namespace Canal
                     {
                         if (isHide[i, 0] != 1)
                         {
-                            TODO.Add(new int[3] { i, 0, 3100 + sizeCanal });
+                            canalCells.Add(new int[3] { i, 0, 3100 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -239,7 +239,7 @@ namespace Canal
                         {
                             if (isHide[0, i] != 1)
                             {
-                                TODO.Add(new int[3] { 0, i, 3100 + sizeCanal });
+                                canalCells.Add(new int[3] { 0, i, 3100 + sizeCanal });
                                 sizeCanal++;
                             }
 
@@ -258,7 +258,7 @@ namespace Canal
                     {
                         if (isHide[0, i] != 1)
                         {
-                            TODO.Add(new int[3] { 0, i, 3100 + sizeCanal });
+                            canalCells.Add(new int[3] { 0, i, 3100 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -277,7 +277,7 @@ namespace Canal
                                 }
                                 if (isHide[i, gridDimensionY - 1] != 1)
                                 {
-                                    TODO.Add(new int[3] { i, gridDimensionY - 1, 3100 + sizeCanal });
+                                    canalCells.Add(new int[3] { i, gridDimensionY - 1, 3100 + sizeCanal });
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -301,7 +301,7 @@ namespace Canal
                             {
                                 if (isHide[j, i] != 1)
                                 {
-                                    TODO.Add(new int[3] { j, i, 3100 + sizeCanal });
+                                    canalCells.Add(new int[3] { j, i, 3100 + sizeCanal });
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -328,7 +328,7 @@ namespace Canal
                 {
                     if (isHide[col, i] != 1)
                     {
-                        TODO.Add(new int[3] { col, i, 3200 + sizeCanal });
+                        canalCells.Add(new int[3] { col, i, 3200 + sizeCanal });
                         sizeCanal++;
                     }
 
@@ -344,7 +344,7 @@ namespace Canal
                     {
                         if (isHide[i, gridDimensionY - 1] != 1)
                         {
-                            TODO.Add(new int[3] { i, gridDimensionY - 1, 3200 + sizeCanal });
+                            canalCells.Add(new int[3] { i, gridDimensionY - 1, 3200 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -361,7 +361,7 @@ namespace Canal
                     {
                         if (isHide[gridDimensionX - 1, i] != 1)
                         {
-                            TODO.Add(new int[3] { gridDimensionX - 1, i, 3200 + sizeCanal });
+                            canalCells.Add(new int[3] { gridDimensionX - 1, i, 3200 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -378,7 +378,7 @@ namespace Canal
                     {
                         if (isHide[i, 0] != 1)
                         {
-                            TODO.Add(new int[3] { i, 0, 3200 + sizeCanal });
+                            canalCells.Add(new int[3] { i, 0, 3200 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -394,7 +394,7 @@ namespace Canal
                         {
                             if (isHide[0, i] != 1)
                             {
-                                TODO.Add(new int[3] { 0, i, 3200 + sizeCanal });
+                                canalCells.Add(new int[3] { 0, i, 3200 + sizeCanal });
                                 sizeCanal++;
                             }
 
@@ -420,7 +420,7 @@ namespace Canal
                             {
                                 if (isHide[i, j] != 1)
                                 {
-                                    TODO.Add(new int[3] { i, j, 3200 + sizeCanal });
+                                    canalCells.Add(new int[3] { i, j, 3200 + sizeCanal });
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -448,7 +448,7 @@ namespace Canal
                 {
                     if (isHide[col, i] != 1)
                     {
-                        TODO.Add(new int[3] { col, i, 3300 + sizeCanal});
+                        canalCells.Add(new int[3] { col, i, 3300 + sizeCanal});
                         sizeCanal++;
                     }
 
@@ -463,7 +463,7 @@ namespace Canal
                     {
                         if (isHide[i, gridDimensionY - 1] != 1)
                         {
-                            TODO.Add(new int[3] { i, gridDimensionY - 1, 3300 + sizeCanal });
+                            canalCells.Add(new int[3] { i, gridDimensionY - 1, 3300 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -479,7 +479,7 @@ namespace Canal
                     {
                         if (isHide[0, i] != 1)
                         {
-                            TODO.Add(new int[3] { 0, i, 3300 + sizeCanal });
+                            canalCells.Add(new int[3] { 0, i, 3300 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -495,7 +495,7 @@ namespace Canal
                     {
                         if (isHide[i, 0] != 1)
                         {
-                            TODO.Add(new int[3] { i, 0, 3300 + sizeCanal });
+                            canalCells.Add(new int[3] { i, 0, 3300 + sizeCanal });
                             sizeCanal++;
                         }
 
@@ -511,7 +511,7 @@ namespace Canal
                         {
                             if (isHide[gridDimensionX - 1, i] != 1)
                             {
-                                TODO.Add(new int[3] { gridDimensionX - 1, i, 3300 + sizeCanal });
+                                canalCells.Add(new int[3] { gridDimensionX - 1, i, 3300 + sizeCanal });
                                 sizeCanal++;
                             }
 
@@ -536,7 +536,7 @@ namespace Canal
                             {
                                 if (isHide[i, j] != 1)
                                 {
-                                    TODO.Add(new int[3] { i, j, 3300 + sizeCanal });
+                                    canalCells.Add(new int[3] { i, j, 3300 + sizeCanal });
                                     sizeCanal++;
                                     if (sizeCanal >= hideSize)
                                     {
@@ -564,7 +564,7 @@ namespace Canal
                 {
                     if (isHide[i, 0] != 1)
                     {
-                        TODO.Add(new int[3] { i, 0, 3400 + sizeCanal});
+                        canalCells.Add(new int[3] { i, 0, 3400 + sizeCanal});
                         sizeCanal++;
                     }
 
@@ -579,7 +579,7 @@ namespace Canal
                     {
                         if (isHide[gridDimensionX - 1, i] != 1)
                         {
-                            TODO.Add(new int[3] { gridDimensionX - 1, i, 3400 + sizeCanal});
+                            canalCells.Add(new int[3] { gridDimensionX - 1, i, 3400 + sizeCanal});
                             sizeCanal++;
                         }
                         if (sizeCanal >= hideSize)
@@ -594,7 +594,7 @@ namespace Canal
                     {
                         if (isHide[i, gridDimensionY - 1] != 1)
                         {
-                            TODO.Add(new int[3] {i, gridDimensionY-1, 3400 + sizeCanal});
+                            canalCells.Add(new int[3] {i, gridDimensionY-1, 3400 + sizeCanal});
                             sizeCanal++;
                         }
                         if (sizeCanal >= hideSize)
@@ -609,7 +609,7 @@ namespace Canal
                     {
                         if (isHide[0, i] != 1)
                         {
-                            TODO.Add(new int[3] {0, i, 3400 + sizeCanal});
+                            canalCells.Add(new int[3] {0, i, 3400 + sizeCanal});
                             sizeCanal++;
                         }
 
@@ -633,7 +633,7 @@ namespace Canal
                             {
                                 if (isHide[i, j] != 1)
                                 {
-                                    TODO.Add(new int[3] {i, j, 3400 + sizeCanal});
+                                    canalCells.Add(new int[3] {i, j, 3400 + sizeCanal});
                                     sizeCanal++;
                                 }
                                 if (sizeCanal >= hideSize)
@@ -649,7 +649,7 @@ namespace Canal
                                 {
                                     if (isHide[i, j] != 1)
                                     {
-                                        TODO.Add(new int[3] { i, j, 3400 + sizeCanal });
+                                        canalCells.Add(new int[3] { i, j, 3400 + sizeCanal });
                                         sizeCanal++;
                                     }
                                     if (sizeCanal >= hideSize)
@@ -696,12 +696,12 @@ namespace Canal
                 }
 
                 List<Point> hidable = new List<Point>();
-                for (int i = 0; i < TODO.Count; i++)
+                for (int i = 0; i < canalCells.Count; i++)
                 {
-                    if (hidable.IndexOf(new Point(TODO[i][0], TODO[i][1])) == -1)
+                    if (hidable.IndexOf(new Point(canalCells[i][0], canalCells[i][1])) == -1)
                     {
-                        hidable.Add(new Point(TODO[i][0], TODO[i][1]));
-                        isPointAvailable[TODO[i][0], TODO[i][1]] = 1;
+                        hidable.Add(new Point(canalCells[i][0], canalCells[i][1]));
+                        isPointAvailable[canalCells[i][0], canalCells[i][1]] = 1;
                     }
                 }
 
@@ -729,7 +729,7 @@ namespace Canal
                             // Only rightward additions carry the running count. For example,
                             // twelve walked cells followed by this addition give 35013. The other
                             // directions use the fixed tags 36000, 37000 and 38000.
-                            TODO.Add(new int[3] { col + 1, row, 35000 + sizeCanal });
+                            canalCells.Add(new int[3] { col + 1, row, 35000 + sizeCanal });
                         }
                         if (sizeCanal >= hideSize)
                         {
@@ -744,7 +744,7 @@ namespace Canal
                         {
                             sizeCanal++;
                             isPointAvailable[col - 1, row] = 1;
-                            TODO.Add(new int[3] { col - 1, row, 36000 });
+                            canalCells.Add(new int[3] { col - 1, row, 36000 });
                         }
                         if (sizeCanal >= hideSize)
                         {
@@ -759,7 +759,7 @@ namespace Canal
                         {
                             sizeCanal++;
                             isPointAvailable[col, row + 1] = 1;
-                            TODO.Add(new int[3] { col, row + 1, 37000 });
+                            canalCells.Add(new int[3] { col, row + 1, 37000 });
                         }
                         if (sizeCanal >= hideSize)
                         {
@@ -774,7 +774,7 @@ namespace Canal
                         {
                             sizeCanal++;
                             isPointAvailable[col, row - 1] = 1;
-                            TODO.Add(new int[3] { col, row - 1, 38000 });
+                            canalCells.Add(new int[3] { col, row - 1, 38000 });
                         }
                         if (sizeCanal >= hideSize)
                         {
@@ -786,7 +786,7 @@ namespace Canal
                 isPointAvailable.Initialize();
 
             }
-            return TODO;
+            return canalCells;
         }
     }
 }
