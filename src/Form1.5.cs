@@ -358,21 +358,21 @@ namespace Canal
                 // 全てのマスで追加を調べてから回転か否かの決断をする
                 Array.Copy(isHide0, isHide, isHide0.Length);
                 // If no cell is still -1, a turn has nothing to add, so the loop ends.
-                bool isZero = false;
+                bool hasUndecided = false;
                 for (int y = 0; y < gridDimensionY; y++)
                 {
                     for (int x = 0; x < gridDimensionX; x++)
                     {
                         if (isHide[x, y] == -1)
                         {
-                            isZero = true;
+                            hasUndecided = true;
                             break;
                         }
                     }
-                    if (isZero)
+                    if (hasUndecided)
                         break;
                 }
-                if (!isZero)
+                if (!hasUndecided)
                     break;
                 // One maxDim by maxDim buffer serves every turn; only the width by height part is
                 // filled.
@@ -748,16 +748,16 @@ namespace Canal
                         button[i].Enabled = true;
                 }
                 // button[6] is enabled only while some text box has a colour.
-                bool undoEnabled = false;
+                bool clearEnabled = false;
                 for (int i = 0; i < textBox.Length; i++)
                 {
                     if (textBox[i].BackColor != Color.Transparent)
                     {
-                        undoEnabled = true;
+                        clearEnabled = true;
                         break;
                     }
                 }
-                button[6].Enabled = undoEnabled;
+                button[6].Enabled = clearEnabled;
 
                 if (undoCount == 0)
                     EnableButton(7, false);
@@ -856,16 +856,16 @@ namespace Canal
                     else
                         button[i].Enabled = true;
                 }
-                bool undoEnabled = false;
+                bool clearEnabled = false;
                 for (int i = 0; i < textBox.Length; i++)
                 {
                     if (textBox[i].BackColor != Color.Transparent)
                     {
-                        undoEnabled = true;
+                        clearEnabled = true;
                         break;
                     }
                 }
-                button[6].Enabled = undoEnabled;
+                button[6].Enabled = clearEnabled;
 
                 if (undoCount >= cvData.Count)
                 {
@@ -1012,21 +1012,21 @@ namespace Canal
             // Keeps cells that lie inside the grid, appear once and hold no clue, and marks them 1
             // in isHide. The bounds checks come first, so out-of-range pairs never index
             // currentData.
-            List<int[]> unsolved0 = new List<int[]>();
+            List<int[]> confirmed = new List<int[]>();
             for (int i = 0; i < list0.Count; i++)
             {
                 if (list0[i][0] < gridDimensionX &&
                     list0[i][1] < gridDimensionY &&
                     list0[i][0] >= 0 && list0[i][1] >= 0 &&
-                    !IsExist(unsolved0, list0[i][0], list0[i][1]) &&
+                    !IsExist(confirmed, list0[i][0], list0[i][1]) &&
                     currentData[list0[i][0], list0[i][1]].Equals(string.Empty)
                     )
                 {
                     isHide[list0[i][0], list0[i][1]] = 1;
-                    unsolved0.Add(list0[i]);
+                    confirmed.Add(list0[i]);
                 }
             }
-            return unsolved0;
+            return confirmed;
         }
 
         private void SolveAllAtOnce()
@@ -1049,7 +1049,7 @@ namespace Canal
 
             // Caps the passes: maxCycle 100 gives 100, and 150 gives 70. SolvePuzzle then runs up
             // to nCycle + 1 times.
-            int nCycle = (int)(maxCycle / 2) > 70 ? 70 : maxCycle;  // 回転後で未解決のものがある場合無限ループになるバグのチェック
+            int nCycle = maxCycle / 2 > 70 ? 70 : maxCycle;  // 回転後で未解決のものがある場合無限ループになるバグのチェック
             try
             {
                 do

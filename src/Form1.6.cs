@@ -16,7 +16,7 @@ namespace Canal {
             // Each cvData record is { x, y, state (1 hidden, 0 line), prior isHide or -1, sequence
             // number from cvCount }.
             int x, y;
-            bool flags0;
+            bool found;
 
             //途中経過として記録
             for( int i = 0; i < routeData.Count; i++ ) {
@@ -30,16 +30,16 @@ namespace Canal {
                 // 7, cell (2, 3) is box 2 + 3 * 7 = 23.
                 textBox[x + y * gridDimensionX0].BackColor = lineColor;
                 if( placeMode != 1 && placeMode != 2 && placeMode != 4 ) {
-                    flags0 = false;
+                    found = false;
                     // A cell gets a record here only when no record for it exists yet, so repeated
                     // calls do not pile up entries for one cell. Placement modes 1, 2 and 4 never
                     // record.
                     for( int j = 0; j < cvData.Count; j++ ) {
                         if( cvData[j][0] == x && cvData[j][1] == y ) {
-                            flags0 = true; break;
+                            found = true; break;
                         }
                     }
-                    if( !flags0 ) {
+                    if( !found ) {
                         // orgHide takes the unrotated routeData coordinates. The cvData record on
                         // the next line takes the transformed x and y.
                         orgHide[routeData[i][0], routeData[i][1]] = 0;
@@ -57,13 +57,13 @@ namespace Canal {
                 x = pt1.X; y = pt1.Y;
                 textBox[x + y * gridDimensionX0].BackColor = backColor;
                 if( placeMode != 1 && placeMode != 2 && placeMode != 4 ) {
-                    flags0 = false;
+                    found = false;
                     for( int j = 0; j < cvData.Count; j++ ) {
                         if( cvData[j][0] == x && cvData[j][1] == y ) {
-                            flags0 = true; break;
+                            found = true; break;
                         }
                     }
-                    if( !flags0 ) {
+                    if( !found ) {
                         orgHide[list[i][0], list[i][1]] = 1;
                         cvData.Add( new int[] { x, y, 1, -1, cvCount } );
                         cvCount++; undoCount = cvData.Count;
@@ -73,7 +73,7 @@ namespace Canal {
 
             // Only cells that appear in both list and routeData are tested. Each such cell is
             // opened (isHide 0) and the route through it is measured.
-            flags0 = false;
+            found = false;
             for( int i = 0; i < list.Count; i++ ) {
                 for( int j = 0; j < routeData.Count; j++ ) {
                     if( list[i][0] == routeData[j][0] && list[i][1] == routeData[j][1] ) {
@@ -89,25 +89,25 @@ namespace Canal {
                                 // throws. The cell stays open when a number in its route is at
                                 // least the route length.
                                 if( routePath.Count <= int.Parse( currentData[routePath[k].X, routePath[k].Y] ) ) {
-                                    flags0 = true; break;
+                                    found = true; break;
                                 }
                             }
                         }
                         // A route with no number keeps the cell open as well.
                         if( numberCount == 0 ) {
-                            flags0 = true;
+                            found = true;
                         }
-                        if( !flags0 ) {
+                        if( !found ) {
                             isHide[list[i][0], list[i][1]] = 1;
                         }
                     }
                     // Once one overlapping cell stays open, both loops stop and no later overlaps
                     // are examined.
-                    if( flags0 ) {
+                    if( found ) {
                         break;
                     }
                 }
-                if( flags0 ) {
+                if( found ) {
                     break;
                 }
             }
@@ -144,22 +144,22 @@ namespace Canal {
                         }
                     }
                     //重複する記録を削除する
-                    List<int> validateList = new List<int>();
+                    List<int> removeIndices = new List<int>();
                     // For each pair of records on the same cell, the earlier index m is marked.
                     // Only the latest record per cell survives. For example, records at 0, 2 and 5
                     // for one cell mark 0, 0 and 2, so 0 and 2 are removed and 5 is kept.
                     for( int k = 0; k < cvData.Count; k++ ) {
                         for( int m = 0; m < k; m++ ) {
                             if( cvData[k][0] == cvData[m][0] && cvData[k][1] == cvData[m][1] ) {
-                                validateList.Add( m );
+                                removeIndices.Add( m );
                             }
                         }
                     }
-                    // Removal walks from the end so that indices still waiting in validateList
+                    // Removal walks from the end so that indices still waiting in removeIndices
                     // stay valid. cvCount drops by one for each removed record, so it stays level
                     // with the record count.
                     for( int k = cvData.Count - 1; k >= 0; k-- ) {
-                        if( validateList.IndexOf( k ) != -1 ) {
+                        if( removeIndices.IndexOf( k ) != -1 ) {
                             cvData.RemoveAt( k ); cvCount--;
                         }
                     }
@@ -167,10 +167,10 @@ namespace Canal {
                 }
                 if( flags == 3 ) {
                     int position;
-                    List<int> validateList;
+                    List<int> removeIndices;
                     if( mode == 0 ) {
                         int prevCount = cvData.Count;
-                        validateList = new List<int>();
+                        removeIndices = new List<int>();
                         CoordinateRotation();
                         for( int i = 0; i < gridDimensionY; i++ ) {
                             for( int j = 0; j < gridDimensionX; j++ ) {
@@ -209,26 +209,26 @@ namespace Canal {
                         if( prevCount != undoCount ) {
                             mode = 2;
                             //重複する記録を削除する
-                            validateList.Clear();
+                            removeIndices.Clear();
                             for( int k = 0; k < cvData.Count; k++ ) {
                                 for( int m = 0; m < k; m++ ) {
                                     if( cvData[k][0] == cvData[m][0] && cvData[k][1] == cvData[m][1] ) {
-                                        validateList.Add( m );
+                                        removeIndices.Add( m );
                                     }
                                 }
                             }
                             for( int k = cvData.Count - 1; k >= 0; k-- ) {
-                                if( validateList.IndexOf( k ) != -1 ) {
+                                if( removeIndices.IndexOf( k ) != -1 ) {
                                     cvData.RemoveAt( k ); cvCount--;
                                 }
                             }
                         } else {
                             //重複する記録を削除する
-                            validateList = new List<int>();
+                            removeIndices = new List<int>();
                             for( int k = 0; k < cvData.Count; k++ ) {
                                 for( int m = 0; m < k; m++ ) {
                                     if( cvData[k][0] == cvData[m][0] && cvData[k][1] == cvData[m][1] ) {
-                                        validateList.Add( m );
+                                        removeIndices.Add( m );
                                     }
                                 }
                             }
@@ -247,14 +247,14 @@ namespace Canal {
                                     if( textBox[position].BackColor.Equals( Color.Transparent ) ) {
                                         for( int k = 0; k < cvData.Count; k++ ) {
                                             if( cvData[k][0] == x && cvData[k][1] == y ) {
-                                                validateList.Add( k );
+                                                removeIndices.Add( k );
                                             }
                                         }
                                     }
                                 }
                             }
                             for( int k = cvData.Count - 1; k >= 0; k-- ) {
-                                if( validateList.IndexOf( k ) != -1 ) {
+                                if( removeIndices.IndexOf( k ) != -1 ) {
                                     cvData.RemoveAt( k ); cvCount--;
                                 }
                             }
@@ -278,8 +278,8 @@ namespace Canal {
                             gridDimensionY = gridDimensionY0;
                         }
                         if( !IsAllSolved( 0 ) ) {
-                            flags0 = false;
-                            int positionCount = 0;
+                            found = false;
+                            int hiddenCount = 0;
                             List<Point> wholePath = GetWholePath0();
                             List<Point> otherPath = new List<Point>();
                             for( int i = 0; i < gridDimensionY; i++ ) {
@@ -291,11 +291,11 @@ namespace Canal {
                                     x = pt1.X; y = pt1.Y;
                                     // A "1" cell has each orthogonal neighbour that is not already
                                     // 1 forced to 1 in both orgHide and isHide. Any such write
-                                    // sets flags0.
+                                    // sets found to true.
                                     if( currentData[j, i].Equals( "1" ) ) {
                                         if( j > 0 && isHide[j - 1, i] != 1 ) {
                                             orgHide[x - 1, y] = isHide[x - 1, y] = 1;
-                                            flags0 = true;
+                                            found = true;
                                         } else {
                                             // Neighbours that are already hidden or off the board
                                             // go into otherPath. Off-board neighbours give
@@ -305,32 +305,32 @@ namespace Canal {
                                         }
                                         if( j < gridDimensionX - 1 && isHide[j + 1, i] != 1 ) {
                                             orgHide[x + 1, y] = isHide[x + 1, y] = 1;
-                                            flags0 = true;
+                                            found = true;
                                         } else {
                                             otherPath.Add( new Point( x + 1, y ) );
                                         }
                                         if( i > 0 && isHide[j, i - 1] != 1 ) {
                                             orgHide[x, y - 1] = isHide[x, y - 1] = 1;
-                                            flags0 = true;
+                                            found = true;
                                         } else {
                                             otherPath.Add( new Point( x, y - 1 ) );
                                         }
                                         if( i < gridDimensionY - 1 && isHide[j, i + 1] != 1 ) {
                                             orgHide[x, y + 1] = isHide[x, y + 1] = 1;
-                                            flags0 = true;
+                                            found = true;
                                         } else {
                                             otherPath.Add( new Point( x, y + 1 ) );
                                         }
                                         // When a neighbour was forced and wholePath.Count is
                                         // hideSize - 1, the "1" cell itself is painted backColor
                                         // and the row scan stops.
-                                        if( flags0 && wholePath.Count == hideSize - 1 ) {
+                                        if( found && wholePath.Count == hideSize - 1 ) {
                                             textBox[x + y * gridDimensionX0].BackColor = backColor;
                                             break;
                                         } else if( otherPath.Count > 0 ) {
-                                            positionCount = wholePath.Count;
-                                            if( positionCount == hideSize ) {
-                                                flags0 = true;
+                                            hiddenCount = wholePath.Count;
+                                            if( hiddenCount == hideSize ) {
+                                                found = true;
                                                 mode = 2; break;
                                             }
                                             // Diagonal neighbours are hidden one at a time. The
@@ -338,33 +338,33 @@ namespace Canal {
                                             // it reaches hideSize, which also sets mode = 2.
                                             if( j > 0 && i > 0 && isHide[j - 1, i - 1] != 1 ) {
                                                 orgHide[x - 1, y - 1] = isHide[x - 1, y - 1] = 1;
-                                                positionCount++;
-                                                if( positionCount == hideSize ) {
-                                                    flags0 = true;
+                                                hiddenCount++;
+                                                if( hiddenCount == hideSize ) {
+                                                    found = true;
                                                     mode = 2; break;
                                                 }
                                             }
                                             if( j < gridDimensionX - 1 && i > 0 && isHide[j + 1, i - 1] != 1 ) {
                                                 orgHide[x + 1, y - 1] = isHide[x + 1, y - 1] = 1;
-                                                positionCount++;
-                                                if( positionCount == hideSize ) {
-                                                    flags0 = true;
+                                                hiddenCount++;
+                                                if( hiddenCount == hideSize ) {
+                                                    found = true;
                                                     mode = 2; break;
                                                 }
                                             }
                                             if( j > 0 && i < gridDimensionY - 1 && isHide[j - 1, i + 1] != 1 ) {
                                                 orgHide[x - 1, y + 1] = isHide[x - 1, y + 1] = 1;
-                                                positionCount++;
-                                                if( positionCount == hideSize ) {
-                                                    flags0 = true;
+                                                hiddenCount++;
+                                                if( hiddenCount == hideSize ) {
+                                                    found = true;
                                                     mode = 2; break;
                                                 }
                                             }
                                             if( j < gridDimensionX - 1 && i < gridDimensionY - 1 && isHide[j + 1, i + 1] != 1 ) {
                                                 orgHide[x + 1, y + 1] = isHide[x + 1, y + 1] = 1;
-                                                positionCount++;
-                                                if( positionCount == hideSize ) {
-                                                    flags0 = true;
+                                                hiddenCount++;
+                                                if( hiddenCount == hideSize ) {
+                                                    found = true;
                                                     mode = 2; break;
                                                 }
                                             }
@@ -373,8 +373,8 @@ namespace Canal {
                                     }
                                 }
                                 // The breaks above leave only the column loop. This check ends the
-                                // row loop once any cell set flags0.
-                                if( flags0 ) {
+                                // row loop once any cell has set found.
+                                if( found ) {
                                     break;
                                 }
                             }
@@ -389,7 +389,7 @@ namespace Canal {
                             }
                             // Nothing was forced, so flags becomes 6 and id becomes 22. This sends
                             // the call into the flags == 6 block below.
-                            if( !flags0 ) {
+                            if( !found ) {
                                 flags = 6; id = 22;
                             }
                         } else {
@@ -492,7 +492,7 @@ namespace Canal {
                     }
                 }
                 if( flags == 6 ) {
-                    int holdPosition = 0;
+                    int undecidedCount = 0;
                     for( int i = 0; i < gridDimensionY; i++ ) {
                         for( int j = 0; j < gridDimensionX; j++ ) {
                             Point pt1 = new Point( j, i );
@@ -501,11 +501,11 @@ namespace Canal {
                             }
                             int position = pt1.X + pt1.Y * gridDimensionX0;
                             // In placement modes 1, 2 and 4, undecided cells are found by black
-                            // text and holdPosition is never counted. In those modes it stays 0.
+                            // text and undecidedCount is never counted. In those modes it stays 0.
                             if( placeMode != 1 && placeMode != 2 && placeMode != 4 ) {
                                 if( textBox[position].BackColor.Equals( Color.Transparent ) ) {
                                     isHide[j, i] = -1;
-                                    holdPosition++;
+                                    undecidedCount++;
                                 }
                             } else {
                                 if( textBox[position].ForeColor.Equals( Color.Black ) ) {
@@ -516,7 +516,7 @@ namespace Canal {
                     }
                     // If no cell is undecided, mode 1 becomes mode 0. Mode 0 sets id to -1, which
                     // skips the give-up check below.
-                    if( holdPosition == 0 ) {
+                    if( undecidedCount == 0 ) {
                         if( mode == 1 ) {
                             mode = 0;
                         } else if( mode == 0 ) {
@@ -638,9 +638,9 @@ namespace Canal {
         /// <summary>
         /// ボタンの使用の可否を設定する
         /// </summary>
-        private void SetButtonStatus( int flags ) {
-            // Buttons with an index below flags, or 6 and above, are candidates. For example,
-            // flags = 4 leaves buttons 4 and 5 disabled.
+        private void SetButtonStatus( int enableBelow ) {
+            // Buttons with an index below enableBelow, or 6 and above, are candidates. For
+            // example, enableBelow = 4 leaves buttons 4 and 5 disabled.
             buttonEnabled.Clear();
 
             //buttonEnabledを作る
@@ -648,15 +648,15 @@ namespace Canal {
                 // && binds tighter than ||. So button 7 is skipped when there is nothing to undo,
                 // button 8 when undoCount equals cvData.Count, and buttons 9 and 11 through 22
                 // always. Button 10 and buttons from 23 on stay enabled.
-                if( i < flags || i >= 6 ) {
+                if( i < enableBelow || i >= 6 ) {
                     if( i == 6 ) {
-                        bool flags0 = true;
+                        bool allTransparent = true;
                         for( int j = 0; j < textBox.Length; j++ ) {
                             if( !textBox[j].BackColor.Equals( Color.Transparent ) ) {
-                                flags0 = false; break;
+                                allTransparent = false; break;
                             }
                         }
-                        if( flags0 ) { // 盤面に配置がないなら使用不可
+                        if( allTransparent ) { // 盤面に配置がないなら使用不可
                             continue;
                         }
                     } else if( i == 7 && undoCount <= 0 ||
@@ -697,7 +697,7 @@ namespace Canal {
                 holdPath.Add( routePath[i] );
             }
 
-            bool flags = true;
+            bool solved = true;
             for( int i = 0; i < gridDimensionY; i++ ) {
                 for( int j = 0; j < gridDimensionX; j++ ) {
                     // Each number must equal the size of the route or island that starts at it. An
@@ -712,18 +712,18 @@ namespace Canal {
                             IslandSize( new Point( j, i ) );
                         }
                         if( routePath.Count != int.Parse( currentData[j, i] ) ) {
-                            flags = false; break;
+                            solved = false; break;
                         }
                         if( mode == 0 ) {
-                            int flags0 = 0;
+                            int numberCount = 0;
                             for( int k = 0; k < routePath.Count; k++ ) {
                                 if( !currentData[routePath[k].X, routePath[k].Y].Equals( string.Empty ) ) {
-                                    flags0++;
+                                    numberCount++;
                                 }
                             }
                             // In mode 0, a route may contain only one number.
-                            if( flags0 > 1 ) {
-                                flags = false; break;
+                            if( numberCount > 1 ) {
+                                solved = false; break;
                             }
                         }
                     }
@@ -737,20 +737,20 @@ namespace Canal {
                         // Every hidden cell's region must hold exactly hideSize cells, and each
                         // cell in it must pass CanHide.
                         if( routePath.Count != hideSize ) {
-                            flags = false; break;
+                            solved = false; break;
                         }
                         for( int k = 0; k < routePath.Count; k++ ) {
                             if( !CanHide( routePath[k].X, routePath[k].Y ) ) {
-                                flags = false; break;
+                                solved = false; break;
                             }
                         }
-                        if( !flags ) {
+                        if( !solved ) {
                             break;
                         }
                     }
                 }
                 // The breaks above leave only the column loop. This one ends the row loop.
-                if( !flags ) {
+                if( !solved ) {
                     break;
                 }
             }
@@ -760,7 +760,7 @@ namespace Canal {
             for( int i = 0; i < holdPath.Count; i++ ) {
                 routePath.Add( holdPath[i] );
             }
-            return flags;
+            return solved;
         }
 
         /// <summary>
@@ -784,7 +784,7 @@ namespace Canal {
                 gridDimensionY = gridDimensionY0;
             }
 
-            bool flags = false;
+            bool failed = false;
             for( int i = 0; i < gridDimensionY; i++ ) {
                 for( int j = 0; j < gridDimensionX; j++ ) {
                     int position = j + i * gridDimensionX0;
@@ -808,12 +808,12 @@ namespace Canal {
                         // A cell in orgHide00 that is neither 0 nor 1 stops the rewrite. Cells
                         // already rewritten keep their new colours and records.
                         SetStatusLabel( 1, "解答に失敗しました" );
-                        flags = true; break;
+                        failed = true; break;
                     }
                     undoCount = cvData.Count;
 
                 }
-                if( flags ) {
+                if( failed ) {
                     break;
                 }
             }
