@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using System.Runtime.Versioning;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Win32;
 			namespace Canal
 			{
 				public partial class Form1 : Form
