@@ -432,7 +432,7 @@ namespace Canal
 			cvMode = savedMode;
 			Cursor = Cursors.Arrow;
 			Bitmap image = new Bitmap(canvas.Width, canvas.Height);
-			// gr stays bound to the canvas bitmap after this method returns.
+			// DrawCanvas1 disposes gr once the canvas bitmap is drawn.
 			gr = Graphics.FromImage(image);
 			DrawCanvas1(gr, PointF.Empty);
 			canvas.Image = image;
